@@ -263,6 +263,7 @@ public class LoginManager
 				Account = loginMsg.Account;
 				headPassIcon = loginMsg.PassIcon;
 				PasswordByServer = loginMsg.Password;            
+				if (string.IsNullOrEmpty(Password)) Password = PasswordByServer; // a guest keeps the server's password (SaveAccount saves Password)
 				playerId = loginMsg.Id;
                 sex = loginMsg.sex;
 				age = loginMsg.age;

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public enum EnumStageType
+{
+	UI,
+	BATTLE,
+	TEAM_BATTLE,
+	LIMIT_BATTLE,
+}
+
+/// <summary>Switches the game between its stages: the UI (lobby) and the battles.</summary>
+public class StageManager
+{
+	public static EnumStageType stage;
+
+	public static void Show(EnumStageType type)
+	{
+		stage = type;
+		switch (type)
+		{
+			default:
+				Debug.Log("StageManager.Show(" + type + "): this stage is not part of this build yet");
+				break;
+		}
+	}
+}
