@@ -1,0 +1,282 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Text;
+
+/// <summary>
+/// Growable byte buffer with one read/write position, big-endian numbers and fixed-width UTF-8
+/// strings. Used by the binary config tables and by the network codec.
+/// Writes go at position and move it; WriteBytes(src, 0) followed by reads needs position = 0
+/// (UnCompress resets it).
+/// </summary>
+public class ByteArray
+{
+    private byte[] _buf;
+    private int _length;
+    private int _position;
+
+    public ByteArray()
+    {
+        _buf = new byte[64];
+    }
+
+    public ByteArray(byte[] bytes)
+    {
+        _buf = new byte[Math.Max(64, bytes.Length)];
+        Buffer.BlockCopy(bytes, 0, _buf, 0, bytes.Length);
+        _length = bytes.Length;
+    }
+
+    public int position
+    {
+        get { return _position; }
+        set { _position = value; }
+    }
+
+    public int length
+    {
+        get { return _length; }
+        set
+        {
+            Ensure(value);
+            if (value < _length)
+                Array.Clear(_buf, value, _length - value);
+            _length = value;
+            if (_position > _length)
+                _position = _length;
+        }
+    }
+
+    public int bytesAvailable
+    {
+        get { return Math.Max(0, _length - _position); }
+    }
+
+    public void Clear()
+    {
+        _length = 0;
+        _position = 0;
+    }
+
+    public byte[] ToArray()
+    {
+        byte[] result = new byte[_length];
+        Buffer.BlockCopy(_buf, 0, result, 0, _length);
+        return result;
+    }
+
+    private void Ensure(int size)
+    {
+        if (size <= _buf.Length)
+            return;
+        int cap = _buf.Length;
+        while (cap < size)
+            cap *= 2;
+        Array.Resize(ref _buf, cap);
+    }
+
+    private int Take(int count)
+    {
+        if (_position + count > _length)
+            throw new EndOfStreamException("ByteArray: reading " + count + " bytes at " + _position + " of " + _length);
+        int at = _position;
+        _position += count;
+        return at;
+    }
+
+    private int Put(int count)
+    {
+        Ensure(_position + count);
+        int at = _position;
+        _position += count;
+        if (_position > _length)
+            _length = _position;
+        return at;
+    }
+
+    // ---------------- writes ----------------
+
+    /// <summary>Writes bytes[offset .. offset+count) (count 0 = to the end) at position.</summary>
+    public void WriteBytes(byte[] bytes, int offset = 0, int count = 0)
+    {
+        if (count <= 0)
+            count = bytes.Length - offset;
+        int at = Put(count);
+        Buffer.BlockCopy(bytes, offset, _buf, at, count);
+    }
+
+    public void WriteByte(byte value)
+    {
+        _buf[Put(1)] = value;
+    }
+
+    public void WriteBoolean(bool value)
+    {
+        WriteByte(value ? (byte)1 : (byte)0);
+    }
+
+    public void WriteUnsignedShort(ushort value)
+    {
+        int at = Put(2);
+        _buf[at] = (byte)(value >> 8);
+        _buf[at + 1] = (byte)value;
+    }
+
+    public void WriteShort(short value)
+    {
+        WriteUnsignedShort((ushort)value);
+    }
+
+    public void WriteUnsignedInt(uint value)
+    {
+        int at = Put(4);
+        _buf[at] = (byte)(value >> 24);
+        _buf[at + 1] = (byte)(value >> 16);
+        _buf[at + 2] = (byte)(value >> 8);
+        _buf[at + 3] = (byte)value;
+    }
+
+    public void WriteSignedInt(int value)
+    {
+        WriteUnsignedInt((uint)value);
+    }
+
+    public void WriteInt(int value)
+    {
+        WriteUnsignedInt((uint)value);
+    }
+
+    public void WriteUnsignedLong(ulong value)
+    {
+        WriteUnsignedInt((uint)(value >> 32));
+        WriteUnsignedInt((uint)value);
+    }
+
+    public void WriteFloat(float value)
+    {
+        WriteUnsignedInt(BitConverter.SingleToUInt32Bits(value));
+    }
+
+    /// <summary>UTF-8 text in a field of exactly byteLen bytes (cut or zero-padded).</summary>
+    public void WriteUTFByte(string value, int byteLen)
+    {
+        byte[] text = Encoding.UTF8.GetBytes(value ?? "");
+        int n = Math.Min(text.Length, byteLen);
+        int at = Put(byteLen);
+        Buffer.BlockCopy(text, 0, _buf, at, n);
+        Array.Clear(_buf, at + n, byteLen - n);
+    }
+
+    /// <summary>UTF-8 text after an unsigned short byte count.</summary>
+    public void WriteUTF(string value)
+    {
+        byte[] text = Encoding.UTF8.GetBytes(value ?? "");
+        WriteUnsignedShort((ushort)text.Length);
+        WriteBytes(text, 0, text.Length);
+    }
+
+    // ---------------- reads ----------------
+
+    /// <summary>Reads count bytes (0 = all that are left) from position.</summary>
+    public byte[] ReadBytes(int count = 0)
+    {
+        if (count <= 0)
+            count = bytesAvailable;
+        byte[] result = new byte[count];
+        Buffer.BlockCopy(_buf, Take(count), result, 0, count);
+        return result;
+    }
+
+    public byte ReadByte()
+    {
+        return _buf[Take(1)];
+    }
+
+    public bool ReadBoolean()
+    {
+        return ReadByte() != 0;
+    }
+
+    public ushort ReadUnsignedShort()
+    {
+        int at = Take(2);
+        return (ushort)((_buf[at] << 8) | _buf[at + 1]);
+    }
+
+    public short ReadShort()
+    {
+        return (short)ReadUnsignedShort();
+    }
+
+    public uint ReadUnsignedInt()
+    {
+        int at = Take(4);
+        return ((uint)_buf[at] << 24) | ((uint)_buf[at + 1] << 16) | ((uint)_buf[at + 2] << 8) | _buf[at + 3];
+    }
+
+    public int ReadSignedInt()
+    {
+        return (int)ReadUnsignedInt();
+    }
+
+    public int ReadInt()
+    {
+        return (int)ReadUnsignedInt();
+    }
+
+    public ulong ReadUnsignedLong()
+    {
+        ulong high = ReadUnsignedInt();
+        return (high << 32) | ReadUnsignedInt();
+    }
+
+    public float ReadFloat()
+    {
+        return BitConverter.UInt32BitsToSingle(ReadUnsignedInt());
+    }
+
+    /// <summary>A fixed-width UTF-8 field of byteLen bytes; the text ends at the first zero byte.</summary>
+    public string ReadUTFByte(int byteLen)
+    {
+        int at = Take(byteLen);
+        int end = Array.IndexOf(_buf, (byte)0, at, byteLen);
+        if (end < 0)
+            end = at + byteLen;
+        return Encoding.UTF8.GetString(_buf, at, end - at);
+    }
+
+    public string ReadUTF()
+    {
+        int len = ReadUnsignedShort();
+        return Encoding.UTF8.GetString(_buf, Take(len), len);
+    }
+
+    // ---------------- zlib ----------------
+
+    /// <summary>Replaces the whole content with its zlib form; position goes to the end.</summary>
+    public void Compress()
+    {
+        MemoryStream output = new MemoryStream();
+        using (ZLibStream z = new ZLibStream(output, CompressionLevel.Optimal, true))
+            z.Write(_buf, 0, _length);
+        SetContent(output.ToArray());
+        _position = _length;
+    }
+
+    /// <summary>Replaces the whole content with its zlib-inflated form; position goes to 0.</summary>
+    public void UnCompress()
+    {
+        MemoryStream output = new MemoryStream();
+        using (ZLibStream z = new ZLibStream(new MemoryStream(_buf, 0, _length), CompressionMode.Decompress))
+            z.CopyTo(output);
+        SetContent(output.ToArray());
+        _position = 0;
+    }
+
+    private void SetContent(byte[] bytes)
+    {
+        _buf = new byte[Math.Max(64, bytes.Length)];
+        Buffer.BlockCopy(bytes, 0, _buf, 0, bytes.Length);
+        _length = bytes.Length;
+    }
+}
