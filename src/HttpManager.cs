@@ -53,8 +53,7 @@ public class HttpManager
 		string url = "http://" + ip + ":" + port + "/" + (head == EnumHTTPHead.Message ? "msg" : head.ToString().ToLower());
 		WWW www = new WWW(url, form.data, cookies ?? new Dictionary<string, string>());
 		yield return www;
-		HttpEvent evt = new HttpEvent();
-		evt.cmd = cmd;
+		HttpEvent evt = new HttpEvent(cmd);
 		if (www.error != null)
 		{
 			Debug.Log("http " + cmd + " failed: " + www.error);
@@ -114,6 +113,11 @@ public class HttpEvent : BaseEvent
 	public MsgType cmd;
 	public byte[] body;
 	public RetErrorMsg error;
+
+	public HttpEvent(MsgType cmd) : base(cmd.ToString())
+	{
+		this.cmd = cmd;
+	}
 
 	public bool HasBody()
 	{

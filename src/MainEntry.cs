@@ -89,7 +89,8 @@ public class MainEntry : MonoBehaviour
     private void OnConfigsLoaded(BaseEvent evt)
     {
         Debug.Log("Boot 2/4: read the cached account");
-        // branch network: ConfigManager.RemoveEventListener(BaseEvent.COMPLETE, OnConfigsLoaded); LoginManager.InitAccountCache();
+        // branch config: ConfigManager.RemoveEventListener(BaseEvent.COMPLETE, OnConfigsLoaded);
+        LoginManager.InitAccountCache();
         Login();
     }
 
@@ -97,13 +98,17 @@ public class MainEntry : MonoBehaviour
     private void Login()
     {
         Debug.Log("Boot 3/4: log in at " + Initiator.instance.serverIP + ":" + Initiator.instance.serverPort);
-        // branch network: LoginManager.AddEventListener("loginSuccess", OnLoginSuccess); LoginManager.Login(LoginManager.Account, LoginManager.Password);
+        SceneLoadingPanel.Instance.SetTitle("正在登录...");
+        LoginManager.AddEventListener("loginSuccess", OnLoginSuccess);
+        LoginManager.Login(LoginManager.Account, LoginManager.Password);
     }
 
     /// <summary>Step 4: show the UI stage with the lobby.</summary>
     private void OnLoginSuccess(BaseEvent evt)
     {
         Debug.Log("Boot 4/4: show the UI stage");
-        // branch network: LoginManager.RemoveEventListener("loginSuccess", OnLoginSuccess); StageManager.Show(EnumStageType.UI);
+        LoginManager.RemoveEventListener("loginSuccess", OnLoginSuccess);
+        SceneLoadingPanel.Instance.Hide();
+        StageManager.Show(EnumStageType.UI);
     }
 }

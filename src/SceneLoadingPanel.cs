@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The loading screen of the start: one title line (login progress, network trouble). Made on
-/// first use as UIRoot/SceneLoadingPanel with a Title Text.
+/// first use as SceneLoadingPanel under the UI layer, with a Title Text.
 /// </summary>
 public class SceneLoadingPanel : MonoBehaviour
 {
@@ -15,12 +15,9 @@ public class SceneLoadingPanel : MonoBehaviour
 		{
 			if (_instance == null)
 			{
-				GameObject go = GameObject.Find("UIRoot/SceneLoadingPanel");
-				_instance = go.GetComponent<SceneLoadingPanel>();
-				if (_instance == null)
-				{
-					_instance = go.AddComponent<SceneLoadingPanel>();
-				}
+				GameObject go = new GameObject("SceneLoadingPanel");
+				go.transform.SetParent(LayerManager.uiLayer, false);
+				_instance = go.AddComponent<SceneLoadingPanel>();
 			}
 			return _instance;
 		}

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Net.Sockets;
@@ -11,8 +10,8 @@ using usercmd;
 
 /// <summary>
 /// One TCP connection to a game server (team or room). Frames are CmdUtil packages; a background
-/// thread reads them, and a coroutine on MainEntry hands them and the "Connect"/"ConnectFaild"
-/// events to the listeners on the main thread, every frame.
+/// thread reads them, and a pump that MainEntry runs every frame hands them and the
+/// "Connect"/"ConnectFaild"/"Close" events to the listeners on the main thread.
 /// </summary>
 public class NetSocket
 {
@@ -27,7 +26,11 @@ public class NetSocket
 	private ConcurrentQueue<object> _inbox = new ConcurrentQueue<object>();	// event names and packages
 	private TcpClient _client;
 	private NetworkStream _stream;
-	private MonoBehaviour _pumpHost;
+
+	public NetSocket()
+	{
+		MainEntry.AddUpdate(Pump);
+	}
 
 	public void Connect(string address)
 	{
@@ -57,11 +60,6 @@ public class NetSocket
 			reader.IsBackground = true;
 			reader.Start();
 		});
-		if (_pumpHost != MainEntry.Instance)
-		{
-			_pumpHost = MainEntry.Instance;
-			_pumpHost.StartCoroutine(Pump(_pumpHost));
-		}
 	}
 
 	private void ReadLoop(TcpClient client)
@@ -108,23 +106,19 @@ public class NetSocket
 		}
 	}
 
-	private IEnumerator Pump(MonoBehaviour host)
+	private void Pump()
 	{
-		while (_pumpHost == host)
+		object item;
+		while (_inbox.TryDequeue(out item))
 		{
-			object item;
-			while (_inbox.TryDequeue(out item))
+			if (item is string)
 			{
-				if (item is string)
-				{
-					_dispatcher.DispatchEvent((string)item, null);
-				}
-				else
-				{
-					Dispatch((ReceivePackage)item);
-				}
+				_dispatcher.DispatchEvent((string)item, null);
 			}
-			yield return null;
+			else
+			{
+				Dispatch((ReceivePackage)item);
+			}
 		}
 	}
 

@@ -115,7 +115,17 @@ namespace GameServer
 		// Switches.
 		public bool Maintenance;	// logins of accounts not on WhiteList get ErrorCodeWhiteList
 		public HashSet<string> WhiteList = new HashSet<string>();
-		public bool LoginDown;		// the main HTTP listener drops every request (the CDN and the reserve stay up)
+		/// <summary>The main HTTP listener is closed (connections refused) while the CDN and the reserve stay up.</summary>
+		public bool LoginDown
+		{
+			get { return !_main.IsListening; }
+			set
+			{
+				if (value == LoginDown) return;
+				if (value) _main.Stop();
+				else Listen(_main, ServeMsg);
+			}
+		}
 		public int MaxPasswordErrors = 5;
 
 		// State.
@@ -131,6 +141,7 @@ namespace GameServer
 		private Dictionary<int, TcpHandler> _team = new Dictionary<int, TcpHandler>();
 		private Dictionary<int, TcpHandler> _room = new Dictionary<int, TcpHandler>();
 		private List<HttpListener> _httpListeners = new List<HttpListener>();
+		private HttpListener _main;
 		private List<TcpListener> _tcpListeners = new List<TcpListener>();
 
 		public Server()
@@ -151,8 +162,9 @@ namespace GameServer
 		{
 			TeamPort = StartTcp(teamPort, _team, TeamConns);
 			RoomPort = StartTcp(roomPort, _room, RoomConns);
-			HttpPort = StartHttp(httpPort, ctx => ServeMsg(ctx, true));
-			ReservePort = StartHttp(reservePort, ctx => ServeMsg(ctx, false));
+			HttpPort = StartHttp(httpPort, ServeMsg);
+			_main = _httpListeners[_httpListeners.Count - 1];
+			ReservePort = StartHttp(reservePort, ServeMsg);
 			CdnPort = StartHttp(cdnPort, ServeCdn);
 		}
 
@@ -230,8 +242,14 @@ namespace GameServer
 			if (port == 0) port = FreePort();
 			HttpListener listener = new HttpListener();
 			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-			listener.Start();
 			_httpListeners.Add(listener);
+			Listen(listener, serve);
+			return port;
+		}
+
+		private static void Listen(HttpListener listener, Action<HttpListenerContext> serve)
+		{
+			listener.Start();
 			Task.Run(async () =>
 			{
 				while (listener.IsListening)
@@ -246,7 +264,6 @@ namespace GameServer
 					});
 				}
 			});
-			return port;
 		}
 
 		private static int FreePort()
@@ -258,13 +275,8 @@ namespace GameServer
 			return port;
 		}
 
-		private void ServeMsg(HttpListenerContext ctx, bool main)
+		private void ServeMsg(HttpListenerContext ctx)
 		{
-			if (main && LoginDown)
-			{
-				ctx.Response.Abort();
-				return;
-			}
 			if (ctx.Request.HttpMethod != "POST" || ctx.Request.Url.AbsolutePath != "/msg")
 			{
 				Answer(ctx, 404, null);
