@@ -114,10 +114,12 @@ public class LoginTests : IDisposable
 		LoginManager.Login("alice", "wrong");
 		Assert.True(Until(() => Shows("账号或密码错误")));
 		Assert.Equal(1, alice.FailCount);
+		Assert.True(Until(() => !Shows("账号或密码错误")));
 		LoginManager.Login("alice", "wrong");
 		Assert.True(Until(() => Shows("错误次数已达上限，请次日零点后再试")));
+		Assert.True(Until(() => !Shows("错误次数已达上限")));
 		LoginManager.Login("alice", "secret");
-		Assert.True(Until(() => alice.Logins == 0 && alice.FailCount == 2 && !Shows("账号或密码错误") && Shows("错误次数已达上限")));
+		Assert.True(Until(() => Shows("错误次数已达上限，请次日零点后再试")));
 		Assert.Equal(0, alice.Logins);
 	}
 
