@@ -1,0 +1,185 @@
+// Engine stand-in (see Engine.cs): the host entry the player program and the tests share.
+// Everything game-side runs on the thread that calls these methods; work finished on other threads
+// (WWW replies, SynchronizationContext posts) is handed over at the start of the next Tick.
+// A frame (Tick): time advances; queued main-thread work; due Invokes; Start of new scripts;
+// Update; coroutines (null, WaitForSeconds, WWW, nested); LateUpdate; OnGUI; WaitForEndOfFrame; Destroy.
+using System;
+using System.Text;
+using System.Threading;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace UnityEngine
+{
+	public static class EngineHost
+	{
+		sealed class MainThreadContext : SynchronizationContext
+		{
+			public override void Post(SendOrPostCallback d, object state) { Runtime.mainThread.Enqueue(() => d(state)); WWW.finished.Release(); }
+			public override SynchronizationContext CreateCopy() => this;
+		}
+
+		// Clears the scene and the engine's statics, and sets the data folder (Resources) and the persistent folder (PlayerPrefs).
+		public static void Reset(string dataPath, string persistentDataPath)
+		{
+			Runtime.Clear();
+			Time.Reset();
+			Application.dataPath = dataPath ?? "";
+			Application.persistentDataPath = persistentDataPath ?? "";
+			Application.quitRequested = false;
+			PlayerPrefs.Reset();
+			Resources.Reset();
+			EventSystem.current = null;
+			lock (AndroidJavaObject.calls) AndroidJavaObject.calls.Clear();
+			SynchronizationContext.SetSynchronizationContext(new MainThreadContext());
+		}
+
+		public static void Tick(float dt)
+		{
+			Time.Advance(dt);
+			Runtime.Frame();
+		}
+
+		// Runs frames until the condition holds (true) or maxFrames have run (false). While a WWW is
+		// in flight, each frame first waits (at most 100 ms) for network traffic to come back.
+		public static bool RunUntil(Func<bool> condition, int maxFrames, float dt = 1 / 30f)
+		{
+			for (int i = 0; i < maxFrames; i++)
+			{
+				if (condition()) return true;
+				if (WWW.inFlight > 0) WWW.finished.Wait(100);
+				Tick(dt);
+			}
+			return condition();
+		}
+
+		// The object at a hierarchy path from the root ("UIRoot/LoginPanel/BtnShop"), inactive ones too; null if absent.
+		public static GameObject Find(string path)
+		{
+			if (string.IsNullOrEmpty(path)) return null;
+			var parts = path.Trim('/').Split('/');
+			Transform t = null;
+			foreach (var r in Runtime.roots) if (r.name == parts[0]) { t = r; break; }
+			for (int i = 1; i < parts.Length && t != null; i++)
+			{
+				Transform next = null;
+				foreach (var c in t.children) if (c.name == parts[i]) { next = c; break; }
+				t = next;
+			}
+			return t?.gameObject;
+		}
+		static GameObject Need(string path) => Find(path) ?? throw new ArgumentException("No object at " + path);
+		static T Need<T>(string path) where T : Component =>
+			Need(path).FindComponent(typeof(T)) as T ?? throw new ArgumentException("No " + typeof(T).Name + " at " + path);
+
+		static PointerEventData Pointer(GameObject go)
+		{
+			Vector3 p = go.transform.position;
+			var pos = new Vector2(p.x + Screen.width / 2f, p.y + Screen.height / 2f);
+			return new PointerEventData(EventSystem.current) { position = pos, pressPosition = pos, clickCount = 1, clickTime = Time.unscaledTime, rawPointerPress = go };
+		}
+
+		// A tap on the object: pointer down, up and click go to the object or its nearest parent with a handler.
+		// False when the object is not active (nothing there to hit) or nothing handles the click.
+		public static bool Click(string path)
+		{
+			var go = Need(path);
+			if (!go.activeInHierarchy) return false;
+			var e = Pointer(go);
+			e.pointerPress = ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(go, e, (h, d) => h.OnPointerDown(d));
+			ExecuteEvents.ExecuteHierarchy<IPointerUpHandler>(go, e, (h, d) => h.OnPointerUp(d));
+			return ExecuteEvents.ExecuteHierarchy<IPointerClickHandler>(go, e, (h, d) => h.OnPointerClick(d)) != null;
+		}
+
+		// Focus the InputField, enter the text, end the edit (onValueChanged, then onEndEdit).
+		public static bool Type(string path, string text)
+		{
+			var f = Need<InputField>(path);
+			if (!f.IsActive() || !f.IsInteractable() || f.readOnly) return false;
+			f.ActivateInputField();
+			f.text = text;
+			f.DeactivateInputField();
+			return true;
+		}
+
+		// Clicks the Toggle when it is not already in that state; true when it ends in that state.
+		public static bool Toggle(string path, bool on)
+		{
+			var t = Need<Toggle>(path);
+			if (t.isOn != on) Click(path);
+			return t.isOn == on;
+		}
+
+		public static bool Select(string path, int index)
+		{
+			var d = Need<Dropdown>(path);
+			if (!d.IsActive() || !d.IsInteractable() || index < 0 || index >= d.options.Count) return false;
+			d.value = index;
+			return true;
+		}
+
+		// Press on the object, move by (dx, dy) screen pixels, release: begin drag, drag, end drag to their handlers.
+		public static bool Drag(string path, float dx, float dy)
+		{
+			var go = Need(path);
+			if (!go.activeInHierarchy) return false;
+			var e = Pointer(go);
+			e.pointerPress = ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(go, e, (h, d) => h.OnPointerDown(d));
+			ExecuteEvents.ExecuteHierarchy<IInitializePotentialDragHandler>(go, e, (h, d) => h.OnInitializePotentialDrag(d));
+			e.delta = new Vector2(dx, dy);
+			e.position = e.pressPosition + e.delta;
+			e.dragging = true;
+			e.pointerDrag = ExecuteEvents.ExecuteHierarchy<IBeginDragHandler>(go, e, (h, d) => h.OnBeginDrag(d));
+			var dragged = ExecuteEvents.ExecuteHierarchy<IDragHandler>(go, e, (h, d) => h.OnDrag(d));
+			ExecuteEvents.ExecuteHierarchy<IEndDragHandler>(go, e, (h, d) => h.OnEndDrag(d));
+			e.dragging = false;
+			ExecuteEvents.ExecuteHierarchy<IPointerUpHandler>(go, e, (h, d) => h.OnPointerUp(d));
+			return dragged != null || e.pointerDrag != null;
+		}
+
+		// Presses the OnGUI button with this label in the next frame.
+		public static void Gui(string label) => Runtime.guiRequests.Add(label);
+
+		// A native message (Android's UnitySendMessage): the method of the named object's scripts gets the text.
+		public static bool Send(string objectName, string method, string text)
+		{
+			foreach (var go in Runtime.AllObjects(true))
+				if (go.name == objectName) { go.SendMessage(method, text, SendMessageOptions.RequireReceiver); return true; }
+			Debug.LogError("SendMessage: no object named " + objectName);
+			return false;
+		}
+
+		// The active hierarchy (from a path, or all of it), one object a line, with the UI state that shows.
+		public static string Tree(string path = null)
+		{
+			var sb = new StringBuilder();
+			if (path != null)
+			{
+				var go = Find(path);
+				if (go == null) return "(no object at " + path + ")\n";
+				if (go.activeInHierarchy) Print(go.transform, 0, sb);
+			}
+			else foreach (var r in Runtime.roots.ToArray()) if (r.gameObject.activeSelf) Print(r, 0, sb);
+			return sb.ToString();
+		}
+		static void Print(Transform t, int depth, StringBuilder sb)
+		{
+			sb.Append(' ', depth * 2).Append(t.name);
+			foreach (var c in t.gameObject.components)
+			{
+				if (c.destroyed || c is Behaviour b && !b.enabled) continue;
+				switch (c)
+				{
+					case Text x: sb.Append("  Text:\"").Append(Esc(x.text)).Append('"'); break;
+					case InputField x: sb.Append("  Input:\"").Append(Esc(x.text)).Append('"'); break;
+					case Toggle x: sb.Append("  Toggle:").Append(x.isOn ? "on" : "off"); if (!x.interactable) sb.Append("(disabled)"); break;
+					case Button x: sb.Append("  Button").Append(x.interactable ? "" : "(disabled)"); break;
+					case Dropdown x: sb.Append("  Dropdown:").Append(x.value).Append(x.value < x.options.Count ? " \"" + Esc(x.options[x.value].text) + "\"" : ""); break;
+				}
+			}
+			sb.Append('\n');
+			foreach (var c in t.children.ToArray()) if (c.gameObject.activeSelf && !c.destroyed) Print(c, depth + 1, sb);
+		}
+		static string Esc(string s) => s.Replace("\\", "\\\\").Replace("\n", "\\n").Replace("\"", "\\\"");
+	}
+}

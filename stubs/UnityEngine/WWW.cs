@@ -1,0 +1,112 @@
+// Engine stand-in (see Engine.cs): WWW and WWWForm over real HTTP (HttpClient).
+// The request runs on the thread pool; its result is handed to the game in a frame (EngineHost.Tick),
+// so isDone turns true between frames, never in the middle of the game's code.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Http;
+using System.Text;
+using System.Threading;
+
+namespace UnityEngine
+{
+	public class WWWForm
+	{
+		readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+		public void AddField(string fieldName, string value) => fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
+		public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
+		public Dictionary<string, string> headers => new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } };
+		public byte[] data
+		{
+			get
+			{
+				var sb = new StringBuilder();
+				foreach (var kv in fields)
+				{
+					if (sb.Length > 0) sb.Append('&');
+					sb.Append(Uri.EscapeDataString(kv.Key)).Append('=').Append(Uri.EscapeDataString(kv.Value));
+				}
+				return Encoding.UTF8.GetBytes(sb.ToString());
+			}
+		}
+	}
+
+	public class WWW : CustomYieldInstruction, IDisposable
+	{
+		static readonly HttpClient client = new HttpClient(new SocketsHttpHandler { UseCookies = false }) { Timeout = TimeSpan.FromSeconds(30) };
+		internal static int inFlight;
+		internal static readonly SemaphoreSlim finished = new SemaphoreSlim(0);
+
+		readonly CancellationTokenSource cancel = new CancellationTokenSource();
+		byte[] body = new byte[0];
+		string err;
+		Dictionary<string, string> headersIn = new Dictionary<string, string>();
+		volatile bool done;
+
+		public string url { get; }
+		public WWW(string url) : this(url, (byte[])null, null) { }
+		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
+		public WWW(string url, byte[] postData) : this(url, postData, null) { }
+		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
+		{
+			this.url = url;
+			Interlocked.Increment(ref inFlight);
+			System.Threading.Tasks.Task.Run(async () =>
+			{
+				byte[] b = new byte[0]; string e = null; var h = new Dictionary<string, string>();
+				try
+				{
+					if (url.StartsWith("file://")) b = File.ReadAllBytes(new Uri(url).LocalPath);
+					else
+					{
+						var req = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
+						if (postData != null) req.Content = new ByteArrayContent(postData);
+						string type = "application/x-www-form-urlencoded";
+						if (headers != null)
+							foreach (var kv in headers)
+							{
+								if (kv.Key.Equals("Content-Type", StringComparison.OrdinalIgnoreCase)) type = kv.Value;
+								else req.Headers.TryAddWithoutValidation(kv.Key, kv.Value);
+							}
+						if (req.Content != null) req.Content.Headers.TryAddWithoutValidation("Content-Type", type);
+						using var resp = await client.SendAsync(req, cancel.Token);
+						b = await resp.Content.ReadAsByteArrayAsync();
+						h["STATUS"] = "HTTP/" + resp.Version + " " + (int)resp.StatusCode + " " + resp.ReasonPhrase;
+						foreach (var kv in resp.Headers) h[kv.Key.ToUpperInvariant()] = string.Join(", ", kv.Value);
+						foreach (var kv in resp.Content.Headers) h[kv.Key.ToUpperInvariant()] = string.Join(", ", kv.Value);
+						if ((int)resp.StatusCode >= 400) e = (int)resp.StatusCode + " " + resp.ReasonPhrase;
+					}
+				}
+				catch (Exception ex) { e = ex is OperationCanceledException ? "Request timeout" : ex.Message; }
+				Runtime.mainThread.Enqueue(() => { body = b; err = e; headersIn = h; done = true; });
+				Interlocked.Decrement(ref inFlight);
+				finished.Release();
+			});
+		}
+
+		public bool isDone => done;
+		public override bool keepWaiting => !done;
+		public float progress => done ? 1 : 0;
+		public string error => err;
+		public byte[] bytes => body;
+		public int bytesDownloaded => body.Length;
+		public string text
+		{
+			get
+			{
+				int skip = body.Length >= 3 && body[0] == 0xEF && body[1] == 0xBB && body[2] == 0xBF ? 3 : 0;
+				return Encoding.UTF8.GetString(body, skip, body.Length - skip);
+			}
+		}
+		public Dictionary<string, string> responseHeaders => headersIn;
+		public Texture2D texture
+		{
+			get { var t = new Texture2D(2, 2) { name = Path.GetFileNameWithoutExtension(new Uri(url).AbsolutePath) }; t.LoadImage(body); return t; }
+		}
+		public Texture2D textureNonReadable => texture;
+		public void LoadImageIntoTexture(Texture2D tex) => tex.LoadImage(body);
+		public void Dispose() => cancel.Cancel();
+		public static string EscapeURL(string s) => Uri.EscapeDataString(s);
+		public static string UnEscapeURL(string s) => Uri.UnescapeDataString(s);
+	}
+}
