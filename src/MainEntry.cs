@@ -81,8 +81,8 @@ public class MainEntry : MonoBehaviour
     private void LoadConfigs()
     {
         Debug.Log("Boot 1/4: load the configs");
-        // branch config: ConfigManager.AddEventListener(BaseEvent.COMPLETE, OnConfigsLoaded); ConfigManager.Setup(); return;
-        OnConfigsLoaded(null);
+        ConfigManager.AddEventListener(BaseEvent.COMPLETE, OnConfigsLoaded);
+        ConfigManager.Setup();
     }
 
     /// <summary>Step 2: read the cached account; then step 3.</summary>
