@@ -13,7 +13,9 @@ public class ConfigTests
         string data = Path.Combine(AppContext.BaseDirectory, "Resources");
         EngineHost.Reset(data, Path.Combine(Path.GetTempPath(), "config-tests"));
         bool complete = false;
-        Action<BaseEvent> onComplete = e => complete = true;
+        // COMPLETE comes from the Activity table's callback: the other binary tables must be parsed by then.
+        Action<BaseEvent> onComplete = e => complete = ItemConf.itemDic.Count > 0 && VehicleConfig.vehicleMap.Count > 0
+            && ConfigManager.GetRankConf(1) != null && SkillConfig.GetDef(1) != null;
         ConfigManager.AddEventListener(BaseEvent.COMPLETE, onComplete);
         ConfigManager.Setup();
         ConfigManager.RemoveEventListener(BaseEvent.COMPLETE, onComplete);
