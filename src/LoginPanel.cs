@@ -436,7 +436,11 @@ public class LoginPanel : AppModule
 
     private void onShowSharePanel(UnityEngine.EventSystems.PointerEventData eventData)
     {
+#if HAS_PROFILEMANAGER
         ProfileManager.ShowPanel(LoginManager.playerId);
+#else
+        ModuleManager.Show(ModuleType.PROFILE_PANEL);
+#endif
     }
 
     private void OnGetRewardMoneyInfo(BaseEvent evt)
@@ -494,7 +498,9 @@ public class LoginPanel : AppModule
 
     private void onInviteInTeamSucess(object obj)
     {
+#if HAS_TEAMPANEL
         if (!TeamPanel.isTeamPanelIn)
+#endif
         {
             ModuleManager.Show(ModuleType.Team_Panel, true);
         }
@@ -824,15 +830,18 @@ public class LoginPanel : AppModule
         SetTimeout.Clear(HideInviteInTeamAlert);
         // Refusing only shows a tip when the inviter is already in the player's current team.
         // Nothing is sent to the server.
+#if HAS_TEAMPANEL
         if (TeamPanel.teamPlayers.ContainsKey(LoginManager.currentTeamInviteId))
         {
             PopManager.ShowSimpleItem("已在当前队伍中", POP_TYPE.TIP, 1.5f);
         }
+#endif
     }
 
     private void onJoinInTeam()
     {
         SetTimeout.Clear(HideInviteInTeamAlert);
+#if HAS_TEAMPANEL
         if (TeamPanel.teamPlayers.ContainsKey(LoginManager.currentTeamInviteId))
         {
             PopManager.ShowSimpleItem("已在当前队伍中", POP_TYPE.TIP, 1.5f);
@@ -846,6 +855,7 @@ public class LoginPanel : AppModule
             AlertUI.Show("确定离开队伍么？", JoinUserTeam, EnumAlertStyle.DOUBLE, null, "确定", "取消");
         }
         else
+#endif
         {
             JoinUserTeam();
         }

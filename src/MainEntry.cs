@@ -109,6 +109,8 @@ public class MainEntry : MonoBehaviour
         Debug.Log("Boot 4/4: show the UI stage");
         LoginManager.RemoveEventListener("loginSuccess", OnLoginSuccess);
         SceneLoadingPanel.Instance.Hide();
+        TeamInviteAlert.Setup();
+        TeamReconnectAlert.Setup();
         StageManager.Show(EnumStageType.UI);
     }
 }

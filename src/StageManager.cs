@@ -18,6 +18,9 @@ public class StageManager
 		stage = type;
 		switch (type)
 		{
+			case EnumStageType.UI:
+				ModuleManager.Show(ModuleType.LOGIN_PANEL);
+				break;
 			default:
 				Debug.Log("StageManager.Show(" + type + "): this stage is not part of this build yet");
 				break;
