@@ -89,7 +89,7 @@ public class MainEntry : MonoBehaviour
     private void OnConfigsLoaded(BaseEvent evt)
     {
         Debug.Log("Boot 2/4: read the cached account");
-        // branch config: ConfigManager.RemoveEventListener(BaseEvent.COMPLETE, OnConfigsLoaded);
+        ConfigManager.RemoveEventListener(BaseEvent.COMPLETE, OnConfigsLoaded);
         LoginManager.InitAccountCache();
         Login();
     }
