@@ -64,13 +64,13 @@ public class NetSocket
 
 	private void ReadLoop(TcpClient client)
 	{
-		NetworkStream stream = client.GetStream();
-		_stream = stream;
-		_inbox.Enqueue("Connect");
 		byte[] buffer = new byte[65536];
 		int count = 0;
 		try
 		{
+			NetworkStream stream = client.GetStream();
+			_stream = stream;
+			_inbox.Enqueue("Connect");
 			while (true)
 			{
 				if (count == buffer.Length)
