@@ -29,8 +29,6 @@ namespace UnityEngine
 			Application.quitRequested = false;
 			PlayerPrefs.Reset();
 			Resources.Reset();
-			EventSystem.current = null;
-			lock (AndroidJavaObject.calls) AndroidJavaObject.calls.Clear();
 			SynchronizationContext.SetSynchronizationContext(new MainThreadContext());
 		}
 
@@ -76,29 +74,40 @@ namespace UnityEngine
 		{
 			Vector3 p = go.transform.position;
 			var pos = new Vector2(p.x + Screen.width / 2f, p.y + Screen.height / 2f);
-			return new PointerEventData(EventSystem.current) { position = pos, pressPosition = pos, clickCount = 1, clickTime = Time.unscaledTime, rawPointerPress = go };
+			return new PointerEventData { position = pos, pressPosition = pos };
+		}
+		// As Unity's ExecuteEvents: the event goes to the object, or its nearest parent, with enabled handlers of it.
+		static GameObject Send<T>(GameObject go, PointerEventData e, Action<T, PointerEventData> f) where T : IEventSystemHandler
+		{
+			for (var t = go.transform; t != null; t = t.parent)
+			{
+				var hs = t.gameObject.FindComponents<T>().FindAll(h => !(h is Behaviour b) || b.isActiveAndEnabled);
+				if (hs.Count == 0) continue;
+				foreach (var h in hs) f(h, e);
+				return t.gameObject;
+			}
+			return null;
 		}
 
-		// A tap on the object: pointer down, up and click go to the object or its nearest parent with a handler.
-		// False when the object is not active (nothing there to hit) or nothing handles the click.
+		// A tap on the object: pointer down, up and click. False when the object is not active
+		// (nothing there to hit) or nothing takes the click.
 		public static bool Click(string path)
 		{
 			var go = Need(path);
 			if (!go.activeInHierarchy) return false;
 			var e = Pointer(go);
-			e.pointerPress = ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(go, e, (h, d) => h.OnPointerDown(d));
-			ExecuteEvents.ExecuteHierarchy<IPointerUpHandler>(go, e, (h, d) => h.OnPointerUp(d));
-			return ExecuteEvents.ExecuteHierarchy<IPointerClickHandler>(go, e, (h, d) => h.OnPointerClick(d)) != null;
+			e.pointerPress = Send<IPointerDownHandler>(go, e, (h, d) => h.OnPointerDown(d));
+			Send<IPointerUpHandler>(go, e, (h, d) => h.OnPointerUp(d));
+			return Send<IPointerClickHandler>(go, e, (h, d) => h.OnPointerClick(d)) != null;
 		}
 
-		// Focus the InputField, enter the text, end the edit (onValueChanged, then onEndEdit).
+		// Enters the text into the InputField and ends the edit (onValueChanged, then onEndEdit).
 		public static bool Type(string path, string text)
 		{
 			var f = Need<InputField>(path);
-			if (!f.IsActive() || !f.IsInteractable() || f.readOnly) return false;
-			f.ActivateInputField();
+			if (!f.Usable) return false;
 			f.text = text;
-			f.DeactivateInputField();
+			f.onEndEdit.Invoke(f.text);
 			return true;
 		}
 
@@ -113,7 +122,7 @@ namespace UnityEngine
 		public static bool Select(string path, int index)
 		{
 			var d = Need<Dropdown>(path);
-			if (!d.IsActive() || !d.IsInteractable() || index < 0 || index >= d.options.Count) return false;
+			if (!d.Usable || index < 0) return false;
 			d.value = index;
 			return true;
 		}
@@ -124,17 +133,14 @@ namespace UnityEngine
 			var go = Need(path);
 			if (!go.activeInHierarchy) return false;
 			var e = Pointer(go);
-			e.pointerPress = ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(go, e, (h, d) => h.OnPointerDown(d));
-			ExecuteEvents.ExecuteHierarchy<IInitializePotentialDragHandler>(go, e, (h, d) => h.OnInitializePotentialDrag(d));
+			e.pointerPress = Send<IPointerDownHandler>(go, e, (h, d) => h.OnPointerDown(d));
 			e.delta = new Vector2(dx, dy);
 			e.position = e.pressPosition + e.delta;
-			e.dragging = true;
-			e.pointerDrag = ExecuteEvents.ExecuteHierarchy<IBeginDragHandler>(go, e, (h, d) => h.OnBeginDrag(d));
-			var dragged = ExecuteEvents.ExecuteHierarchy<IDragHandler>(go, e, (h, d) => h.OnDrag(d));
-			ExecuteEvents.ExecuteHierarchy<IEndDragHandler>(go, e, (h, d) => h.OnEndDrag(d));
-			e.dragging = false;
-			ExecuteEvents.ExecuteHierarchy<IPointerUpHandler>(go, e, (h, d) => h.OnPointerUp(d));
-			return dragged != null || e.pointerDrag != null;
+			bool began = Send<IBeginDragHandler>(go, e, (h, d) => h.OnBeginDrag(d)) != null;
+			bool dragged = Send<IDragHandler>(go, e, (h, d) => h.OnDrag(d)) != null;
+			bool ended = Send<IEndDragHandler>(go, e, (h, d) => h.OnEndDrag(d)) != null;
+			Send<IPointerUpHandler>(go, e, (h, d) => h.OnPointerUp(d));
+			return began || dragged || ended;
 		}
 
 		// Presses the OnGUI button with this label in the next frame.
@@ -172,9 +178,9 @@ namespace UnityEngine
 				{
 					case Text x: sb.Append("  Text:\"").Append(Esc(x.text)).Append('"'); break;
 					case InputField x: sb.Append("  Input:\"").Append(Esc(x.text)).Append('"'); break;
-					case Toggle x: sb.Append("  Toggle:").Append(x.isOn ? "on" : "off"); if (!x.interactable) sb.Append("(disabled)"); break;
+					case Toggle x: sb.Append("  Toggle:").Append(x.isOn ? "on" : "off").Append(x.interactable ? "" : "(disabled)"); break;
 					case Button x: sb.Append("  Button").Append(x.interactable ? "" : "(disabled)"); break;
-					case Dropdown x: sb.Append("  Dropdown:").Append(x.value).Append(x.value < x.options.Count ? " \"" + Esc(x.options[x.value].text) + "\"" : ""); break;
+					case Dropdown x: sb.Append("  Dropdown:").Append(x.value); break;
 				}
 			}
 			sb.Append('\n');

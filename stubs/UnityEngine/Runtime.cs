@@ -12,18 +12,16 @@ namespace UnityEngine
 		internal static readonly List<Transform> roots = new List<Transform>();
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		internal static readonly List<Invocation> invokes = new List<Invocation>();
+		internal static readonly List<(float at, Action action)> timers = new List<(float, Action)>();
 		internal static readonly List<Object> toDestroy = new List<Object>();
 		internal static readonly ConcurrentQueue<Action> mainThread = new ConcurrentQueue<Action>();
 		internal static readonly List<string> guiRequests = new List<string>();
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
-		internal class Invocation { public MonoBehaviour owner; public MethodInfo method; public Action action; public float at, repeat; }
-
 		internal static void Clear()
 		{
 			foreach (var t in roots.ToArray()) MarkDestroyed(t.gameObject);
-			roots.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); toDestroy.Clear(); guiRequests.Clear();
+			roots.Clear(); behaviours.Clear(); coroutines.Clear(); timers.Clear(); toDestroy.Clear(); guiRequests.Clear();
 			while (mainThread.TryDequeue(out _)) { }
 		}
 
@@ -140,9 +138,8 @@ namespace UnityEngine
 				foreach (var g in all)
 					foreach (var c in g.components.ToArray())
 						if (c is MonoBehaviour mb) Finish(mb, active && g.activeInHierarchy);
-				var t = go.transform;
-				if (t.parentField != null) t.parentField.children.Remove(t); else roots.Remove(t);
-				t.parentField = null;
+				go.transform.Detach();
+				go.transform.parentField = null;
 				MarkDestroyed(go);
 			}
 			else if (o is Transform) Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
@@ -158,7 +155,6 @@ namespace UnityEngine
 		{
 			if (mb.destroyed) return;
 			StopCoroutines(mb);
-			invokes.RemoveAll(i => i.owner == mb);
 			if (mb.awoken && active && mb.enabledField) Call(mb, "OnDisable");
 			if (mb.awoken) Call(mb, "OnDestroy");
 			behaviours.Remove(mb);
@@ -173,12 +169,11 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void Delay(float t, Action a) => invokes.Add(new Invocation { action = a, at = Time.time + t, repeat = -1 });
+		internal static void Delay(float t, Action a) => timers.Add((Time.time + t, a));
 
 		// ---- instantiate ----
-		internal static Transform TransformOf(Object o) => o is GameObject g ? g.transform : (o as Component)?.transform;
-
-		internal static Object Clone(Object original, Transform parent, bool worldPositionStays)
+		// Instantiate: a copy of the object's whole hierarchy at the root, at the original's world place.
+		internal static Object Clone(Object original)
 		{
 			if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			var src = original as GameObject ?? (original as Component)?.gameObject;
@@ -188,27 +183,20 @@ namespace UnityEngine
 			var root = CopyTree(src, map, pairs);
 			foreach (var (s, d) in pairs) CopyFields(s, d, map);
 			root.name = src.name + "(Clone)";
-			Transform rt = root.transform, st = src.transform;
-			rt.parentField = parent;
-			if (parent != null) parent.children.Add(rt); else roots.Add(rt);
-			if (parent == null || worldPositionStays)
-			{
-				rt.position = st.position; rt.rotation = st.rotation;
-				Vector3 ls = st.lossyScale, ps = parent == null ? Vector3.one : parent.lossyScale;
-				rt.localScaleField = new Vector3(ps.x != 0 ? ls.x / ps.x : 0, ps.y != 0 ? ls.y / ps.y : 0, ps.z != 0 ? ls.z / ps.z : 0);
-			}
+			roots.Add(root.transform);
+			root.transform.SetWorld(src.transform.position, src.transform.rotation, src.transform.lossyScale);
 			foreach (var (s, d) in pairs) if (d is MonoBehaviour mb) behaviours.Add(mb);
 			if (root.activeInHierarchy) ActivationChanged(root, true);
 			return map[original];
 		}
 		static GameObject CopyTree(GameObject s, Dictionary<Object, Object> map, List<(Component, Component)> pairs)
 		{
-			var d = new GameObject(s.name, true) { isAsset = false, activeSelfField = s.activeSelfField, layer = s.layer, tag = s.tag };
+			var d = new GameObject(s.name, true) { isAsset = false, activeSelfField = s.activeSelfField, layer = s.layer };
 			map[s] = d;
 			var st = (RectTransform)s.transform; var dt = (RectTransform)d.transform;
 			map[st] = dt;
 			dt.localPositionField = st.localPositionField; dt.localRotationField = st.localRotationField; dt.localScaleField = st.localScaleField;
-			dt.sizeDelta = st.sizeDelta; dt.anchorMin = st.anchorMin; dt.anchorMax = st.anchorMax; dt.pivot = st.pivot;
+			dt.sizeDelta = st.sizeDelta;
 			for (int i = 1; i < s.components.Count; i++)
 			{
 				var c = s.components[i];
@@ -228,7 +216,7 @@ namespace UnityEngine
 			}
 			return d;
 		}
-		// Copies what Unity would serialize: an engine component's state, a script's public and [SerializeField] fields.
+		// Copies what Unity would serialize: an engine component's state, a script's public fields.
 		// References into the copied hierarchy point at the copies; events and delegates start empty.
 		static void CopyFields(Component s, Component d, Dictionary<Object, Object> map)
 		{
@@ -239,7 +227,7 @@ namespace UnityEngine
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0 || typeof(Delegate).IsAssignableFrom(f.FieldType) || typeof(Events.UnityEventBase).IsAssignableFrom(f.FieldType)) continue;
-					if (!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+					if (!engine && !f.IsPublic) continue;
 					f.SetValue(d, Remap(f.GetValue(s), map));
 				}
 			}
@@ -321,13 +309,8 @@ namespace UnityEngine
 			{
 				try { a(); } catch (Exception e) { Debug.LogException(e); }
 			}
-			foreach (var i in invokes.ToArray())
-			{
-				if (Time.time < i.at || !invokes.Contains(i)) continue;
-				if (i.repeat > 0) i.at += i.repeat; else invokes.Remove(i);
-				if (i.action != null) i.action();
-				else if (!Object.IsNull(i.owner) && i.owner.isActiveAndEnabled) Call(i.owner, i.method, null);
-			}
+			foreach (var t in timers.ToArray())
+				if (Time.time >= t.at && timers.Remove(t)) t.action();
 			foreach (var mb in behaviours.ToArray())
 				if (!mb.started && !mb.destroyed && mb.awoken && mb.isActiveAndEnabled) { mb.started = true; Call(mb, "Start"); }
 			foreach (var mb in behaviours.ToArray())

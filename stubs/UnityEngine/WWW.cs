@@ -15,7 +15,6 @@ namespace UnityEngine
 		readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 		public void AddField(string fieldName, string value) => fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
 		public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
-		public Dictionary<string, string> headers => new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } };
 		public byte[] data
 		{
 			get
@@ -31,22 +30,21 @@ namespace UnityEngine
 		}
 	}
 
-	public class WWW : CustomYieldInstruction, IDisposable
+	public class WWW : CustomYieldInstruction
 	{
 		static readonly HttpClient client = new HttpClient(new SocketsHttpHandler { UseCookies = false }) { Timeout = TimeSpan.FromSeconds(30) };
 		internal static int inFlight;
 		internal static readonly SemaphoreSlim finished = new SemaphoreSlim(0);
 
-		readonly CancellationTokenSource cancel = new CancellationTokenSource();
 		byte[] body = new byte[0];
 		string err;
 		Dictionary<string, string> headersIn = new Dictionary<string, string>();
 		volatile bool done;
 
-		public string url { get; }
-		public WWW(string url) : this(url, (byte[])null, null) { }
-		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
+		readonly string url;
+		public WWW(string url) : this(url, null, null) { }
 		public WWW(string url, byte[] postData) : this(url, postData, null) { }
+		// A GET without postData, else a POST (a form, unless the headers give another Content-Type).
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			this.url = url;
@@ -69,7 +67,7 @@ namespace UnityEngine
 								else req.Headers.TryAddWithoutValidation(kv.Key, kv.Value);
 							}
 						if (req.Content != null) req.Content.Headers.TryAddWithoutValidation("Content-Type", type);
-						using var resp = await client.SendAsync(req, cancel.Token);
+						using var resp = await client.SendAsync(req);
 						b = await resp.Content.ReadAsByteArrayAsync();
 						h["STATUS"] = "HTTP/" + resp.Version + " " + (int)resp.StatusCode + " " + resp.ReasonPhrase;
 						foreach (var kv in resp.Headers) h[kv.Key.ToUpperInvariant()] = string.Join(", ", kv.Value);
@@ -86,10 +84,8 @@ namespace UnityEngine
 
 		public bool isDone => done;
 		public override bool keepWaiting => !done;
-		public float progress => done ? 1 : 0;
 		public string error => err;
 		public byte[] bytes => body;
-		public int bytesDownloaded => body.Length;
 		public string text
 		{
 			get
@@ -103,10 +99,5 @@ namespace UnityEngine
 		{
 			get { var t = new Texture2D(2, 2) { name = Path.GetFileNameWithoutExtension(new Uri(url).AbsolutePath) }; t.LoadImage(body); return t; }
 		}
-		public Texture2D textureNonReadable => texture;
-		public void LoadImageIntoTexture(Texture2D tex) => tex.LoadImage(body);
-		public void Dispose() => cancel.Cancel();
-		public static string EscapeURL(string s) => Uri.EscapeDataString(s);
-		public static string UnEscapeURL(string s) => Uri.UnescapeDataString(s);
 	}
 }

@@ -96,7 +96,7 @@ public class EngineTests
 		var r = btn.gameObject.AddComponent<Recorder>();
 		r.label = btn.Find("Label").GetComponent<Text>();
 		r.label.text = "OK";
-		var copy = Object.Instantiate(btn.gameObject, root.transform);
+		var copy = Object.Instantiate(btn.gameObject);
 		var cr = copy.GetComponent<Recorder>();
 		Assert.Same(copy.transform.Find("Label").GetComponent<Text>(), cr.label);
 		Assert.Equal("OK", cr.label.text);
