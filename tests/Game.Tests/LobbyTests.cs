@@ -132,7 +132,7 @@ public class LobbyTests : IDisposable
 		};
 		foreach (var (button, type) in buttons)
 		{
-			Assert.False(Asked(type));
+			Assert.False(Asked(type), button);
 			Assert.True(EngineHost.Click(UI + button));
 			Assert.True(Until(() => Asked(type)), button);
 		}
@@ -151,8 +151,9 @@ public class LobbyTests : IDisposable
 		Boot();
 		Assert.True(Until(() => Active("ButtonGroup/BtnSign/RedPoint")));
 		Assert.True(Until(() => Asked(ModuleType.SIGN_PANELl)));
-		Assert.True(Active("ButtonGroup/BtnGameTrack/RedPoint") && Active("ButtonGroup/BtnActivity/RedPoint"));
+		Assert.True(Active("ButtonGroup/BtnGameTrack/RedPoint") && Active("ButtonGroup/BtnActivity/RedPoint"), EngineHost.Tree());
 		Assert.Null(EngineHost.Find(UI + "BtnSurvival/RedPoint"));
+		Assert.True(Until(() => SingletonBase<TeamActivityModel>.Ins.HasData));
 		Assert.True(EngineHost.Click(UI + "ButtonGroup/BtnActivity"));
 		Assert.True(Asked(ModuleType.TEAM_ACTIVITY_PANEL));
 
@@ -186,7 +187,7 @@ public class LobbyTests : IDisposable
 		Assert.True(Until(() => !Shows("邀请你加入队伍")));
 
 		peer.Send(TeamCmd.TeamInvite, Invite(alice));
-		Assert.True(Until(() => Shows("邀请你加入队伍")));
+		Assert.True(Until(() => Shows("邀请你加入队伍")), EngineHost.Tree() + log);
 		EngineHost.RunUntil(() => false, 15 * 30 + 10);
 		Assert.False(Shows("邀请你加入队伍"));
 		Assert.Null(alice.Team);
@@ -296,6 +297,15 @@ public class LobbyTests : IDisposable
 		LoginManager.Account = LoginManager.Password = LoginManager.PasswordByServer = LoginManager.Name = string.Empty;
 		Global.isFirstLogin = true;
 		HttpManager.cookies = null;
+		// The listeners of the panels of earlier runs go with their process.
+		Renew(typeof(HttpManager), "_listeners");
+		Renew(typeof(ModuleManager), "_dispatcher");
+		Renew(typeof(ModuleManager), "_modules");
+		object socket = typeof(TeamSocketManager).GetField("_socket", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+		((System.Collections.IDictionary)socket.GetType().GetField("_cmdListeners", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(socket)).Clear();
+		LoginManager.achlistList = new List<uint>();
+		SingletonBase<TeamActivityModel>.Ins.SetData(null);
+		LoginManager.jiangguo.Value = LoginManager.mushRoom.Value = 0;
 		LoginPanel.isShowTeamReAlertWhenLogin = LoginPanel.isShowSurvivalReAlertWhenLogin = true;
 		typeof(LoginPanel).GetField("isShowSignPanelByRedPoint", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, true);
 		ModuleManager.AddEventListener("show", e => shown.Add((ModuleType)e.EventObj));
@@ -303,6 +313,12 @@ public class LobbyTests : IDisposable
 		Initiator.instance.serverPort = server.HttpPort.ToString();
 		Initiator.instance.cdnUrl = server.CdnUrl;
 		Initiator.instance.PhotoCndUrl = server.PhotoCdnUrl;
+	}
+
+	static void Renew(Type type, string name)
+	{
+		FieldInfo field = type.GetField(name, BindingFlags.Static | BindingFlags.NonPublic);
+		field.SetValue(null, Activator.CreateInstance(field.FieldType));
 	}
 
 	/// <summary>Runs frames until the condition holds, waiting at most 10 s for loopback traffic.</summary>
