@@ -63,12 +63,6 @@ public class ModuleManager
         return module;
     }
 
-    public static AppModule GetModule(ModuleType type)
-    {
-        AppModule module;
-        return _modules.TryGetValue(type, out module) && module != null ? module : null;
-    }
-
     internal static void Remove(AppModule module)
     {
         AppModule known;
