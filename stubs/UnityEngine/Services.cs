@@ -128,6 +128,7 @@ namespace UnityEngine
 			}
 		}
 		public byte[] bytes => data;
+		public override string ToString() => text;
 	}
 
 	// Files under the data folder the host gives (Application.dataPath). Unity's names come without extension.
