@@ -151,7 +151,7 @@ public class LobbyTests : IDisposable
 		Boot();
 		Assert.True(Until(() => Active("ButtonGroup/BtnSign/RedPoint")));
 		Assert.True(Until(() => Asked(ModuleType.SIGN_PANELl)));
-		Assert.True(Active("ButtonGroup/BtnGameTrack/RedPoint") && Active("ButtonGroup/BtnActivity/RedPoint"), EngineHost.Tree());
+		Assert.True(Active("ButtonGroup/BtnGameTrack/RedPoint") && Active("ButtonGroup/BtnActivity/RedPoint"));
 		Assert.Null(EngineHost.Find(UI + "BtnSurvival/RedPoint"));
 		Assert.True(Until(() => SingletonBase<TeamActivityModel>.Ins.HasData));
 		Assert.True(EngineHost.Click(UI + "ButtonGroup/BtnActivity"));
@@ -184,10 +184,10 @@ public class LobbyTests : IDisposable
 		peer.Send(TeamCmd.TeamInvite, Invite(alice));
 		Assert.True(Until(() => Shows(bob.Name + "邀请你加入队伍")));
 		Assert.True(EngineHost.Click(alert + "Btns/BtnCancel"));
-		Assert.True(Until(() => !Shows("邀请你加入队伍")));
+		Assert.True(Until(() => EngineHost.Find(alert) == null));
 
 		peer.Send(TeamCmd.TeamInvite, Invite(alice));
-		Assert.True(Until(() => Shows("邀请你加入队伍")), EngineHost.Tree() + log);
+		Assert.True(Until(() => Shows("邀请你加入队伍")));
 		EngineHost.RunUntil(() => false, 15 * 30 + 10);
 		Assert.False(Shows("邀请你加入队伍"));
 		Assert.Null(alice.Team);
@@ -195,7 +195,7 @@ public class LobbyTests : IDisposable
 		peer.Send(TeamCmd.TeamInvite, Invite(alice));
 		Assert.True(Until(() => Shows("邀请你加入队伍")));
 		Assert.True(EngineHost.Click(alert + "Btns/BtnConfirm"));
-		Assert.True(Until(() => Asked(ModuleType.Team_Panel)));
+		Assert.True(Until(() => Asked(ModuleType.Team_Panel) && EngineHost.Find(alert) == null));
 		Assert.Same(bob.Team, alice.Team);
 		Assert.Equal(2, peer.Read<RetTeamInviteList>(TeamCmd.InviteList).Players.Count);
 
