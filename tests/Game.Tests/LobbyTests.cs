@@ -164,8 +164,11 @@ public class LobbyTests : IDisposable
 			server.PushRedPoints(alice);
 		}
 		Assert.True(Until(() => Active("BtnSurvival/RedPoint") && !Active("ButtonGroup/BtnSign/RedPoint")));
-		alice.SignDay = default;
-		server.PushRedPoints(alice);
+		lock (server.Sync)
+		{
+			alice.SignDay = default;
+			server.PushRedPoints(alice);
+		}
 		Assert.True(Until(() => Active("ButtonGroup/BtnSign/RedPoint")));
 		Assert.Equal(1, Count("the screen " + ModuleType.SIGN_PANELl + " is not part") + shown.FindAll(t => t == ModuleType.SIGN_PANELl).Count);
 	}
