@@ -26,7 +26,8 @@ namespace UnityEngine
 		}
 
 		// ---- lifecycle ----
-		internal static MethodInfo FindMethod(Type type, string name, object arg)
+		// The script's method of that name, the most derived first: one taking the argument, else one taking none.
+		internal static MethodInfo FindMethod(Type type, string name, object arg, bool withArg = true)
 		{
 			MethodInfo best = null;
 			for (var t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
@@ -34,7 +35,7 @@ namespace UnityEngine
 				{
 					if (m.Name != name || m.IsGenericMethodDefinition) continue;
 					var ps = m.GetParameters();
-					if (ps.Length == 1 && (arg == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(arg))) return m;
+					if (withArg && ps.Length == 1 && (arg == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(arg))) return m;
 					if (ps.Length == 0 && best == null) best = m;
 				}
 			return best;
@@ -43,12 +44,7 @@ namespace UnityEngine
 		{
 			lock (methods)
 			{
-				if (!methods.TryGetValue((type, name), out var m))
-				{
-					m = FindMethod(type, name, null);
-					if (m != null && m.GetParameters().Length != 0) m = null;
-					methods[(type, name)] = m;
-				}
+				if (!methods.TryGetValue((type, name), out var m)) methods[(type, name)] = m = FindMethod(type, name, null, false);
 				return m;
 			}
 		}
@@ -164,7 +160,7 @@ namespace UnityEngine
 		{
 			foreach (var g in new List<GameObject>(Walk(go, true)))
 			{
-				foreach (var c in g.components) { c.destroyed = true; if (c is MonoBehaviour mb) behaviours.Remove(mb); }
+				foreach (var c in g.components) { if (c is MonoBehaviour mb) behaviours.Remove(mb); c.destroyed = true; }
 				g.destroyed = true;
 			}
 		}
@@ -216,7 +212,7 @@ namespace UnityEngine
 			}
 			return d;
 		}
-		// Copies what Unity would serialize: an engine component's state, a script's public fields.
+		// Copies what Unity would serialize: an engine component's state, a script's public fields of serializable types.
 		// References into the copied hierarchy point at the copies; events and delegates start empty.
 		static void CopyFields(Component s, Component d, Dictionary<Object, Object> map)
 		{
@@ -227,10 +223,18 @@ namespace UnityEngine
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0 || typeof(Delegate).IsAssignableFrom(f.FieldType) || typeof(Events.UnityEventBase).IsAssignableFrom(f.FieldType)) continue;
-					if (!engine && !f.IsPublic) continue;
+					if (!engine && (!f.IsPublic || !Serializable(f.FieldType))) continue;
 					f.SetValue(d, Remap(f.GetValue(s), map));
 				}
 			}
+		}
+		static bool Serializable(Type t)
+		{
+			if (t.IsArray) return t.GetArrayRank() == 1 && Serializable(t.GetElementType());
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0]);
+			return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)
+				|| t.IsValueType && t.Assembly == typeof(Runtime).Assembly
+				|| !t.IsGenericType && t.IsDefined(typeof(SerializableAttribute), false) && t.Namespace?.StartsWith("System") != true;
 		}
 		static object Remap(object v, Dictionary<Object, Object> map)
 		{
@@ -295,9 +299,7 @@ namespace UnityEngine
 				if (c.done) continue;
 				var y = c.waitFor;
 				bool go = endOfFrame ? y is WaitForEndOfFrame
-					: y is WaitForSeconds ? Time.time >= c.resumeAt
-					: y is Coroutine other ? other.done
-					: !(y is WaitForEndOfFrame) && c.frame < Time.frameCount;
+					: c.frame < Time.frameCount && (y is WaitForSeconds ? Time.time >= c.resumeAt : y is Coroutine other ? other.done : !(y is WaitForEndOfFrame));
 				if (go) Step(c);
 			}
 		}
