@@ -1,11 +1,10 @@
 // Engine stand-in (see Engine.cs): the host entry the player program and the tests share.
-// Everything game-side runs on the thread that calls these methods; work finished on other threads
-// (WWW replies, SynchronizationContext posts) is handed over at the start of the next Tick.
-// A frame (Tick): time advances; queued main-thread work; due Invokes; Start of new scripts;
+// Everything game-side runs on the thread that calls these methods; a WWW reply that arrives on
+// another thread is handed over at the start of the next Tick.
+// A frame (Tick): time advances; queued main-thread work; due delayed Destroys; Start of new scripts;
 // Update; coroutines (null, WaitForSeconds, WWW, nested); LateUpdate; OnGUI; WaitForEndOfFrame; Destroy.
 using System;
 using System.Text;
-using System.Threading;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
@@ -13,12 +12,6 @@ namespace UnityEngine
 {
 	public static class EngineHost
 	{
-		sealed class MainThreadContext : SynchronizationContext
-		{
-			public override void Post(SendOrPostCallback d, object state) { Runtime.mainThread.Enqueue(() => d(state)); WWW.finished.Release(); }
-			public override SynchronizationContext CreateCopy() => this;
-		}
-
 		// Clears the scene and the engine's statics, and sets the data folder (Resources) and the persistent folder (PlayerPrefs).
 		public static void Reset(string dataPath, string persistentDataPath)
 		{
@@ -26,10 +19,8 @@ namespace UnityEngine
 			Time.Reset();
 			Application.dataPath = dataPath ?? "";
 			Application.persistentDataPath = persistentDataPath ?? "";
-			Application.quitRequested = false;
 			PlayerPrefs.Reset();
 			Resources.Reset();
-			SynchronizationContext.SetSynchronizationContext(new MainThreadContext());
 		}
 
 		public static void Tick(float dt)

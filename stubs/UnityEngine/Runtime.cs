@@ -239,10 +239,10 @@ namespace UnityEngine
 		static object Remap(object v, Dictionary<Object, Object> map)
 		{
 			if (v is Object o) return map.TryGetValue(o, out var n) ? n : o;
-			if (v is Array a && !a.GetType().GetElementType().IsPrimitive)
+			if (v is Array a)
 			{
 				var c = (Array)a.Clone();
-				for (int i = 0; i < c.Length; i++) c.SetValue(Remap(c.GetValue(i), map), i);
+				if (!a.GetType().GetElementType().IsPrimitive) for (int i = 0; i < c.Length; i++) c.SetValue(Remap(c.GetValue(i), map), i);
 				return c;
 			}
 			if (v is IList l && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>))

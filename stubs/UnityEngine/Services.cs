@@ -47,8 +47,7 @@ namespace UnityEngine
 		public static string persistentDataPath { get; internal set; } = "";
 		public static RuntimePlatform platform => OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
 		public static event Action quitting;
-		internal static bool quitRequested;
-		public static void Quit() { quitRequested = true; quitting?.Invoke(); }
+		public static void Quit() => quitting?.Invoke();
 
 		// No renderer: the screenshot is a blank PNG of the screen's size. A relative name is
 		// written into the folder of the data path (where the player runs), as on a desktop player.
