@@ -80,9 +80,17 @@ namespace UnityEngine
 			return null;
 		}
 
+		// Input is handled as in a frame of its own: the objects it destroys are gone when it returns.
+		static bool Input(bool result)
+		{
+			Runtime.FlushDestroys();
+			return result;
+		}
+
 		// A tap on the object: pointer down, up and click. False when the object is not active
 		// (nothing there to hit) or nothing takes the click.
-		public static bool Click(string path)
+		public static bool Click(string path) => Input(Tap(path));
+		static bool Tap(string path)
 		{
 			var go = Need(path);
 			if (!go.activeInHierarchy) return false;
@@ -99,15 +107,15 @@ namespace UnityEngine
 			if (!f.Usable) return false;
 			f.text = text;
 			f.onEndEdit.Invoke(f.text);
-			return true;
+			return Input(true);
 		}
 
 		// Clicks the Toggle when it is not already in that state; true when it ends in that state.
 		public static bool Toggle(string path, bool on)
 		{
 			var t = Need<Toggle>(path);
-			if (t.isOn != on) Click(path);
-			return t.isOn == on;
+			if (t.isOn != on) Tap(path);
+			return Input(t.isOn == on);
 		}
 
 		public static bool Select(string path, int index)
@@ -115,7 +123,7 @@ namespace UnityEngine
 			var d = Need<Dropdown>(path);
 			if (!d.Usable || index < 0) return false;
 			d.value = index;
-			return true;
+			return Input(true);
 		}
 
 		// Press on the object, move by (dx, dy) screen pixels, release: begin drag, drag, end drag to their handlers.
@@ -131,7 +139,7 @@ namespace UnityEngine
 			bool dragged = Send<IDragHandler>(go, e, (h, d) => h.OnDrag(d)) != null;
 			bool ended = Send<IEndDragHandler>(go, e, (h, d) => h.OnEndDrag(d)) != null;
 			Send<IPointerUpHandler>(go, e, (h, d) => h.OnPointerUp(d));
-			return began || dragged || ended;
+			return Input(began || dragged || ended);
 		}
 
 		// Presses the OnGUI button with this label in the next frame.
@@ -141,7 +149,7 @@ namespace UnityEngine
 		public static bool Send(string objectName, string method, string text)
 		{
 			foreach (var go in Runtime.AllObjects(true))
-				if (go.name == objectName) { go.SendMessage(method, text, SendMessageOptions.RequireReceiver); return true; }
+				if (go.name == objectName) { go.SendMessage(method, text, SendMessageOptions.RequireReceiver); return Input(true); }
 			Debug.LogError("SendMessage: no object named " + objectName);
 			return false;
 		}

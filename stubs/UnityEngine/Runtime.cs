@@ -324,6 +324,10 @@ namespace UnityEngine
 				if (!mb.destroyed && mb.isActiveAndEnabled && Has(mb, "OnGUI")) Call(mb, "OnGUI");
 			guiRequests.Clear();
 			Resume(true);
+			FlushDestroys();
+		}
+		internal static void FlushDestroys()
+		{
 			while (toDestroy.Count > 0)
 			{
 				var list = toDestroy.ToArray();
