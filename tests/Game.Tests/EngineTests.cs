@@ -119,5 +119,10 @@ public class EngineTests
 		button.transform.parent.gameObject.SetActive(true);
 		Assert.Contains("BtnOk  Button", EngineHost.Tree("UIRoot"));
 		Assert.Contains("Text  Text:\"OK\"", EngineHost.Tree());
+
+		// Input is handled as a frame of its own: what a click destroys is gone when it returns.
+		button.onClick.AddListener(() => Object.Destroy(button.transform.parent.gameObject));
+		EngineHost.Click("UIRoot/Panel/BtnOk");
+		Assert.Null(EngineHost.Find("UIRoot/Panel"));
 	}
 }
