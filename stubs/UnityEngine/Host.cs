@@ -1,11 +1,10 @@
 // Engine stand-in (see Engine.cs): the host entry the player program and the tests share.
-// Everything game-side runs on the thread that calls these methods; work finished on other threads
-// (WWW replies, SynchronizationContext posts) is handed over at the start of the next Tick.
-// A frame (Tick): time advances; queued main-thread work; due Invokes; Start of new scripts;
+// Everything game-side runs on the thread that calls these methods; a WWW reply that arrives on
+// another thread is handed over at the start of the next Tick.
+// A frame (Tick): time advances; queued main-thread work; due delayed Destroys; Start of new scripts;
 // Update; coroutines (null, WaitForSeconds, WWW, nested); LateUpdate; OnGUI; WaitForEndOfFrame; Destroy.
 using System;
 using System.Text;
-using System.Threading;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
@@ -13,12 +12,6 @@ namespace UnityEngine
 {
 	public static class EngineHost
 	{
-		sealed class MainThreadContext : SynchronizationContext
-		{
-			public override void Post(SendOrPostCallback d, object state) { Runtime.mainThread.Enqueue(() => d(state)); WWW.finished.Release(); }
-			public override SynchronizationContext CreateCopy() => this;
-		}
-
 		// Clears the scene and the engine's statics, and sets the data folder (Resources) and the persistent folder (PlayerPrefs).
 		public static void Reset(string dataPath, string persistentDataPath)
 		{
@@ -26,10 +19,8 @@ namespace UnityEngine
 			Time.Reset();
 			Application.dataPath = dataPath ?? "";
 			Application.persistentDataPath = persistentDataPath ?? "";
-			Application.quitRequested = false;
 			PlayerPrefs.Reset();
 			Resources.Reset();
-			SynchronizationContext.SetSynchronizationContext(new MainThreadContext());
 		}
 
 		public static void Tick(float dt)
@@ -89,9 +80,17 @@ namespace UnityEngine
 			return null;
 		}
 
+		// Input is handled as in a frame of its own: the objects it destroys are gone when it returns.
+		static bool Input(bool result)
+		{
+			Runtime.FlushDestroys();
+			return result;
+		}
+
 		// A tap on the object: pointer down, up and click. False when the object is not active
 		// (nothing there to hit) or nothing takes the click.
-		public static bool Click(string path)
+		public static bool Click(string path) => Input(Tap(path));
+		static bool Tap(string path)
 		{
 			var go = Need(path);
 			if (!go.activeInHierarchy) return false;
@@ -108,15 +107,15 @@ namespace UnityEngine
 			if (!f.Usable) return false;
 			f.text = text;
 			f.onEndEdit.Invoke(f.text);
-			return true;
+			return Input(true);
 		}
 
 		// Clicks the Toggle when it is not already in that state; true when it ends in that state.
 		public static bool Toggle(string path, bool on)
 		{
 			var t = Need<Toggle>(path);
-			if (t.isOn != on) Click(path);
-			return t.isOn == on;
+			if (t.isOn != on) Tap(path);
+			return Input(t.isOn == on);
 		}
 
 		public static bool Select(string path, int index)
@@ -124,7 +123,7 @@ namespace UnityEngine
 			var d = Need<Dropdown>(path);
 			if (!d.Usable || index < 0) return false;
 			d.value = index;
-			return true;
+			return Input(true);
 		}
 
 		// Press on the object, move by (dx, dy) screen pixels, release: begin drag, drag, end drag to their handlers.
@@ -140,7 +139,7 @@ namespace UnityEngine
 			bool dragged = Send<IDragHandler>(go, e, (h, d) => h.OnDrag(d)) != null;
 			bool ended = Send<IEndDragHandler>(go, e, (h, d) => h.OnEndDrag(d)) != null;
 			Send<IPointerUpHandler>(go, e, (h, d) => h.OnPointerUp(d));
-			return began || dragged || ended;
+			return Input(began || dragged || ended);
 		}
 
 		// Presses the OnGUI button with this label in the next frame.
@@ -150,7 +149,7 @@ namespace UnityEngine
 		public static bool Send(string objectName, string method, string text)
 		{
 			foreach (var go in Runtime.AllObjects(true))
-				if (go.name == objectName) { go.SendMessage(method, text, SendMessageOptions.RequireReceiver); return true; }
+				if (go.name == objectName) { go.SendMessage(method, text, SendMessageOptions.RequireReceiver); return Input(true); }
 			Debug.LogError("SendMessage: no object named " + objectName);
 			return false;
 		}
