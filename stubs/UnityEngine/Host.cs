@@ -1,11 +1,10 @@
 // Engine stand-in (see Engine.cs): the host entry the player program and the tests share.
-// Everything game-side runs on the thread that calls these methods; work finished on other threads
-// (WWW replies, SynchronizationContext posts) is handed over at the start of the next Tick.
-// A frame (Tick): time advances; queued main-thread work; due Invokes; Start of new scripts;
+// Everything game-side runs on the thread that calls these methods; a WWW reply that arrives on
+// another thread is handed over at the start of the next Tick.
+// A frame (Tick): time advances; queued main-thread work; due delayed Destroys; Start of new scripts;
 // Update; coroutines (null, WaitForSeconds, WWW, nested); LateUpdate; OnGUI; WaitForEndOfFrame; Destroy.
 using System;
 using System.Text;
-using System.Threading;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
@@ -13,12 +12,6 @@ namespace UnityEngine
 {
 	public static class EngineHost
 	{
-		sealed class MainThreadContext : SynchronizationContext
-		{
-			public override void Post(SendOrPostCallback d, object state) { Runtime.mainThread.Enqueue(() => d(state)); WWW.finished.Release(); }
-			public override SynchronizationContext CreateCopy() => this;
-		}
-
 		// Clears the scene and the engine's statics, and sets the data folder (Resources) and the persistent folder (PlayerPrefs).
 		public static void Reset(string dataPath, string persistentDataPath)
 		{
@@ -26,12 +19,8 @@ namespace UnityEngine
 			Time.Reset();
 			Application.dataPath = dataPath ?? "";
 			Application.persistentDataPath = persistentDataPath ?? "";
-			Application.quitRequested = false;
 			PlayerPrefs.Reset();
 			Resources.Reset();
-			EventSystem.current = null;
-			lock (AndroidJavaObject.calls) AndroidJavaObject.calls.Clear();
-			SynchronizationContext.SetSynchronizationContext(new MainThreadContext());
 		}
 
 		public static void Tick(float dt)
@@ -76,46 +65,65 @@ namespace UnityEngine
 		{
 			Vector3 p = go.transform.position;
 			var pos = new Vector2(p.x + Screen.width / 2f, p.y + Screen.height / 2f);
-			return new PointerEventData(EventSystem.current) { position = pos, pressPosition = pos, clickCount = 1, clickTime = Time.unscaledTime, rawPointerPress = go };
+			return new PointerEventData { position = pos, pressPosition = pos };
+		}
+		// As Unity's ExecuteEvents: the event goes to the object, or its nearest parent, with enabled handlers of it.
+		static GameObject Send<T>(GameObject go, PointerEventData e, Action<T, PointerEventData> f) where T : IEventSystemHandler
+		{
+			for (var t = go.transform; t != null; t = t.parent)
+			{
+				var hs = t.gameObject.FindComponents<T>().FindAll(h => !(h is Behaviour b) || b.isActiveAndEnabled);
+				if (hs.Count == 0) continue;
+				foreach (var h in hs) f(h, e);
+				return t.gameObject;
+			}
+			return null;
 		}
 
-		// A tap on the object: pointer down, up and click go to the object or its nearest parent with a handler.
-		// False when the object is not active (nothing there to hit) or nothing handles the click.
-		public static bool Click(string path)
+		// Input is handled as in a frame of its own: the objects it destroys are gone when it returns.
+		static bool Input(bool result)
+		{
+			Runtime.FlushDestroys();
+			return result;
+		}
+
+		// A tap on the object: pointer down, up and click. False when the object is not active
+		// (nothing there to hit) or nothing takes the click.
+		public static bool Click(string path) => Input(Tap(path));
+		static bool Tap(string path)
 		{
 			var go = Need(path);
 			if (!go.activeInHierarchy) return false;
 			var e = Pointer(go);
-			e.pointerPress = ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(go, e, (h, d) => h.OnPointerDown(d));
-			ExecuteEvents.ExecuteHierarchy<IPointerUpHandler>(go, e, (h, d) => h.OnPointerUp(d));
-			return ExecuteEvents.ExecuteHierarchy<IPointerClickHandler>(go, e, (h, d) => h.OnPointerClick(d)) != null;
+			e.pointerPress = Send<IPointerDownHandler>(go, e, (h, d) => h.OnPointerDown(d));
+			Send<IPointerUpHandler>(go, e, (h, d) => h.OnPointerUp(d));
+			return Send<IPointerClickHandler>(go, e, (h, d) => h.OnPointerClick(d)) != null;
 		}
 
-		// Focus the InputField, enter the text, end the edit (onValueChanged, then onEndEdit).
+		// Enters the text into the InputField and ends the edit (onValueChanged, then onEndEdit).
 		public static bool Type(string path, string text)
 		{
 			var f = Need<InputField>(path);
-			if (!f.IsActive() || !f.IsInteractable() || f.readOnly) return false;
-			f.ActivateInputField();
+			if (!f.Usable) return false;
 			f.text = text;
-			f.DeactivateInputField();
-			return true;
+			f.onEndEdit.Invoke(f.text);
+			return Input(true);
 		}
 
 		// Clicks the Toggle when it is not already in that state; true when it ends in that state.
 		public static bool Toggle(string path, bool on)
 		{
 			var t = Need<Toggle>(path);
-			if (t.isOn != on) Click(path);
-			return t.isOn == on;
+			if (t.isOn != on) Tap(path);
+			return Input(t.isOn == on);
 		}
 
 		public static bool Select(string path, int index)
 		{
 			var d = Need<Dropdown>(path);
-			if (!d.IsActive() || !d.IsInteractable() || index < 0 || index >= d.options.Count) return false;
+			if (!d.Usable || index < 0) return false;
 			d.value = index;
-			return true;
+			return Input(true);
 		}
 
 		// Press on the object, move by (dx, dy) screen pixels, release: begin drag, drag, end drag to their handlers.
@@ -124,17 +132,14 @@ namespace UnityEngine
 			var go = Need(path);
 			if (!go.activeInHierarchy) return false;
 			var e = Pointer(go);
-			e.pointerPress = ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(go, e, (h, d) => h.OnPointerDown(d));
-			ExecuteEvents.ExecuteHierarchy<IInitializePotentialDragHandler>(go, e, (h, d) => h.OnInitializePotentialDrag(d));
+			e.pointerPress = Send<IPointerDownHandler>(go, e, (h, d) => h.OnPointerDown(d));
 			e.delta = new Vector2(dx, dy);
 			e.position = e.pressPosition + e.delta;
-			e.dragging = true;
-			e.pointerDrag = ExecuteEvents.ExecuteHierarchy<IBeginDragHandler>(go, e, (h, d) => h.OnBeginDrag(d));
-			var dragged = ExecuteEvents.ExecuteHierarchy<IDragHandler>(go, e, (h, d) => h.OnDrag(d));
-			ExecuteEvents.ExecuteHierarchy<IEndDragHandler>(go, e, (h, d) => h.OnEndDrag(d));
-			e.dragging = false;
-			ExecuteEvents.ExecuteHierarchy<IPointerUpHandler>(go, e, (h, d) => h.OnPointerUp(d));
-			return dragged != null || e.pointerDrag != null;
+			bool began = Send<IBeginDragHandler>(go, e, (h, d) => h.OnBeginDrag(d)) != null;
+			bool dragged = Send<IDragHandler>(go, e, (h, d) => h.OnDrag(d)) != null;
+			bool ended = Send<IEndDragHandler>(go, e, (h, d) => h.OnEndDrag(d)) != null;
+			Send<IPointerUpHandler>(go, e, (h, d) => h.OnPointerUp(d));
+			return Input(began || dragged || ended);
 		}
 
 		// Presses the OnGUI button with this label in the next frame.
@@ -144,7 +149,7 @@ namespace UnityEngine
 		public static bool Send(string objectName, string method, string text)
 		{
 			foreach (var go in Runtime.AllObjects(true))
-				if (go.name == objectName) { go.SendMessage(method, text, SendMessageOptions.RequireReceiver); return true; }
+				if (go.name == objectName) { go.SendMessage(method, text, SendMessageOptions.RequireReceiver); return Input(true); }
 			Debug.LogError("SendMessage: no object named " + objectName);
 			return false;
 		}
@@ -172,9 +177,9 @@ namespace UnityEngine
 				{
 					case Text x: sb.Append("  Text:\"").Append(Esc(x.text)).Append('"'); break;
 					case InputField x: sb.Append("  Input:\"").Append(Esc(x.text)).Append('"'); break;
-					case Toggle x: sb.Append("  Toggle:").Append(x.isOn ? "on" : "off"); if (!x.interactable) sb.Append("(disabled)"); break;
+					case Toggle x: sb.Append("  Toggle:").Append(x.isOn ? "on" : "off").Append(x.interactable ? "" : "(disabled)"); break;
 					case Button x: sb.Append("  Button").Append(x.interactable ? "" : "(disabled)"); break;
-					case Dropdown x: sb.Append("  Dropdown:").Append(x.value).Append(x.value < x.options.Count ? " \"" + Esc(x.options[x.value].text) + "\"" : ""); break;
+					case Dropdown x: sb.Append("  Dropdown:").Append(x.value); break;
 				}
 			}
 			sb.Append('\n');

@@ -96,7 +96,7 @@ public class EngineTests
 		var r = btn.gameObject.AddComponent<Recorder>();
 		r.label = btn.Find("Label").GetComponent<Text>();
 		r.label.text = "OK";
-		var copy = Object.Instantiate(btn.gameObject, root.transform);
+		var copy = Object.Instantiate(btn.gameObject);
 		var cr = copy.GetComponent<Recorder>();
 		Assert.Same(copy.transform.Find("Label").GetComponent<Text>(), cr.label);
 		Assert.Equal("OK", cr.label.text);
@@ -119,5 +119,10 @@ public class EngineTests
 		button.transform.parent.gameObject.SetActive(true);
 		Assert.Contains("BtnOk  Button", EngineHost.Tree("UIRoot"));
 		Assert.Contains("Text  Text:\"OK\"", EngineHost.Tree());
+
+		// Input is handled as a frame of its own: what a click destroys is gone when it returns.
+		button.onClick.AddListener(() => Object.Destroy(button.transform.parent.gameObject));
+		EngineHost.Click("UIRoot/Panel/BtnOk");
+		Assert.Null(EngineHost.Find("UIRoot/Panel"));
 	}
 }
