@@ -1,16 +1,14 @@
 using System;
-using System.Diagnostics;
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Sockets;
-using System.Reflection;
-using System.Threading;
 using GameServer;
 using Protocol.Bussiness;
 using UnityEngine;
 using UnityEngine.UI;
 using usercmd;
 using Xunit;
+using static GameRun;
 
 /// <summary>
 /// The lobby (jobs 5-10): the start logs in and shows LoginPanel; the buttons are clicked by path,
@@ -241,9 +239,7 @@ public class LobbyTests : IDisposable
 	Player Alice()
 	{
 		Player alice = server.AddAccount("alice", "pw");
-		EngineHost.Reset(null, persist);
-		PlayerPrefs.SetString(LoginManager.LOCAL_ACCOUNT, "alice");
-		PlayerPrefs.SetString(LoginManager.LOCAL_PASSWORD, "pw");
+		SavedAccount(persist, "alice", "pw");
 		return alice;
 	}
 
@@ -275,11 +271,6 @@ public class LobbyTests : IDisposable
 		lock (log) return log.ToString().Split(text).Length - 1;
 	}
 
-	static bool Shows(string text)
-	{
-		return EngineHost.Tree().Contains(text);
-	}
-
 	static string Text(string path)
 	{
 		return EngineHost.Find(UI + path).GetComponent<Text>().text;
@@ -291,50 +282,11 @@ public class LobbyTests : IDisposable
 		return go != null && go.activeInHierarchy;
 	}
 
-	/// <summary>A new run of the program: a clean engine and the game statics a process starts with.</summary>
+	/// <summary>A new run of the program that notes the screens it asks for.</summary>
 	void Boot()
 	{
-		EngineHost.Reset(Path.Combine(AppContext.BaseDirectory, "Resources"), persist);
-		TeamSocketManager.Close(false);
-		LoginManager.RemoveAllEventListener();
-		LoginManager.Account = LoginManager.Password = LoginManager.PasswordByServer = LoginManager.Name = string.Empty;
-		Global.isFirstLogin = true;
-		HttpManager.cookies = null;
-		// The listeners of the panels of earlier runs go with their process.
-		Renew(typeof(HttpManager), "_listeners");
-		Renew(typeof(ModuleManager), "_dispatcher");
-		Renew(typeof(ModuleManager), "_modules");
-		object socket = typeof(TeamSocketManager).GetField("_socket", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-		((System.Collections.IDictionary)socket.GetType().GetField("_cmdListeners", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(socket)).Clear();
-		LoginManager.achlistList = new List<uint>();
-		SingletonBase<TeamActivityModel>.Ins.SetData(null);
-		LoginManager.jiangguo.Value = LoginManager.mushRoom.Value = 0;
-		LoginPanel.isShowTeamReAlertWhenLogin = LoginPanel.isShowSurvivalReAlertWhenLogin = true;
-		typeof(LoginPanel).GetField("isShowSignPanelByRedPoint", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, true);
+		NewRun(persist, server);
 		ModuleManager.AddEventListener("show", e => shown.Add((ModuleType)e.EventObj));
-		new GameObject("Main").AddComponent<MainEntry>();
-		Initiator.instance.serverPort = server.HttpPort.ToString();
-		Initiator.instance.cdnUrl = server.CdnUrl;
-		Initiator.instance.PhotoCndUrl = server.PhotoCdnUrl;
-	}
-
-	static void Renew(Type type, string name)
-	{
-		FieldInfo field = type.GetField(name, BindingFlags.Static | BindingFlags.NonPublic);
-		field.SetValue(null, Activator.CreateInstance(field.FieldType));
-	}
-
-	/// <summary>Runs frames until the condition holds, waiting at most 10 s for loopback traffic.</summary>
-	static bool Until(Func<bool> condition)
-	{
-		Stopwatch watch = Stopwatch.StartNew();
-		while (!condition())
-		{
-			if (watch.ElapsedMilliseconds > 10000) return false;
-			EngineHost.RunUntil(condition, 1);
-			if (!condition()) Thread.Sleep(1);
-		}
-		return true;
 	}
 
 	/// <summary>A second player: a raw team server connection speaking the game's codec.</summary>

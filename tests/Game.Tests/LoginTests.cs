@@ -1,12 +1,10 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Threading;
 using GameServer;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 /// <summary>
 /// The start's login (jobs 2-4) against the server stand-in in-process on loopback ports: each
@@ -30,44 +28,12 @@ public class LoginTests : IDisposable
 		if (Directory.Exists(persist)) Directory.Delete(persist, true);
 	}
 
-	/// <summary>A new run of the program: a clean engine and game statics, the settings pointed at the stand-in.</summary>
+	/// <summary>A new run of the program that notes its login.</summary>
 	void Boot()
 	{
-		EngineHost.Reset(Path.Combine(AppContext.BaseDirectory, "Resources"), persist);
-		TeamSocketManager.Close(false);
-		// The statics a new process starts with.
-		LoginManager.RemoveAllEventListener();
-		LoginManager.Account = LoginManager.Password = LoginManager.PasswordByServer = LoginManager.Name = string.Empty;
-		foreach (string name in new[] { "_cookies", "_cdnConfig", "_reserveIP", "_reservePORT" })
-			typeof(LoginManager).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-		typeof(LoginManager).GetField("_reloginTimes", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
-		Global.isFirstLogin = true;
-		HttpManager.cookies = null;
-		HttpManager.ip = HttpManager.port = null;
+		NewRun(persist, server);
 		loggedIn = false;
 		LoginManager.AddEventListener("loginSuccess", e => loggedIn = true);
-		new GameObject("Main").AddComponent<MainEntry>();
-		Initiator.instance.serverPort = server.HttpPort.ToString();
-		Initiator.instance.cdnUrl = server.CdnUrl;
-		Initiator.instance.PhotoCndUrl = server.PhotoCdnUrl;
-	}
-
-	/// <summary>Runs frames until the condition holds, waiting at most 10 s for loopback traffic.</summary>
-	static bool Until(Func<bool> condition)
-	{
-		Stopwatch watch = Stopwatch.StartNew();
-		while (!condition())
-		{
-			if (watch.ElapsedMilliseconds > 10000) return false;
-			EngineHost.RunUntil(condition, 1);
-			if (!condition()) Thread.Sleep(1);
-		}
-		return true;
-	}
-
-	static bool Shows(string text)
-	{
-		return EngineHost.Tree().Contains(text);
 	}
 
 	Player OnlyAccount()
@@ -126,7 +92,7 @@ public class LoginTests : IDisposable
 	[Fact]
 	public void UnknownAccountShowsItsPopupAndTheStartFallsBackToAGuest()
 	{
-		PlayerPrefsFor("nobody", "x");
+		SavedAccount(persist, "nobody", "x");
 		Boot();
 		Assert.True(Until(() => Shows("缓存账号不存在,正在尝试用游客账号登录")));
 		Assert.True(Until(() => loggedIn));
@@ -159,12 +125,5 @@ public class LoginTests : IDisposable
 		Assert.True(Until(() => loggedIn));
 		Assert.Equal(server.ReservePort.ToString(), HttpManager.port);
 		Assert.NotNull(server.TeamConnOf(OnlyAccount()));
-	}
-
-	void PlayerPrefsFor(string account, string password)
-	{
-		EngineHost.Reset(null, persist);
-		PlayerPrefs.SetString(LoginManager.LOCAL_ACCOUNT, account);
-		PlayerPrefs.SetString(LoginManager.LOCAL_PASSWORD, password);
 	}
 }

@@ -13,9 +13,7 @@ public class StartTests
         Console.SetOut(log);
         try
         {
-            EngineHost.Reset(Path.Combine(AppContext.BaseDirectory, "Resources"),
-                Path.Combine(Path.GetTempPath(), "StartTests-" + Guid.NewGuid().ToString("N")));
-            new GameObject("Main").AddComponent<MainEntry>();
+            GameRun.NewRun(Path.Combine(Path.GetTempPath(), "StartTests-" + Guid.NewGuid().ToString("N")));
 
             // Awake has read the settings; a test could point them at its own server here.
             Assert.Same(MainEntry.Instance, EngineHost.Find("Main").GetComponent<MainEntry>());
@@ -36,9 +34,7 @@ public class PopupTests
     [Fact]
     public void AlertButtonsRunTheirCallbacksAndPopItemsGoAfterTheirTime()
     {
-        EngineHost.Reset(Path.Combine(AppContext.BaseDirectory, "Resources"),
-            Path.Combine(Path.GetTempPath(), "PopupTests-" + Guid.NewGuid().ToString("N")));
-        new GameObject("Main").AddComponent<MainEntry>();
+        GameRun.NewRun(Path.Combine(Path.GetTempPath(), "PopupTests-" + Guid.NewGuid().ToString("N")));
         int confirmed = 0, cancelled = 0;
 
         AlertUI.Show("服务器维护中", () => confirmed++, EnumAlertStyle.BLUE_BUYI, () => cancelled++, "登录");

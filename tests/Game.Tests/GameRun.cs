@@ -1,0 +1,77 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using GameServer;
+using UnityEngine;
+
+/// <summary>What the tests share: runs of the program on a persistent folder (PlayerPrefs), and waits for its frames.</summary>
+static class GameRun
+{
+	/// <summary>
+	/// A new run of the program: a clean engine and the game statics a new process starts with, Main with MainEntry,
+	/// and the settings pointed at the in-process server when there is one.
+	/// </summary>
+	public static void NewRun(string persist, Server server = null)
+	{
+		EngineHost.Reset(Path.Combine(AppContext.BaseDirectory, "Resources"), persist);
+		TeamSocketManager.Close(false);
+		LoginManager.RemoveAllEventListener();
+		LoginManager.Account = LoginManager.Password = LoginManager.PasswordByServer = LoginManager.Name = string.Empty;
+		foreach (string name in new[] { "_cookies", "_cdnConfig", "_reserveIP", "_reservePORT" })
+			Field(typeof(LoginManager), name).SetValue(null, null);
+		Field(typeof(LoginManager), "_reloginTimes").SetValue(null, 0);
+		Global.isFirstLogin = true;
+		HttpManager.cookies = null;
+		HttpManager.ip = HttpManager.port = null;
+		// The listeners of the panels of earlier runs go with their process.
+		foreach (FieldInfo field in new[] { Field(typeof(HttpManager), "_listeners"), Field(typeof(ModuleManager), "_dispatcher"), Field(typeof(ModuleManager), "_modules") })
+			field.SetValue(null, Activator.CreateInstance(field.FieldType));
+		object socket = Field(typeof(TeamSocketManager), "_socket").GetValue(null);
+		((IDictionary)socket.GetType().GetField("_cmdListeners", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(socket)).Clear();
+		LoginManager.achlistList = new List<uint>();
+		SingletonBase<TeamActivityModel>.Ins.SetData(null);
+		LoginManager.jiangguo.Value = LoginManager.mushRoom.Value = 0;
+		LoginPanel.isShowTeamReAlertWhenLogin = LoginPanel.isShowSurvivalReAlertWhenLogin = true;
+		Field(typeof(LoginPanel), "isShowSignPanelByRedPoint").SetValue(null, true);
+		new GameObject("Main").AddComponent<MainEntry>();
+		if (server == null) return;
+		Initiator.instance.serverPort = server.HttpPort.ToString();
+		Initiator.instance.cdnUrl = server.CdnUrl;
+		Initiator.instance.PhotoCndUrl = server.PhotoCdnUrl;
+	}
+
+	static FieldInfo Field(Type type, string name)
+	{
+		return type.GetField(name, BindingFlags.Static | BindingFlags.NonPublic);
+	}
+
+	/// <summary>The account an earlier run saved in the persistent folder.</summary>
+	public static void SavedAccount(string persist, string account, string password)
+	{
+		EngineHost.Reset(null, persist);
+		PlayerPrefs.SetString(LoginManager.LOCAL_ACCOUNT, account);
+		PlayerPrefs.SetString(LoginManager.LOCAL_PASSWORD, password);
+	}
+
+	/// <summary>Runs frames until the condition holds, waiting at most 10 s for loopback traffic.</summary>
+	public static bool Until(Func<bool> condition)
+	{
+		Stopwatch watch = Stopwatch.StartNew();
+		while (!condition())
+		{
+			if (watch.ElapsedMilliseconds > 10000) return false;
+			EngineHost.RunUntil(condition, 1);
+			if (!condition()) Thread.Sleep(1);
+		}
+		return true;
+	}
+
+	public static bool Shows(string text)
+	{
+		return EngineHost.Tree().Contains(text);
+	}
+}
