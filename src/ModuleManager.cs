@@ -43,7 +43,7 @@ public class ModuleManager
         }
         if (moduleClass == null || !typeof(AppModule).IsAssignableFrom(moduleClass))
         {
-            Debug.Log("ModuleManager: the screen " + type + " is not part of this program");
+            Debug.Log("ModuleManager: the screen " + type + (className == null ? " is not part of this program" : " is not in this build yet"));
             return null;
         }
         AppModule module;

@@ -168,7 +168,7 @@ public class LobbyTests : IDisposable
 			server.PushRedPoints(alice);
 		}
 		Assert.True(Until(() => Active("ButtonGroup/BtnSign/RedPoint")));
-		Assert.Equal(1, Count("the screen " + ModuleType.SIGN_PANELl + " is not part") + shown.FindAll(t => t == ModuleType.SIGN_PANELl).Count);
+		Assert.Equal(1, Count("the screen " + ModuleType.SIGN_PANELl + " is not") + shown.FindAll(t => t == ModuleType.SIGN_PANELl).Count);
 	}
 
 	[Fact]
@@ -258,7 +258,7 @@ public class LobbyTests : IDisposable
 
 	bool Asked(ModuleType type)
 	{
-		return shown.Contains(type) || Logged("the screen " + type + " is not part");
+		return shown.Contains(type) || Logged("the screen " + type + " is not");
 	}
 
 	bool Logged(string text)
