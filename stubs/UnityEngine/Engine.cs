@@ -203,15 +203,6 @@ namespace UnityEngine
 			if (!gameObject.activeInHierarchy) { Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!"); return null; }
 			return Runtime.Start(this, routine);
 		}
-		public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.Stop(); }
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (var c in Runtime.coroutines.ToArray()) if (c.owner == this && c.root == routine) c.Stop();
-		}
-		public void StopAllCoroutines()
-		{
-			foreach (var c in Runtime.coroutines.ToArray()) if (c.owner == this) c.Stop();
-		}
 	}
 
 	public class Transform : Component, IEnumerable
@@ -310,7 +301,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
-		internal IEnumerator root;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object waitFor;      // what it yielded last
 		internal float resumeAt;

@@ -257,7 +257,7 @@ namespace UnityEngine
 		// ---- coroutines ----
 		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
 		{
-			var c = new Coroutine { owner = owner, root = routine };
+			var c = new Coroutine { owner = owner };
 			c.stack.Push(routine);
 			coroutines.Add(c);
 			Step(c);
