@@ -271,20 +271,13 @@ namespace UnityEngine
 	}
 }
 
+// The game's files name these namespaces in their usings but call none of their members.
 namespace UnityEngine.SceneManagement
 {
-	// The game's scenes are not written: there is one scene, the one the host builds.
-	public static class SceneManager
-	{
-		public static int sceneCount => 1;
-	}
+	public static class SceneManager { }
 }
 
 namespace UnityEngine.Assertions
 {
-	public class AssertionException : Exception { public AssertionException(string message) : base(message) { } }
-	public static class Assert
-	{
-		public static void IsTrue(bool condition, string message = null) { if (!condition) throw new AssertionException(message ?? "Assertion failed: value was False"); }
-	}
+	public static class Assert { }
 }
