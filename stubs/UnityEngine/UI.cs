@@ -120,7 +120,7 @@ namespace UnityEngine.UI
 				if (g != null)
 					foreach (Transform s in transform.parent)
 						if (s != transform && s.gameObject.FindComponent(typeof(Toggle)) is Toggle o && o.isActiveAndEnabled && o.on) others.Add(o);
-				if (!value && g != null && !g.allowSwitchOff && others.Count == 0) return;   // the group keeps one toggle on
+				if (!value && g != null && others.Count == 0) return;   // the group keeps one toggle on
 				on = value;
 				if (value) foreach (var o in others) o.isOn = false;
 				onValueChanged.Invoke(on);
@@ -129,10 +129,7 @@ namespace UnityEngine.UI
 		public void OnPointerClick(PointerEventData e) { if (Usable) isOn = !isOn; }
 	}
 
-	public class ToggleGroup : UIBehaviour
-	{
-		public bool allowSwitchOff;
-	}
+	public class ToggleGroup : UIBehaviour { }
 
 	public class InputField : Selectable
 	{
