@@ -95,7 +95,7 @@ namespace UnityEngine
 			var go = Need(path);
 			if (!go.activeInHierarchy) return false;
 			var e = Pointer(go);
-			e.pointerPress = Send<IPointerDownHandler>(go, e, (h, d) => h.OnPointerDown(d));
+			Send<IPointerDownHandler>(go, e, (h, d) => h.OnPointerDown(d));
 			Send<IPointerUpHandler>(go, e, (h, d) => h.OnPointerUp(d));
 			return Send<IPointerClickHandler>(go, e, (h, d) => h.OnPointerClick(d)) != null;
 		}
@@ -132,9 +132,8 @@ namespace UnityEngine
 			var go = Need(path);
 			if (!go.activeInHierarchy) return false;
 			var e = Pointer(go);
-			e.pointerPress = Send<IPointerDownHandler>(go, e, (h, d) => h.OnPointerDown(d));
-			e.delta = new Vector2(dx, dy);
-			e.position = e.pressPosition + e.delta;
+			Send<IPointerDownHandler>(go, e, (h, d) => h.OnPointerDown(d));
+			e.position = e.pressPosition + new Vector2(dx, dy);
 			bool began = Send<IBeginDragHandler>(go, e, (h, d) => h.OnBeginDrag(d)) != null;
 			bool dragged = Send<IDragHandler>(go, e, (h, d) => h.OnDrag(d)) != null;
 			bool ended = Send<IEndDragHandler>(go, e, (h, d) => h.OnEndDrag(d)) != null;

@@ -53,8 +53,7 @@ namespace UnityEngine.EventSystems
 
 	public class PointerEventData
 	{
-		public Vector2 position, pressPosition, delta;
-		public GameObject pointerPress;
+		public Vector2 position, pressPosition;
 	}
 
 	public class UIBehaviour : MonoBehaviour { }
