@@ -45,8 +45,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original) where T : Object => (T)Runtime.Clone(original);
 	}
 
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
@@ -130,7 +128,7 @@ namespace UnityEngine
 		}
 
 		// Calls the method of that name (with the value, or without arguments) on each script of the object.
-		public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		public void SendMessage(string methodName, object value)
 		{
 			bool found = false;
 			foreach (var c in components.ToArray())
@@ -141,7 +139,7 @@ namespace UnityEngine
 				found = true;
 				Runtime.Call(mb, m, m.GetParameters().Length == 0 ? null : new[] { value });
 			}
-			if (!found && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
+			if (!found) Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
 		}
 
 		// Unity finds active objects by name or path; where the unwritten scene would hold it, it is created blank.

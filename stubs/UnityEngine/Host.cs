@@ -148,7 +148,7 @@ namespace UnityEngine
 		public static bool Send(string objectName, string method, string text)
 		{
 			foreach (var go in Runtime.AllObjects(true))
-				if (go.name == objectName) { go.SendMessage(method, text, SendMessageOptions.RequireReceiver); return Input(true); }
+				if (go.name == objectName) { go.SendMessage(method, text); return Input(true); }
 			Debug.LogError("SendMessage: no object named " + objectName);
 			return false;
 		}
