@@ -86,14 +86,7 @@ namespace UnityEngine
 		public override bool keepWaiting => !done;
 		public string error => err;
 		public byte[] bytes => body;
-		public string text
-		{
-			get
-			{
-				int skip = body.Length >= 3 && body[0] == 0xEF && body[1] == 0xBB && body[2] == 0xBF ? 3 : 0;
-				return Encoding.UTF8.GetString(body, skip, body.Length - skip);
-			}
-		}
+		public string text => new TextAsset(body).text;
 		public Dictionary<string, string> responseHeaders => headersIn;
 		public Texture2D texture
 		{
