@@ -20,7 +20,7 @@ namespace GameServer
 			Player p;
 			if (account == "")
 			{
-				p = NewPlayer(null, ToMd5(NewToken()));
+				p = NewPlayer(null, GeneralUtils.ToMd5(NewToken()));
 			}
 			else
 			{

@@ -187,7 +187,7 @@ namespace GameServer
 		{
 			lock (Sync)
 			{
-				Player p = NewPlayer(account, ToMd5(password));
+				Player p = NewPlayer(account, GeneralUtils.ToMd5(password));
 				p.Guest = false;
 				return p;
 			}
@@ -223,11 +223,6 @@ namespace GameServer
 			err.RetCode = code;
 			err.Params = param;
 			return CmdUtil.Pack(4, err);
-		}
-
-		public static string ToMd5(string text)
-		{
-			return GeneralUtils.ToMd5(text);
 		}
 
 		public static string NewToken()
