@@ -20,13 +20,6 @@ public class ByteArray
         _buf = new byte[64];
     }
 
-    public ByteArray(byte[] bytes)
-    {
-        _buf = new byte[Math.Max(64, bytes.Length)];
-        Buffer.BlockCopy(bytes, 0, _buf, 0, bytes.Length);
-        _length = bytes.Length;
-    }
-
     public int position
     {
         get { return _position; }
@@ -36,26 +29,11 @@ public class ByteArray
     public int length
     {
         get { return _length; }
-        set
-        {
-            Ensure(value);
-            if (value < _length)
-                Array.Clear(_buf, value, _length - value);
-            _length = value;
-            if (_position > _length)
-                _position = _length;
-        }
     }
 
     public int bytesAvailable
     {
         get { return Math.Max(0, _length - _position); }
-    }
-
-    public void Clear()
-    {
-        _length = 0;
-        _position = 0;
     }
 
     public byte[] ToArray()
@@ -105,26 +83,11 @@ public class ByteArray
         Buffer.BlockCopy(bytes, offset, _buf, at, count);
     }
 
-    public void WriteByte(byte value)
-    {
-        _buf[Put(1)] = value;
-    }
-
-    public void WriteBoolean(bool value)
-    {
-        WriteByte(value ? (byte)1 : (byte)0);
-    }
-
     public void WriteUnsignedShort(ushort value)
     {
         int at = Put(2);
         _buf[at] = (byte)(value >> 8);
         _buf[at + 1] = (byte)value;
-    }
-
-    public void WriteShort(short value)
-    {
-        WriteUnsignedShort((ushort)value);
     }
 
     public void WriteUnsignedInt(uint value)
@@ -138,17 +101,6 @@ public class ByteArray
 
     public void WriteSignedInt(int value)
     {
-        WriteUnsignedInt((uint)value);
-    }
-
-    public void WriteInt(int value)
-    {
-        WriteUnsignedInt((uint)value);
-    }
-
-    public void WriteUnsignedLong(ulong value)
-    {
-        WriteUnsignedInt((uint)(value >> 32));
         WriteUnsignedInt((uint)value);
     }
 
@@ -167,14 +119,6 @@ public class ByteArray
         Array.Clear(_buf, at + n, byteLen - n);
     }
 
-    /// <summary>UTF-8 text after an unsigned short byte count.</summary>
-    public void WriteUTF(string value)
-    {
-        byte[] text = Encoding.UTF8.GetBytes(value ?? "");
-        WriteUnsignedShort((ushort)text.Length);
-        WriteBytes(text, 0, text.Length);
-    }
-
     // ---------------- reads ----------------
 
     /// <summary>Reads count bytes (0 = all that are left) from position.</summary>
@@ -187,25 +131,10 @@ public class ByteArray
         return result;
     }
 
-    public byte ReadByte()
-    {
-        return _buf[Take(1)];
-    }
-
-    public bool ReadBoolean()
-    {
-        return ReadByte() != 0;
-    }
-
     public ushort ReadUnsignedShort()
     {
         int at = Take(2);
         return (ushort)((_buf[at] << 8) | _buf[at + 1]);
-    }
-
-    public short ReadShort()
-    {
-        return (short)ReadUnsignedShort();
     }
 
     public uint ReadUnsignedInt()
@@ -217,17 +146,6 @@ public class ByteArray
     public int ReadSignedInt()
     {
         return (int)ReadUnsignedInt();
-    }
-
-    public int ReadInt()
-    {
-        return (int)ReadUnsignedInt();
-    }
-
-    public ulong ReadUnsignedLong()
-    {
-        ulong high = ReadUnsignedInt();
-        return (high << 32) | ReadUnsignedInt();
     }
 
     public float ReadFloat()
@@ -243,12 +161,6 @@ public class ByteArray
         if (end < 0)
             end = at + byteLen;
         return Encoding.UTF8.GetString(_buf, at, end - at);
-    }
-
-    public string ReadUTF()
-    {
-        int len = ReadUnsignedShort();
-        return Encoding.UTF8.GetString(_buf, Take(len), len);
     }
 
     // ---------------- zlib ----------------
