@@ -7,8 +7,6 @@ public class BaseEvent
 
     public string Type;
     public object EventObj;
-    /// <summary>The dispatcher that sent the event.</summary>
-    public EventDispatcher Target;
 
     public BaseEvent(string type, object eventObj = null)
     {

@@ -56,7 +56,6 @@ public class EventDispatcher
         {
             return;
         }
-        evt.Target = this;
         foreach (Action<BaseEvent> listener in list.ToArray())
         {
             if (list.Contains(listener))
