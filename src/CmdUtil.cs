@@ -11,8 +11,6 @@ namespace Protocol.Bussiness
 	/// </summary>
 	public class CmdUtil
 	{
-		public const int HEAD_SIZE = 8;
-
 		/// <summary>Reads the package held in bytes (from its start).</summary>
 		public static ReceivePackage ParseCmd(ByteArray bytes)
 		{

@@ -210,9 +210,7 @@ public class SocketManager
 
 	public static void Connect(string address) { _socket.Connect(address); }
 	public static void Close(bool dispatch = true) { _socket.Close(dispatch); }
-	public static void Send(MsgTypeCmd cmd) { _socket.Send((int)cmd, null); }
 	public static void Send<T>(MsgTypeCmd cmd, T body) { _socket.Send((int)cmd, body); }
-	public static void AddCmdListener(MsgTypeCmd cmd, Action<object> listener) { _socket.AddCmdListener((int)cmd, listener, null); }
 	public static void AddCmdListener<T>(MsgTypeCmd cmd, Action<object> listener) { _socket.AddCmdListener((int)cmd, listener, typeof(T)); }
 	public static void RemoveCmdListener(MsgTypeCmd cmd, Action<object> listener) { _socket.RemoveCmdListener((int)cmd, listener); }
 	public static void AddEventListener(string type, Action<BaseEvent> listener) { _socket.AddEventListener(type, listener); }

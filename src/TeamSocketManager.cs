@@ -14,5 +14,4 @@ public class TeamSocketManager
 	public static void AddCmdListener<T>(TeamCmd cmd, Action<object> listener) { _socket.AddCmdListener((int)cmd, listener, typeof(T)); }
 	public static void RemoveCmdListener(TeamCmd cmd, Action<object> listener) { _socket.RemoveCmdListener((int)cmd, listener); }
 	public static void AddEventListener(string type, Action<BaseEvent> listener) { _socket.AddEventListener(type, listener); }
-	public static void RemoveEventListener(string type, Action<BaseEvent> listener) { _socket.RemoveEventListener(type, listener); }
 }
