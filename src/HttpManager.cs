@@ -45,12 +45,12 @@ public class HttpManager
 			return;
 		}
 		_formCmds.Remove(form);
-		MainEntry.Instance.StartCoroutine(DoRequest(form, cmd, head));
+		MainEntry.Instance.StartCoroutine(DoRequest(form, cmd));
 	}
 
-	private static IEnumerator DoRequest(WWWForm form, MsgType cmd, EnumHTTPHead head)
+	private static IEnumerator DoRequest(WWWForm form, MsgType cmd)
 	{
-		string url = "http://" + ip + ":" + port + "/" + (head == EnumHTTPHead.Message ? "msg" : head.ToString().ToLower());
+		string url = "http://" + ip + ":" + port + "/msg";
 		WWW www = new WWW(url, form.data, cookies ?? new Dictionary<string, string>());
 		yield return www;
 		HttpEvent evt = new HttpEvent(cmd);
@@ -65,8 +65,8 @@ public class HttpManager
 			ReceivePackage pack = CmdUtil.ParseCmd(bytes);
 			if (pack.CmdID == 4)
 			{
-				evt.error = Serializer.Deserialize<RetErrorMsg>(pack.BodyStream);
-				Debug.Log("http " + cmd + " error code:" + evt.error.RetCode + " para:" + evt.error.Params);
+				RetErrorMsg error = Serializer.Deserialize<RetErrorMsg>(pack.BodyStream);
+				Debug.Log("http " + cmd + " error code:" + error.RetCode + " para:" + error.Params);
 			}
 			else
 			{
@@ -107,16 +107,13 @@ public class HttpManager
 	}
 }
 
-/// <summary>An HTTP reply for one MsgType: its protobuf body, or the server's error.</summary>
+/// <summary>An HTTP reply for one MsgType: its protobuf body, none when the request failed or the server answered an error.</summary>
 public class HttpEvent : BaseEvent
 {
-	public MsgType cmd;
 	public byte[] body;
-	public RetErrorMsg error;
 
 	public HttpEvent(MsgType cmd) : base(cmd.ToString())
 	{
-		this.cmd = cmd;
 	}
 
 	public bool HasBody()
