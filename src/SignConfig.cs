@@ -23,7 +23,6 @@ public class SignConfig : SingletonBase<SignConfig>
             conf.rewardCount = int.Parse(item.Attributes["rewardCount"].Value);
             conf.isDay7 = conf.day == 7;
             conf.isDay14 = conf.day == 14;
-            conf.isDay28 = conf.day == 28;
             XmlAttribute bonus = item.Attributes["bonus"];
             if (bonus != null)
             {
@@ -56,7 +55,6 @@ public class DayRewardConf
     public int rewardCount;
     public bool isDay7;
     public bool isDay14;
-    public bool isDay28;
     /// <summary>The continuous sign-in reward of days 7, 14 and 28.</summary>
     public List<int> rewardIdList = new List<int>();
     public List<int> rewardCountList = new List<int>();
