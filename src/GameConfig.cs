@@ -79,11 +79,10 @@ public class BattleDef
 }
 
 /// <summary>
-/// Kinds of battle map (game.xml's mapType).
+/// Kinds of battle map (game.xml's mapType; 1 is a land map).
 /// </summary>
 public class MapType
 {
-    public const uint LAND = 1;
     public const uint MIX = 2;
     public const uint SKY = 3;
     public const uint SPACE_SURVIVAL = 4;
