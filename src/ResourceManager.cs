@@ -15,16 +15,10 @@ public static class ResourceManager
     }
 
     /// <summary>
-    /// Loads every bundle of the list, then calls onComplete. The assets are local here, so the
-    /// list is loaded at once.
+    /// Calls onComplete: there are no bundles here, the assets are local and load when asked.
     /// </summary>
     public static void Preload(List<string> list, Action onComplete)
     {
-        foreach (string name in list)
-        {
-            string path = name.EndsWith(".assetbundle") ? name.Substring(0, name.Length - ".assetbundle".Length) : name;
-            Load(path);
-        }
         if (onComplete != null)
         {
             onComplete();
