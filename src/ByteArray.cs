@@ -46,17 +46,23 @@ public class ByteArray
     private void Ensure(int size)
     {
         if (size <= _buf.Length)
+        {
             return;
+        }
         int cap = _buf.Length;
         while (cap < size)
+        {
             cap *= 2;
+        }
         Array.Resize(ref _buf, cap);
     }
 
     private int Take(int count)
     {
         if (_position + count > _length)
+        {
             throw new EndOfStreamException("ByteArray: reading " + count + " bytes at " + _position + " of " + _length);
+        }
         int at = _position;
         _position += count;
         return at;
@@ -68,7 +74,9 @@ public class ByteArray
         int at = _position;
         _position += count;
         if (_position > _length)
+        {
             _length = _position;
+        }
         return at;
     }
 
@@ -78,7 +86,9 @@ public class ByteArray
     public void WriteBytes(byte[] bytes, int offset = 0, int count = 0)
     {
         if (count <= 0)
+        {
             count = bytes.Length - offset;
+        }
         int at = Put(count);
         Buffer.BlockCopy(bytes, offset, _buf, at, count);
     }
@@ -125,7 +135,9 @@ public class ByteArray
     public byte[] ReadBytes(int count = 0)
     {
         if (count <= 0)
+        {
             count = bytesAvailable;
+        }
         byte[] result = new byte[count];
         Buffer.BlockCopy(_buf, Take(count), result, 0, count);
         return result;
@@ -159,7 +171,9 @@ public class ByteArray
         int at = Take(byteLen);
         int end = Array.IndexOf(_buf, (byte)0, at, byteLen);
         if (end < 0)
+        {
             end = at + byteLen;
+        }
         return Encoding.UTF8.GetString(_buf, at, end - at);
     }
 
@@ -170,7 +184,9 @@ public class ByteArray
     {
         MemoryStream output = new MemoryStream();
         using (ZLibStream z = new ZLibStream(output, CompressionLevel.Optimal, true))
+        {
             z.Write(_buf, 0, _length);
+        }
         SetContent(output.ToArray());
         _position = _length;
     }
@@ -180,7 +196,9 @@ public class ByteArray
     {
         MemoryStream output = new MemoryStream();
         using (ZLibStream z = new ZLibStream(new MemoryStream(_buf, 0, _length), CompressionMode.Decompress))
+        {
             z.CopyTo(output);
+        }
         SetContent(output.ToArray());
         _position = 0;
     }
