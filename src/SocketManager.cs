@@ -208,11 +208,38 @@ public class SocketManager
 {
 	private static NetSocket _socket = new NetSocket();
 
-	public static void Connect(string address) { _socket.Connect(address); }
-	public static void Close(bool dispatch = true) { _socket.Close(dispatch); }
-	public static void Send<T>(MsgTypeCmd cmd, T body) { _socket.Send((int)cmd, body); }
-	public static void AddCmdListener<T>(MsgTypeCmd cmd, Action<object> listener) { _socket.AddCmdListener((int)cmd, listener, typeof(T)); }
-	public static void RemoveCmdListener(MsgTypeCmd cmd, Action<object> listener) { _socket.RemoveCmdListener((int)cmd, listener); }
-	public static void AddEventListener(string type, Action<BaseEvent> listener) { _socket.AddEventListener(type, listener); }
-	public static void RemoveEventListener(string type, Action<BaseEvent> listener) { _socket.RemoveEventListener(type, listener); }
+	public static void Connect(string address)
+	{
+		_socket.Connect(address);
+	}
+
+	public static void Close(bool dispatch = true)
+	{
+		_socket.Close(dispatch);
+	}
+
+	public static void Send<T>(MsgTypeCmd cmd, T body)
+	{
+		_socket.Send((int)cmd, body);
+	}
+
+	public static void AddCmdListener<T>(MsgTypeCmd cmd, Action<object> listener)
+	{
+		_socket.AddCmdListener((int)cmd, listener, typeof(T));
+	}
+
+	public static void RemoveCmdListener(MsgTypeCmd cmd, Action<object> listener)
+	{
+		_socket.RemoveCmdListener((int)cmd, listener);
+	}
+
+	public static void AddEventListener(string type, Action<BaseEvent> listener)
+	{
+		_socket.AddEventListener(type, listener);
+	}
+
+	public static void RemoveEventListener(string type, Action<BaseEvent> listener)
+	{
+		_socket.RemoveEventListener(type, listener);
+	}
 }
