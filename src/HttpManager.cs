@@ -26,7 +26,7 @@ public class HttpManager
 	public static string port;
 
 	private static Dictionary<WWWForm, MsgType> _formCmds = new Dictionary<WWWForm, MsgType>();
-	private static Dictionary<MsgType, List<Action<BaseEvent>>> _listeners = new Dictionary<MsgType, List<Action<BaseEvent>>>();
+	private static EventDispatcher _listeners = new EventDispatcher();	// by cmd: an HttpEvent's type is its MsgType's name
 
 	public static WWWForm CreateWWWForm(MsgType cmd)
 	{
@@ -73,37 +73,17 @@ public class HttpManager
 				evt.body = pack.Body;
 			}
 		}
-		List<Action<BaseEvent>> list;
-		if (_listeners.TryGetValue(cmd, out list))
-		{
-			foreach (Action<BaseEvent> listener in list.ToArray())
-			{
-				listener(evt);
-			}
-		}
+		_listeners.DispatchEventInstance(evt);
 	}
 
 	public static void AddCmdListener(MsgType cmd, Action<BaseEvent> listener)
 	{
-		List<Action<BaseEvent>> list;
-		if (!_listeners.TryGetValue(cmd, out list))
-		{
-			list = new List<Action<BaseEvent>>();
-			_listeners[cmd] = list;
-		}
-		if (!list.Contains(listener))
-		{
-			list.Add(listener);
-		}
+		_listeners.AddEventListener(cmd.ToString(), listener);
 	}
 
 	public static void RemoveCmdListener(MsgType cmd, Action<BaseEvent> listener)
 	{
-		List<Action<BaseEvent>> list;
-		if (_listeners.TryGetValue(cmd, out list))
-		{
-			list.Remove(listener);
-		}
+		_listeners.RemoveEventListener(cmd.ToString(), listener);
 	}
 }
 
