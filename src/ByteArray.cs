@@ -20,13 +20,6 @@ public class ByteArray
         _buf = new byte[64];
     }
 
-    public ByteArray(byte[] bytes)
-    {
-        _buf = new byte[Math.Max(64, bytes.Length)];
-        Buffer.BlockCopy(bytes, 0, _buf, 0, bytes.Length);
-        _length = bytes.Length;
-    }
-
     public int position
     {
         get { return _position; }
@@ -36,26 +29,11 @@ public class ByteArray
     public int length
     {
         get { return _length; }
-        set
-        {
-            Ensure(value);
-            if (value < _length)
-                Array.Clear(_buf, value, _length - value);
-            _length = value;
-            if (_position > _length)
-                _position = _length;
-        }
     }
 
     public int bytesAvailable
     {
         get { return Math.Max(0, _length - _position); }
-    }
-
-    public void Clear()
-    {
-        _length = 0;
-        _position = 0;
     }
 
     public byte[] ToArray()
@@ -68,17 +46,23 @@ public class ByteArray
     private void Ensure(int size)
     {
         if (size <= _buf.Length)
+        {
             return;
+        }
         int cap = _buf.Length;
         while (cap < size)
+        {
             cap *= 2;
+        }
         Array.Resize(ref _buf, cap);
     }
 
     private int Take(int count)
     {
         if (_position + count > _length)
+        {
             throw new EndOfStreamException("ByteArray: reading " + count + " bytes at " + _position + " of " + _length);
+        }
         int at = _position;
         _position += count;
         return at;
@@ -90,7 +74,9 @@ public class ByteArray
         int at = _position;
         _position += count;
         if (_position > _length)
+        {
             _length = _position;
+        }
         return at;
     }
 
@@ -100,19 +86,11 @@ public class ByteArray
     public void WriteBytes(byte[] bytes, int offset = 0, int count = 0)
     {
         if (count <= 0)
+        {
             count = bytes.Length - offset;
+        }
         int at = Put(count);
         Buffer.BlockCopy(bytes, offset, _buf, at, count);
-    }
-
-    public void WriteByte(byte value)
-    {
-        _buf[Put(1)] = value;
-    }
-
-    public void WriteBoolean(bool value)
-    {
-        WriteByte(value ? (byte)1 : (byte)0);
     }
 
     public void WriteUnsignedShort(ushort value)
@@ -120,11 +98,6 @@ public class ByteArray
         int at = Put(2);
         _buf[at] = (byte)(value >> 8);
         _buf[at + 1] = (byte)value;
-    }
-
-    public void WriteShort(short value)
-    {
-        WriteUnsignedShort((ushort)value);
     }
 
     public void WriteUnsignedInt(uint value)
@@ -138,17 +111,6 @@ public class ByteArray
 
     public void WriteSignedInt(int value)
     {
-        WriteUnsignedInt((uint)value);
-    }
-
-    public void WriteInt(int value)
-    {
-        WriteUnsignedInt((uint)value);
-    }
-
-    public void WriteUnsignedLong(ulong value)
-    {
-        WriteUnsignedInt((uint)(value >> 32));
         WriteUnsignedInt((uint)value);
     }
 
@@ -167,45 +129,24 @@ public class ByteArray
         Array.Clear(_buf, at + n, byteLen - n);
     }
 
-    /// <summary>UTF-8 text after an unsigned short byte count.</summary>
-    public void WriteUTF(string value)
-    {
-        byte[] text = Encoding.UTF8.GetBytes(value ?? "");
-        WriteUnsignedShort((ushort)text.Length);
-        WriteBytes(text, 0, text.Length);
-    }
-
     // ---------------- reads ----------------
 
     /// <summary>Reads count bytes (0 = all that are left) from position.</summary>
     public byte[] ReadBytes(int count = 0)
     {
         if (count <= 0)
+        {
             count = bytesAvailable;
+        }
         byte[] result = new byte[count];
         Buffer.BlockCopy(_buf, Take(count), result, 0, count);
         return result;
-    }
-
-    public byte ReadByte()
-    {
-        return _buf[Take(1)];
-    }
-
-    public bool ReadBoolean()
-    {
-        return ReadByte() != 0;
     }
 
     public ushort ReadUnsignedShort()
     {
         int at = Take(2);
         return (ushort)((_buf[at] << 8) | _buf[at + 1]);
-    }
-
-    public short ReadShort()
-    {
-        return (short)ReadUnsignedShort();
     }
 
     public uint ReadUnsignedInt()
@@ -219,17 +160,6 @@ public class ByteArray
         return (int)ReadUnsignedInt();
     }
 
-    public int ReadInt()
-    {
-        return (int)ReadUnsignedInt();
-    }
-
-    public ulong ReadUnsignedLong()
-    {
-        ulong high = ReadUnsignedInt();
-        return (high << 32) | ReadUnsignedInt();
-    }
-
     public float ReadFloat()
     {
         return BitConverter.UInt32BitsToSingle(ReadUnsignedInt());
@@ -241,14 +171,10 @@ public class ByteArray
         int at = Take(byteLen);
         int end = Array.IndexOf(_buf, (byte)0, at, byteLen);
         if (end < 0)
+        {
             end = at + byteLen;
+        }
         return Encoding.UTF8.GetString(_buf, at, end - at);
-    }
-
-    public string ReadUTF()
-    {
-        int len = ReadUnsignedShort();
-        return Encoding.UTF8.GetString(_buf, Take(len), len);
     }
 
     // ---------------- zlib ----------------
@@ -258,7 +184,9 @@ public class ByteArray
     {
         MemoryStream output = new MemoryStream();
         using (ZLibStream z = new ZLibStream(output, CompressionLevel.Optimal, true))
+        {
             z.Write(_buf, 0, _length);
+        }
         SetContent(output.ToArray());
         _position = _length;
     }
@@ -268,7 +196,9 @@ public class ByteArray
     {
         MemoryStream output = new MemoryStream();
         using (ZLibStream z = new ZLibStream(new MemoryStream(_buf, 0, _length), CompressionMode.Decompress))
+        {
             z.CopyTo(output);
+        }
         SetContent(output.ToArray());
         _position = 0;
     }

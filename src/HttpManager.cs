@@ -26,7 +26,7 @@ public class HttpManager
 	public static string port;
 
 	private static Dictionary<WWWForm, MsgType> _formCmds = new Dictionary<WWWForm, MsgType>();
-	private static Dictionary<MsgType, List<Action<BaseEvent>>> _listeners = new Dictionary<MsgType, List<Action<BaseEvent>>>();
+	private static EventDispatcher _listeners = new EventDispatcher();	// by cmd: an HttpEvent's type is its MsgType's name
 
 	public static WWWForm CreateWWWForm(MsgType cmd)
 	{
@@ -45,12 +45,12 @@ public class HttpManager
 			return;
 		}
 		_formCmds.Remove(form);
-		MainEntry.Instance.StartCoroutine(DoRequest(form, cmd, head));
+		MainEntry.Instance.StartCoroutine(DoRequest(form, cmd));
 	}
 
-	private static IEnumerator DoRequest(WWWForm form, MsgType cmd, EnumHTTPHead head)
+	private static IEnumerator DoRequest(WWWForm form, MsgType cmd)
 	{
-		string url = "http://" + ip + ":" + port + "/" + (head == EnumHTTPHead.Message ? "msg" : head.ToString().ToLower());
+		string url = "http://" + ip + ":" + port + "/msg";
 		WWW www = new WWW(url, form.data, cookies ?? new Dictionary<string, string>());
 		yield return www;
 		HttpEvent evt = new HttpEvent(cmd);
@@ -65,58 +65,35 @@ public class HttpManager
 			ReceivePackage pack = CmdUtil.ParseCmd(bytes);
 			if (pack.CmdID == 4)
 			{
-				evt.error = Serializer.Deserialize<RetErrorMsg>(pack.BodyStream);
-				Debug.Log("http " + cmd + " error code:" + evt.error.RetCode + " para:" + evt.error.Params);
+				RetErrorMsg error = Serializer.Deserialize<RetErrorMsg>(pack.BodyStream);
+				Debug.Log("http " + cmd + " error code:" + error.RetCode + " para:" + error.Params);
 			}
 			else
 			{
 				evt.body = pack.Body;
 			}
 		}
-		List<Action<BaseEvent>> list;
-		if (_listeners.TryGetValue(cmd, out list))
-		{
-			foreach (Action<BaseEvent> listener in list.ToArray())
-			{
-				listener(evt);
-			}
-		}
+		_listeners.DispatchEventInstance(evt);
 	}
 
 	public static void AddCmdListener(MsgType cmd, Action<BaseEvent> listener)
 	{
-		List<Action<BaseEvent>> list;
-		if (!_listeners.TryGetValue(cmd, out list))
-		{
-			list = new List<Action<BaseEvent>>();
-			_listeners[cmd] = list;
-		}
-		if (!list.Contains(listener))
-		{
-			list.Add(listener);
-		}
+		_listeners.AddEventListener(cmd.ToString(), listener);
 	}
 
 	public static void RemoveCmdListener(MsgType cmd, Action<BaseEvent> listener)
 	{
-		List<Action<BaseEvent>> list;
-		if (_listeners.TryGetValue(cmd, out list))
-		{
-			list.Remove(listener);
-		}
+		_listeners.RemoveEventListener(cmd.ToString(), listener);
 	}
 }
 
-/// <summary>An HTTP reply for one MsgType: its protobuf body, or the server's error.</summary>
+/// <summary>An HTTP reply for one MsgType: its protobuf body, none when the request failed or the server answered an error.</summary>
 public class HttpEvent : BaseEvent
 {
-	public MsgType cmd;
 	public byte[] body;
-	public RetErrorMsg error;
 
 	public HttpEvent(MsgType cmd) : base(cmd.ToString())
 	{
-		this.cmd = cmd;
 	}
 
 	public bool HasBody()
