@@ -43,19 +43,21 @@ namespace UnityEngine
 		}
 
 		// The object at a hierarchy path from the root ("UIRoot/LoginPanel/BtnShop"), inactive ones too; null if absent.
+		// A part "name[n]" is the n-th child of that name, from 0 (same-named clones: "pagePanel/decoration(Clone)[1]").
 		public static GameObject Find(string path)
 		{
 			if (string.IsNullOrEmpty(path)) return null;
 			var parts = path.Trim('/').Split('/');
-			Transform t = null;
-			foreach (var r in Runtime.roots) if (r.name == parts[0]) { t = r; break; }
-			for (int i = 1; i < parts.Length && t != null; i++)
-			{
-				Transform next = null;
-				foreach (var c in t.children) if (c.name == parts[i]) { next = c; break; }
-				t = next;
-			}
+			Transform t = Nth(Runtime.roots, parts[0]);
+			for (int i = 1; i < parts.Length && t != null; i++) t = Nth(t.children, parts[i]);
 			return t?.gameObject;
+		}
+		static Transform Nth(System.Collections.Generic.List<Transform> list, string part)
+		{
+			int n = 0, open = part.LastIndexOf('[');
+			if (part.EndsWith("]") && open > 0 && int.TryParse(part.Substring(open + 1, part.Length - open - 2), out n)) part = part.Substring(0, open);
+			foreach (var c in list) if (c.name == part && n-- == 0) return c;
+			return null;
 		}
 		static GameObject Need(string path) => Find(path) ?? throw new ArgumentException("No object at " + path);
 		static T Need<T>(string path) where T : Component =>
