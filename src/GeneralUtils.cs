@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -13,5 +15,14 @@ public class GeneralUtils
 			sb.Append(hash[i].ToString("x2"));
 		}
 		return sb.ToString();
+	}
+
+	/// <summary>Calls action with each element of list and its index.</summary>
+	public static void ForEach<T>(List<T> list, Action<T, int> action)
+	{
+		for (int i = 0; i < list.Count; i++)
+		{
+			action(list[i], i);
+		}
 	}
 }

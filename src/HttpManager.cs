@@ -101,8 +101,13 @@ public class HttpEvent : BaseEvent
 		return body != null;
 	}
 
+	/// <summary>The body as T; default (null) when there is none.</summary>
 	public T GetData<T>()
 	{
+		if (body == null)
+		{
+			return default(T);
+		}
 		return Serializer.Deserialize<T>(new MemoryStream(body));
 	}
 }

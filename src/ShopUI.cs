@@ -95,6 +95,7 @@ public class ShopUI : AppModule
         });
 
         _pagePanel = _mainPanel.FindChild("pagePanel");
+        _pagePanel.gameObject.AddComponent<ToggleGroup>();  // the prefab's group: one page tab on at a time
         _scrollRect = _mainPanel.FindChild("Scroll View").GetComponent<ScrollRect>();
         _pageDecoraton = _pagePanel.FindChild("decoration").GetComponent<Toggle>();
         // The decoration toggle is only a template; each page tab is cloned from it and the

@@ -195,6 +195,8 @@ namespace UnityEngine
 	{
 		[NonSerialized] internal bool awoken, started;
 
+		public static void print(object message) => Debug.Log(message);
+
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			if (routine == null) return null;
