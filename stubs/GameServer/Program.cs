@@ -24,7 +24,7 @@ namespace GameServer
 					else if (w[0] == "whitelist" && w.Length > 1) s.WhiteList.Add(w[1]);
 					else if (w[0] == "login" && w.Length > 1) s.LoginDown = w[1] == "down";
 					else if (w[0] == "account" && w.Length > 2) s.AddAccount(w[1], w[2]);
-					else if (w[0] == "money" && w.Length > 3 && s.Accounts.ContainsKey(w[1])) { s.Accounts[w[1]].MushRoom = uint.Parse(w[2]); s.Accounts[w[1]].JiangGuo = uint.Parse(w[3]); }
+					else if (w[0] == "money" && w.Length > 3 && s.Accounts.ContainsKey(w[1]) && uint.TryParse(w[2], out uint m) && uint.TryParse(w[3], out uint c)) { s.Accounts[w[1]].MushRoom = m; s.Accounts[w[1]].JiangGuo = c; }
 					else { Console.WriteLine("unknown command: " + line); continue; }
 				}
 				Console.WriteLine("ok");
