@@ -38,5 +38,6 @@ namespace usercmd
 		SetIcon = 129,
 		FansNumRankList = 130,
 		AddReport = 131,
+		VehicleList = 160,	// the player's vehicles (no fields)
 	}
 }

@@ -26,5 +26,11 @@ namespace Gamelogic.Extensions
 				if (OnValueChange != null) OnValueChange();
 			}
 		}
+
+		/// <summary>Sets the value without raising OnValueChange.</summary>
+		public void SetSilently(T value)
+		{
+			_value = value;
+		}
 	}
 }
