@@ -89,17 +89,17 @@ namespace UnityEngine
 			return result;
 		}
 
-		// A tap on the object: pointer down, up and click. False when the object is not active
-		// (nothing there to hit) or nothing takes the click.
+		// A tap on the object: pointer down, up and click, in one instant. False when the object is not
+		// active (nothing there to hit) or nothing takes the press or the click.
 		public static bool Click(string path) => Input(Tap(path));
 		static bool Tap(string path)
 		{
 			var go = Need(path);
 			if (!go.activeInHierarchy) return false;
 			var e = Pointer(go);
-			Send<IPointerDownHandler>(go, e, (h, d) => h.OnPointerDown(d));
-			Send<IPointerUpHandler>(go, e, (h, d) => h.OnPointerUp(d));
-			return Send<IPointerClickHandler>(go, e, (h, d) => h.OnPointerClick(d)) != null;
+			bool down = Send<IPointerDownHandler>(go, e, (h, d) => h.OnPointerDown(d)) != null;
+			bool up = Send<IPointerUpHandler>(go, e, (h, d) => h.OnPointerUp(d)) != null;
+			return Send<IPointerClickHandler>(go, e, (h, d) => h.OnPointerClick(d)) != null || down || up;
 		}
 
 		// Enters the text into the InputField and ends the edit (onValueChanged, then onEndEdit).
@@ -128,19 +128,23 @@ namespace UnityEngine
 			return Input(true);
 		}
 
-		// Press on the object, move by (dx, dy) screen pixels, release: begin drag, drag, end drag to their handlers.
+		// Press on the object, move by (dx, dy) screen pixels, hold there for HoldFrames frames (about 0.2 s:
+		// a finger's drag is no tap, and "drag <path> 0 0" holds a button), release: pointer down, begin
+		// drag, drag, end drag and pointer up to their handlers. False when nothing takes any of them.
+		const int HoldFrames = 6;
 		public static bool Drag(string path, float dx, float dy)
 		{
 			var go = Need(path);
 			if (!go.activeInHierarchy) return false;
 			var e = Pointer(go);
-			Send<IPointerDownHandler>(go, e, (h, d) => h.OnPointerDown(d));
+			bool down = Send<IPointerDownHandler>(go, e, (h, d) => h.OnPointerDown(d)) != null;
 			e.position = e.pressPosition + new Vector2(dx, dy);
 			bool began = Send<IBeginDragHandler>(go, e, (h, d) => h.OnBeginDrag(d)) != null;
 			bool dragged = Send<IDragHandler>(go, e, (h, d) => h.OnDrag(d)) != null;
+			for (int i = 0; i < HoldFrames; i++) Tick(1 / 30f);
 			bool ended = Send<IEndDragHandler>(go, e, (h, d) => h.OnEndDrag(d)) != null;
-			Send<IPointerUpHandler>(go, e, (h, d) => h.OnPointerUp(d));
-			return Input(began || dragged || ended);
+			bool up = Send<IPointerUpHandler>(go, e, (h, d) => h.OnPointerUp(d)) != null;
+			return Input(down || began || dragged || ended || up);
 		}
 
 		// Presses the OnGUI button with this label in the next frame.

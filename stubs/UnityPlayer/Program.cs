@@ -7,7 +7,7 @@
 //   type <path> <text>          enter text into an InputField
 //   toggle <path> on|off        set a Toggle by clicking it
 //   select <path> <index>       choose a Dropdown option
-//   drag <path> <dx> <dy>       drag from the object by (dx, dy) pixels
+//   drag <path> <dx> <dy>       drag from the object by (dx, dy) pixels, held about 0.2 s (0 0 holds a button)
 //   gui <label>                 press an OnGUI button
 //   send <object> <method> <text>   a native message (as Android's UnitySendMessage)
 //   wait <seconds>              let the game run that long before the next command
