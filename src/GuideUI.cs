@@ -62,6 +62,8 @@ public class GuideUI : IGuideModule
     {
         SetTimeout.Clear(ChangeStage);
         SetTimeout.Clear(ShowExpBar);
+        // The HUD (stick, buttons, bars) goes with the tutorial instead of staying over the lobby.
+        GameObject.Destroy(_mainUI.gameObject);
     }
 
     public void Next()
