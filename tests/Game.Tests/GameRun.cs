@@ -49,12 +49,13 @@ static class GameRun
 		return type.GetField(name, BindingFlags.Static | BindingFlags.NonPublic);
 	}
 
-	/// <summary>The account an earlier run saved in the persistent folder.</summary>
+	/// <summary>The account an earlier run saved in the persistent folder, a run that played the tutorial (so login shows the lobby).</summary>
 	public static void SavedAccount(string persist, string account, string password)
 	{
 		EngineHost.Reset(null, persist);
 		PlayerPrefs.SetString(LoginManager.LOCAL_ACCOUNT, account);
 		PlayerPrefs.SetString(LoginManager.LOCAL_PASSWORD, password);
+		PlayerPrefs.SetInt(LoginPanel.ALREADY_PLAYED, 1);
 	}
 
 	/// <summary>Runs frames until the condition holds, waiting at most 10 s for loopback traffic.</summary>
