@@ -13,7 +13,7 @@ public class ShareSDKCenterPlugins : SingletonBase<ShareSDKCenterPlugins>
     /// <summary>
     /// App官网地址
     /// </summary>
-    static string OFFICIAL_URL = "http://www.game-site.example/";
+    public static string OFFICIAL_URL = "http://www.game-site.example/";
     public void ShareImage(string imagePath)
     {
         Debug.Log("Share imagePath, " + imagePath);

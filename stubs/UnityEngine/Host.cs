@@ -21,6 +21,7 @@ namespace UnityEngine
 			Application.persistentDataPath = persistentDataPath ?? "";
 			PlayerPrefs.Reset();
 			Resources.Reset();
+			GUIUtility.systemCopyBuffer = "";
 		}
 
 		public static void Tick(float dt)

@@ -168,9 +168,11 @@ namespace UnityEngine
 		public int height { get; protected set; }
 	}
 
-	// No pixels are drawn here: a texture has a size, takes it from a PNG or JPEG, and writes a blank PNG.
+	// A texture has a size, takes it from a PNG or JPEG (the size only: no pixels are decoded), keeps
+	// the pixels set on it (row 0 at the bottom, as Unity) and writes them as a PNG; one never drawn is blank.
 	public class Texture2D : Texture
 	{
+		Color[] pixels;
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = Math.Max(1, width); this.height = Math.Max(1, height); }
 		public bool LoadImage(byte[] data)
@@ -192,16 +194,33 @@ namespace UnityEngine
 				}
 			}
 			if (w <= 0 || h <= 0) return false;
-			width = w; height = h;
+			width = w; height = h; pixels = null;
 			return true;
 		}
-		internal byte[] EncodeToPNG()
+		public void SetPixels(Color[] colors)
+		{
+			if (colors.Length != width * height) throw new ArgumentException("SetPixels: " + colors.Length + " colors for a " + width + "x" + height + " texture");
+			pixels = (Color[])colors.Clone();
+		}
+		// Outside the texture the edge pixel is read (clamped).
+		public Color GetPixel(int x, int y) => pixels == null ? default : pixels[Math.Clamp(y, 0, height - 1) * width + Math.Clamp(x, 0, width - 1)];
+		// No GPU here: the pixels set are already what the texture shows.
+		public void Apply() { }
+		public byte[] EncodeToPNG()
 		{
 			var z = new MemoryStream();
 			using (var zs = new System.IO.Compression.ZLibStream(z, System.IO.Compression.CompressionLevel.Fastest, true))
 			{
 				var row = new byte[1 + width * 4];
-				for (int y = 0; y < height; y++) zs.Write(row);
+				for (int y = height - 1; y >= 0; y--)	// PNG rows run from the top
+				{
+					for (int x = 0; x < width && pixels != null; x++)
+					{
+						Color c = pixels[y * width + x];
+						row[1 + x * 4] = Byte(c.r); row[2 + x * 4] = Byte(c.g); row[3 + x * 4] = Byte(c.b); row[4 + x * 4] = Byte(c.a);
+					}
+					zs.Write(row);
+				}
 			}
 			var png = new MemoryStream();
 			png.Write(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A });
@@ -210,6 +229,7 @@ namespace UnityEngine
 			Chunk(png, "IHDR", ihdr); Chunk(png, "IDAT", z.ToArray()); Chunk(png, "IEND", new byte[0]);
 			return png.ToArray();
 		}
+		static byte Byte(float f) => (byte)Math.Round(Math.Clamp(f, 0, 1) * 255);
 		static void Be(byte[] b, int o, int v) { b[o] = (byte)(v >> 24); b[o + 1] = (byte)(v >> 16); b[o + 2] = (byte)(v >> 8); b[o + 3] = (byte)v; }
 		static void Chunk(Stream s, string type, byte[] data)
 		{
@@ -232,6 +252,8 @@ namespace UnityEngine
 	{
 		public Texture2D texture { get; private set; }
 		internal static Sprite Blank(string name) => new Sprite { texture = new Texture2D(2, 2) { name = name }, name = name };
+		// The whole texture is drawn: rect and pivot only place it, and nothing here renders.
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, name = texture.name };
 	}
 
 	public abstract class Renderer : Component
@@ -268,6 +290,12 @@ namespace UnityEngine
 	public static class GUI
 	{
 		public static bool Button(Rect position, string text) => Runtime.guiRequests.Remove(text);
+	}
+
+	// The system clipboard: kept in memory (EngineHost.Reset clears it).
+	public static class GUIUtility
+	{
+		public static string systemCopyBuffer { get; set; } = "";
 	}
 }
 
