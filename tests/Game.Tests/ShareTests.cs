@@ -76,6 +76,34 @@ public class ShareTests : IDisposable
 		AssertCopiesAndSaves(Text("URL"));
 	}
 
+	[Fact]
+	public void TheVehicleScreensPlusButtonsShowTheCherryRulesAndTheShareScreenAndTheirCloseBringsTheAvatarBack()
+	{
+		Alice();
+		Boot();
+		const string V = "UIRoot/VehiclePanel/Vehicle/", Avatar = V + "Scroll/Avatar", Rules = "UIRoot/RulesOfGetJiangGuoPanel/";
+		Assert.True(Until(() => EngineHost.Find("UIRoot/LoginPanel/ModeUI/ButtonGroup/BtnVehicle") != null));
+		Assert.True(EngineHost.Click("UIRoot/LoginPanel/ModeUI/ButtonGroup/BtnVehicle"));
+		Assert.True(Until(() => EngineHost.Find(Avatar + "/Detail") != null && EngineHost.Find(Avatar + "/Detail").GetComponent<Text>().text != ""));
+		EngineHost.RunUntil(() => false, 10);	// the avatar shows 0.1 s after the first view
+		Assert.True(EngineHost.Find(Avatar).activeInHierarchy);
+
+		Assert.True(EngineHost.Click(V + "cherry/showCherryRuleBtn"));
+		Assert.False(EngineHost.Find(Avatar).activeInHierarchy);
+		Assert.Equal(RulesConfig.get("rule_of_cherry"), EngineHost.Find(Rules + "bg/rule/details").GetComponent<Text>().text);
+		Assert.Contains("小浆果", EngineHost.Find(Rules + "bg/rule/details").GetComponent<Text>().text);
+		Assert.True(EngineHost.Click(Rules + "CloseBtn"));
+		Assert.Null(EngineHost.Find("UIRoot/RulesOfGetJiangGuoPanel"));
+		Assert.True(EngineHost.Find(Avatar).activeInHierarchy);
+
+		Assert.True(EngineHost.Click(V + "mushroom/showSharePanelBtn"));
+		Assert.False(EngineHost.Find(Avatar).activeInHierarchy);
+		Assert.True(Until(() => Text("URL").Contains("id=" + LoginManager.playerId + "&")));
+		Assert.True(EngineHost.Click(Panel + "Close"));
+		Assert.Null(EngineHost.Find("UIRoot/ShareGamePanel"));
+		Assert.True(EngineHost.Find(Avatar).activeInHierarchy);
+	}
+
 	/// <summary>Logs in and taps 分享 in the lobby.</summary>
 	void OpenShare()
 	{
