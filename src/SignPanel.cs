@@ -116,7 +116,7 @@ public class SignPanel : AppModule
         currentMonth = currentDateTime.Month;
         currentSelectMonth = currentMonth;
         currentDay = currentDateTime.Day;
-        Debuger.Log(currentDateTime.ToString("yyyy/MM/dd HH:mm:ss"));
+        Debug.Log(currentDateTime.ToString("yyyy/MM/dd HH:mm:ss"));
         // Sets how many day cells are shown when the sign-in reply arrives.
         currentMonthMaxDay = DateTime.DaysInMonth(currentYear, currentMonth);
         RequestSignInfo(currentYear, currentMonth);
@@ -314,11 +314,10 @@ public class SignPanel : AppModule
             for (int i = 0; i < continueSigninDayRewardItemList.Count; i++)
             {
                 ContinueSigninDayRewardItem continueSigninDayRewardItem = continueSigninDayRewardItemList[i];
-                // Enum value i doubles as the day number of the bonus cell, e.g. Day7 is 7, stored
-                // as that day's data.
+                // Enum value i doubles as the day number of the bonus cell, e.g. Day7 is 7.
                 int v = (int)continueDaysArray.GetValue(i);
                 continueSigninDayRewardItem.continueDaysRewardEnum = (ContinueDaysRewardEnum)v;
-                SignDayData signDayData = GetSignDayData(v, currentSelectMonth, currentSelectYear);
+                SignDayData signDayData = NewSignDayData(v, currentSelectMonth, currentSelectYear);
                 switch ((ContinueDaysRewardEnum)v)
                 {
                     case ContinueDaysRewardEnum.Day7:
@@ -364,6 +363,15 @@ public class SignPanel : AppModule
             List<SignDayData> signDayList = new List<SignDayData>();
             signDayDataMap.Add(month, signDayList);
         }
+        SignDayData signDayData = NewSignDayData(day, month, year);
+        signDayDataMap[month].Add(signDayData);
+
+        return signDayData;
+    }
+
+    // The bonus cells take data of their own, apart from the cached day cells of days 7, 14 and 28.
+    SignDayData NewSignDayData(int day, int month, int year)
+    {
         SignDayData signDayData = new SignDayData();
         signDayData.month = month;
         signDayData.day = day;
@@ -371,8 +379,7 @@ public class SignPanel : AppModule
         signDayData.currentYear = currentYear;
         signDayData.currentDay = currentDay;
         signDayData.currentMonth = currentMonth;
-        signDayData.dayRewardConf = SingletonInstance<SignConfig>.Instance.GetDayRewardConf(year,month,day);
-        signDayDataMap[month].Add(signDayData);
+        signDayData.dayRewardConf = SingletonBase<SignConfig>.Instance.GetDayRewardConf(year,month,day);
 
         return signDayData;
     }
