@@ -20,7 +20,6 @@ namespace GameServer
 		public Dictionary<int, uint> TopScores = new Dictionary<int, uint>();	// best score by map id
 		public uint RewardItems, RewardLeft;	// reward of an unfinished match, still to be told; what is left to earn
 		public List<RetActivityInfos.ActiviInfo> Activities = new List<RetActivityInfos.ActiviInfo>();
-		public DateTime SignDay;	// the last day signed in
 		public uint NewTracks, Tickets;	// game track entries not seen yet; survival tickets
 		public uint SurvivalScene;	// the survival match the player left, until SurvivalEnd
 		public DateTime SurvivalEnd;
@@ -62,7 +61,7 @@ namespace GameServer
 			Conn conn = TeamConnOf(p);
 			if (conn == null) return;
 			RetPushMsgCmd msg = new RetPushMsgCmd();
-			Red(msg, RedPointType.sign, p.SignDay.Date != DateTime.Today);
+			Red(msg, RedPointType.sign, !p.SignDates.Contains(Now.Date));
 			Red(msg, RedPointType.foot, p.NewTracks > 0);
 			Red(msg, RedPointType.activity, p.Activities.Exists(a => !a.Reward && a.Progress >= ActivityGoal(a.Id)));
 			Red(msg, RedPointType.ticket, p.Tickets > 0);

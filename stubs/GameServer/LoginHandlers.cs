@@ -58,7 +58,7 @@ namespace GameServer
 			msg.Id = p.Id;
 			msg.IsNewbie = p.Logins == 0;
 			msg.Password = p.PasswordMd5;
-			msg.TimeNow = (DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()) * 1000000;
+			msg.TimeNow = (new DateTimeOffset(Now).ToUnixTimeMilliseconds()) * 1000000;
 			msg.sex = p.Sex;
 			msg.age = p.Age;
 			msg.tel = p.Tel;

@@ -127,6 +127,9 @@ namespace GameServer
 			}
 		}
 		public int MaxPasswordErrors = 5;
+		/// <summary>The server's clock: login's TimeNow, the sign-in days and the sign red point. A test may set it.</summary>
+		public Func<DateTime> Clock = () => DateTime.Now;
+		public DateTime Now { get { return Clock(); } }
 
 		// State.
 		public Dictionary<string, Player> Accounts = new Dictionary<string, Player>();

@@ -116,7 +116,7 @@ public class LobbyTests : IDisposable
 	public void EachLobbyButtonAsksForItsScreen()
 	{
 		Player alice = Alice();
-		alice.SignDay = DateTime.Today;
+		alice.SignDates.Add(server.Now.Date);
 		Boot();
 		Assert.True(Until(() => Logged("奖励:")));
 		var buttons = new (string, ModuleType)[]
@@ -157,14 +157,14 @@ public class LobbyTests : IDisposable
 
 		lock (server.Sync)
 		{
-			alice.SignDay = DateTime.Today;
+			alice.SignDates.Add(server.Now.Date);
 			alice.Tickets = 1;
 			server.PushRedPoints(alice);
 		}
 		Assert.True(Until(() => Active("BtnSurvival/RedPoint") && !Active("ButtonGroup/BtnSign/RedPoint")));
 		lock (server.Sync)
 		{
-			alice.SignDay = default;
+			alice.SignDates.Clear();
 			server.PushRedPoints(alice);
 		}
 		Assert.True(Until(() => Active("ButtonGroup/BtnSign/RedPoint")));
@@ -175,7 +175,7 @@ public class LobbyTests : IDisposable
 	public void AnInviteFromAnotherPlayerShowsTheAlertAndAcceptingJoinsTheirTeam()
 	{
 		Player alice = Alice();
-		alice.SignDay = DateTime.Today;
+		alice.SignDates.Add(server.Now.Date);
 		Player bob = server.AddAccount("bob", "pw");
 		Boot();
 		Assert.True(Until(() => Logged("奖励:")));
@@ -217,7 +217,7 @@ public class LobbyTests : IDisposable
 	public void LoginTimeChecksOfferTheRejoinsTheSeasonResetAndTheMatchReward()
 	{
 		Player alice = Alice();
-		alice.SignDay = DateTime.Today;
+		alice.SignDates.Add(server.Now.Date);
 		alice.TeamRoomId = 7; alice.TeamRoomEnd = DateTime.Now.AddSeconds(90);
 		alice.SurvivalScene = 1201; alice.SurvivalEnd = DateTime.Now.AddSeconds(60);
 		alice.Season = 1; server.Season = 2; alice.Level = 5; alice.JiangGuo = 0;
