@@ -29,7 +29,7 @@ public class VehicleTests : IDisposable
 		alice.VehicleLevels[2] = 3;
 		alice.VehicleProgress[3] = 40;
 		alice.MushRoom = 7; alice.JiangGuo = 120;
-		alice.SignDay = DateTime.Today;
+		alice.SignDates.Add(server.Now.Date);
 	}
 
 	public void Dispose()
