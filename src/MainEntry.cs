@@ -33,7 +33,8 @@ public class MainEntry : MonoBehaviour
     void Awake()
     {
         Instance = this;
-        // The scene's Main object carries the start settings and the ShareSDK component.
+        // The scene's Main object carries the start settings, the ShareSDK component and the
+        // platform bridge with its debug buttons.
         if (GetComponent<Initiator>() == null)
         {
             gameObject.AddComponent<Initiator>();
@@ -41,6 +42,14 @@ public class MainEntry : MonoBehaviour
         if (GetComponent<ShareSDK>() == null)
         {
             gameObject.AddComponent<ShareSDK>();
+        }
+        if (GetComponent<SDKManager>() == null)
+        {
+            gameObject.AddComponent<SDKManager>();
+        }
+        if (GetComponent<SDKTest>() == null)
+        {
+            gameObject.AddComponent<SDKTest>();
         }
     }
 
