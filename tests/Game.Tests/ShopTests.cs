@@ -27,7 +27,7 @@ public class ShopTests : IDisposable
 		server.Start();
 		Console.SetOut(log);
 		shopper = server.AddAccount("shopper", "pw");
-		shopper.SignDay = DateTime.Today;	// no sign-in screen over the shop
+		shopper.SignDates.Add(server.Now.Date);	// no sign-in screen over the shop
 		SavedAccount(persist, shopper.Account, "pw");
 	}
 
