@@ -436,11 +436,7 @@ public class LoginPanel : AppModule
 
     private void onShowSharePanel(UnityEngine.EventSystems.PointerEventData eventData)
     {
-#if HAS_PROFILEMANAGER
         ProfileManager.ShowPanel(LoginManager.playerId);
-#else
-        ModuleManager.Show(ModuleType.PROFILE_PANEL);
-#endif
     }
 
     private void OnGetRewardMoneyInfo(BaseEvent evt)

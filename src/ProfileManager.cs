@@ -112,11 +112,14 @@ public class ProfileManager
 
             UserInfo = data;
 
-            // Copies the fetched player's icon into LoginManager regardless of whose profile was
-            // requested.
-            LoginManager.headIconIndex = data.Icon;
+            // Copies the fetched player's icon into LoginManager only when the profile is the
+            // player's own.
+            if (playerID == LoginManager.playerId)
+            {
+                LoginManager.headIconIndex = data.Icon;
 
-            LoginManager.headPassIcon = data.PassIcon;
+                LoginManager.headPassIcon = data.PassIcon;
+            }
 
             playerName = data.NickName;
 

@@ -38,5 +38,10 @@ namespace usercmd
 		SetIcon = 129,
 		FansNumRankList = 130,
 		AddReport = 131,
+		AddFollow = 140,
+		UnFollow = 141,
+		AddBanList = 142,
+		DelBanList = 143,
+		JoinFriendGame = 144,
 	}
 }
