@@ -43,5 +43,6 @@ namespace usercmd
 		AddBanList = 142,
 		DelBanList = 143,
 		JoinFriendGame = 144,
+		VehicleList = 160,	// the player's vehicles (no fields)
 	}
 }
