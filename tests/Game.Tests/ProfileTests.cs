@@ -25,7 +25,7 @@ public class ProfileTests : IDisposable
 	{
 		server.Start();
 		alice = server.AddAccount("alice", "pw");
-		alice.SignDay = DateTime.Today;
+		alice.SignDates.Add(server.Now.Date);
 		SavedAccount(persist, "alice", "pw");
 		PlayerPrefs.SetString(LoginManager.LOCAL_NAME, "小红");
 	}
