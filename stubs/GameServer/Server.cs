@@ -398,7 +398,11 @@ namespace GameServer
 			catch (IOException) { }
 			catch (ObjectDisposedException) { }
 			catch (Exception e) { Console.WriteLine("GameServer: " + e); }
-			lock (Sync) conns.Remove(conn);
+			lock (Sync)
+			{
+				conns.Remove(conn);
+				if (conns == RoomConns) LeaveRoom(conn);
+			}
 			conn.Client.Close();
 		}
 	}
