@@ -172,7 +172,7 @@ public class UISkillDiveInWater:UISkill
 		else
 		{   
 			UnityEngine.Debug.Log("角色出水");
-			pet.OutWater(pet.CurInArea);
+			pet.OutWater(pet.CurAreaType);
 			if(SingletonBase<BattleModel>.Instance.MyInfo.ballId.Equals(ballId))
 			{   
 				ACTION=msg.IsOn;

@@ -3,9 +3,11 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using GameServer;
+using Protocol.Bussiness;
 using UnityEngine;
 
 /// <summary>What the tests share: runs of the program on a persistent folder (PlayerPrefs), and waits for its frames.</summary>
@@ -19,6 +21,7 @@ static class GameRun
 	{
 		EngineHost.Reset(Path.Combine(AppContext.BaseDirectory, "Resources"), persist);
 		TeamSocketManager.Close(false);
+		SocketManager.Close(false);
 		LoginManager.RemoveAllEventListener();
 		LoginManager.Account = LoginManager.Password = LoginManager.PasswordByServer = LoginManager.Name = string.Empty;
 		foreach (string name in new[] { "_cookies", "_cdnConfig", "_reserveIP", "_reservePORT" })
@@ -30,8 +33,11 @@ static class GameRun
 		// The listeners of the panels of earlier runs go with their process.
 		foreach (FieldInfo field in new[] { Field(typeof(HttpManager), "_listeners"), Field(typeof(ModuleManager), "_dispatcher"), Field(typeof(ModuleManager), "_modules") })
 			field.SetValue(null, Activator.CreateInstance(field.FieldType));
-		object socket = Field(typeof(TeamSocketManager), "_socket").GetValue(null);
-		((IDictionary)socket.GetType().GetField("_cmdListeners", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(socket)).Clear();
+		foreach (Type manager in new[] { typeof(TeamSocketManager), typeof(SocketManager) })
+		{
+			object socket = Field(manager, "_socket").GetValue(null);
+			((IDictionary)socket.GetType().GetField("_cmdListeners", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(socket)).Clear();
+		}
 		LoginManager.achlistList = new List<uint>();
 		SingletonBase<TeamActivityModel>.Ins.SetData(null);
 		LoginManager.jiangguo.Value = LoginManager.mushRoom.Value = 0;
@@ -73,5 +79,27 @@ static class GameRun
 	public static bool Shows(string text)
 	{
 		return EngineHost.Tree().Contains(text);
+	}
+
+	/// <summary>The next frame of that command on a raw team or room connection (earlier ones are skipped); buffer keeps what is read beyond it.</summary>
+	public static T ReadFrame<T>(TcpClient client, ref byte[] buffer, int cmd)
+	{
+		while (true)
+		{
+			int size;
+			while ((size = CmdUtil.FrameSize(buffer, 0, buffer.Length)) < 0)
+			{
+				byte[] chunk = new byte[65536];
+				int n = client.GetStream().Read(chunk, 0, chunk.Length);
+				if (n <= 0) throw new IOException("server closed");
+				Array.Resize(ref buffer, buffer.Length + n);
+				Array.Copy(chunk, 0, buffer, buffer.Length - n, n);
+			}
+			ByteArray frame = new ByteArray();
+			frame.WriteBytes(buffer, 0, size);
+			buffer = buffer[size..];
+			ReceivePackage pack = CmdUtil.ParseCmd(frame);
+			if (pack.CmdID == cmd) return ProtoBuf.Serializer.Deserialize<T>(pack.BodyStream);
+		}
 	}
 }

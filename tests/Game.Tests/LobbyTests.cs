@@ -200,17 +200,21 @@ public class LobbyTests : IDisposable
 		Assert.Same(bob.Team, alice.Team);
 		Assert.Equal(2, peer.Read<RetTeamInviteList>(TeamCmd.InviteList).Players.Count);
 
-		// The leader starts: the team match's room is entered.
-		peer.Send(TeamCmd.StartGame, null);
-		Assert.True(Until(() => StageManager.stage == EnumStageType.TEAM_BATTLE));
-		Assert.Equal(LoginManager.defaultTeamBattleMapId, BattleModel.Instance.mapID);
-
 		// An invite whose team is gone when it is accepted: the team server's error shows.
 		peer.Send(TeamCmd.TeamInvite, Invite(alice));
 		Assert.True(Until(() => Shows("邀请你加入队伍")));
 		lock (server.Sync) { server.LeaveTeam(alice); server.LeaveTeam(bob); }
 		Assert.True(EngineHost.Click(alert + "Btns/BtnConfirm"));
 		Assert.True(Until(() => Shows("目标队伍已解散，请加入其他队伍")));
+
+		// The leader starts (the lobby hides): the team match's room is entered.
+		peer.Send(TeamCmd.TeamInvite, Invite(alice));
+		Assert.True(Until(() => Shows("邀请你加入队伍")));
+		Assert.True(EngineHost.Click(alert + "Btns/BtnConfirm"));
+		Assert.True(Until(() => alice.Team != null && alice.Team == bob.Team));
+		peer.Send(TeamCmd.StartGame, null);
+		Assert.True(Until(() => StageManager.stage == EnumStageType.TEAM_BATTLE));
+		Assert.Equal(LoginManager.defaultTeamBattleMapId, BattleModel.Instance.mapID);
 	}
 
 	[Fact]
@@ -314,23 +318,7 @@ public class LobbyTests : IDisposable
 		/// <summary>The next frame of that command (earlier ones are skipped).</summary>
 		public T Read<T>(TeamCmd cmd)
 		{
-			while (true)
-			{
-				int size;
-				while ((size = CmdUtil.FrameSize(buffer, 0, buffer.Length)) < 0)
-				{
-					byte[] chunk = new byte[4096];
-					int n = client.GetStream().Read(chunk, 0, chunk.Length);
-					if (n <= 0) throw new IOException("team server closed");
-					Array.Resize(ref buffer, buffer.Length + n);
-					Array.Copy(chunk, 0, buffer, buffer.Length - n, n);
-				}
-				ByteArray frame = new ByteArray();
-				frame.WriteBytes(buffer, 0, size);
-				buffer = buffer[size..];
-				ReceivePackage pack = CmdUtil.ParseCmd(frame);
-				if (pack.CmdID == (int)cmd) return ProtoBuf.Serializer.Deserialize<T>(pack.BodyStream);
-			}
+			return ReadFrame<T>(client, ref buffer, (int)cmd);
 		}
 
 		public void Dispose() { client.Close(); }
