@@ -70,6 +70,10 @@ public class SceneEffect
     public void Cache()
     {
         SetTimeout.Clear(Cache);
+        if (_root == null)
+        {
+            return;	// gone with the battle's ground
+        }
         PoolManager.Cache(this);
     }
 

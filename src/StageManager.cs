@@ -8,10 +8,15 @@ public enum EnumStageType
 	LIMIT_BATTLE,
 }
 
-/// <summary>Switches the game between its stages: the UI (lobby) and the battles.</summary>
+/// <summary>
+/// Switches the game between its stages: the UI (lobby) and the battles. A battle stage ends an
+/// earlier battle, hides the lobby and puts a new BattleUI under UIRoot; the UI stage ends the
+/// battle (BattleUI, the creatures, ActorRoot and ActorUIRoot cleared) and shows the lobby.
+/// </summary>
 public class StageManager
 {
 	public static EnumStageType stage;
+	private static GameObject _battleUI;
 
 	public static void Show(EnumStageType type)
 	{
@@ -19,11 +24,51 @@ public class StageManager
 		switch (type)
 		{
 			case EnumStageType.UI:
+				EndBattle();
 				ModuleManager.Show(ModuleType.LOGIN_PANEL);
 				break;
 			default:
-				Debug.Log("StageManager.Show(" + type + "): this stage is not part of this build yet");
+				StartBattle();
 				break;
+		}
+	}
+
+	private static void StartBattle()
+	{
+		EndBattle();
+		foreach (AppModule module in LayerManager.uiLayer.GetComponentsInChildren<AppModule>())
+		{
+			if (module.moduleType == ModuleType.LOGIN_PANEL)
+			{
+				module.Hide();
+			}
+		}
+		BattleModel model = SingletonBase<BattleModel>.Instance;
+		model.myID = LoginManager.playerId;
+		model.mapType = (uint)GameConfig.GetMapType(model.mapID);
+		model.MyInfo = null;
+		model.players.Clear();
+		_battleUI = new GameObject("BattleUI");
+		_battleUI.transform.SetParent(LayerManager.uiLayer, false);
+		_battleUI.AddComponent<BattleUI>();
+	}
+
+	private static void EndBattle()
+	{
+		if (_battleUI != null)
+		{
+			_battleUI.SetActive(false);
+			Object.Destroy(_battleUI);
+			_battleUI = null;
+		}
+		PetManager.Clear();
+		PoolManager.Clear();
+		foreach (Transform layer in new Transform[] { LayerManager.actorLayer, LayerManager.actorUILayer })
+		{
+			foreach (Transform child in layer)
+			{
+				Object.Destroy(child.gameObject);
+			}
 		}
 	}
 }

@@ -161,6 +161,10 @@ namespace GameServer
 				ball.Y = (float)(Random.Shared.NextDouble() * room.Height);
 				ball.Hp = uint.Parse(ConfigNode("level.xml").SelectSingleNode("level[@id='" + ball.Animal + "']").Attributes["hp"].Value);
 				ball.Lives = room.MapType == MapType.SPACE_SURVIVAL ? Survive("lives") : 0;
+				foreach (KeyValuePair<uint, bool> skin in p.Skins)
+				{
+					if (skin.Value) ball.Skins.Add(skin.Key);
+				}
 				ball.Vehicle = (uint)p.RiddenVehicle;
 				p.VehicleLevels.TryGetValue(p.RiddenVehicle, out ball.VehicleLevel);
 				if (room.Mode == BattleModeType.TEAM) ball.Team = team != 0 ? team : (uint)(room.Joins++ % 2 + 1);

@@ -19,6 +19,7 @@ static class GameRun
 	/// </summary>
 	public static void NewRun(string persist, Server server = null)
 	{
+		PetManager.Clear();
 		EngineHost.Reset(Path.Combine(AppContext.BaseDirectory, "Resources"), persist);
 		TeamSocketManager.Close(false);
 		SocketManager.Close(false);
