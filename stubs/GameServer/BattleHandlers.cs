@@ -121,7 +121,7 @@ namespace GameServer
 			return Reply(call, msg);
 		}
 
-		/// <summary>The room's Login: a key from c=3 or a join (its room), or from StartGame/JoinTeam (the team match's room); an unknown key closes.</summary>
+		/// <summary>The room's Login: a key from c=3 or a join (its room), from StartGame/JoinTeam or a join (the team match's room), or from a survival match's join; an unknown key closes.</summary>
 		[Room(MsgTypeCmd.Login)]
 		void RoomLogin(Conn conn, ReceivePackage pack)
 		{
@@ -142,6 +142,11 @@ namespace GameServer
 				TeamRoomKeys.Remove(key);
 				room = Rooms.Find(r => r.TeamRoomId == p.TeamRoomId) ?? NewRoom(LoginManager.defaultTeamBattleMapId, BattleModeType.TEAM, p.TeamRoomId);
 				team = 1;
+			}
+			else if (SurvivalRoomKeys.TryGetValue(key, out p))
+			{
+				SurvivalRoomKeys.Remove(key);
+				room = Rooms.Find(r => r.MapId == p.SurvivalScene) ?? NewRoom(p.SurvivalScene, GameConfig.GetBattleDef(p.SurvivalScene).battleMode, 0);
 			}
 			else
 			{

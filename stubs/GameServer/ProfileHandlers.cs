@@ -35,7 +35,7 @@ namespace GameServer
 
 		public UserState StateOf(Player p)
 		{
-			if ((p.TeamRoomId != 0 && p.TeamRoomEnd > DateTime.Now) || (p.SurvivalScene != 0 && p.SurvivalEnd > DateTime.Now)) return UserState.play;
+			if (p.Room != null || (p.TeamRoomId != 0 && p.TeamRoomEnd > DateTime.Now) || (p.SurvivalScene != 0 && p.SurvivalEnd > DateTime.Now)) return UserState.play;
 			return TeamConnOf(p) != null ? UserState.libing : UserState.offline;
 		}
 
@@ -232,7 +232,13 @@ namespace GameServer
 			msg.Addr = "127.0.0.1:" + RoomPort;
 			msg.Key = NewToken();
 			msg.UId = p.Id;
-			if (friend.TeamRoomId != 0 && friend.TeamRoomEnd > DateTime.Now)
+			if (friend.Room != null)
+			{
+				msg.Key = RoomKey(p, friend.Room);
+				msg.Model = (uint)friend.Room.Mode;
+				msg.SceneId = friend.Room.MapId;
+			}
+			else if (friend.TeamRoomId != 0 && friend.TeamRoomEnd > DateTime.Now)
 			{
 				p.TeamRoomId = msg.RoomId = friend.TeamRoomId;
 				p.TeamRoomEnd = friend.TeamRoomEnd;

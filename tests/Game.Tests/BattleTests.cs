@@ -133,6 +133,21 @@ public class BattleTests : IDisposable
 	}
 
 	[Fact]
+	public void JoiningAFriendsGameEntersTheirRoom()
+	{
+		Player bob = server.AddAccount("bob", "pw");
+		Room room;
+		lock (server.Sync) room = server.NewRoom(1003, BattleModeType.UNLIMIT_TIME, 0);
+		using RoomPeer peer = new RoomPeer(server, bob, room);
+		Boot();
+		Assert.True(Until(() => EngineHost.Find("UIRoot/LoginPanel") != null));
+		FriendsManager.Instance.JoinFriendGame(bob.Id);
+		Assert.True(Until(() => alice.Room == room && PetManager.GetPetList().Count == 2));
+		Assert.Equal(EnumStageType.BATTLE, StageManager.stage);
+		Assert.Equal(MapType.MIX, BattleModel.Instance.mapType);
+	}
+
+	[Fact]
 	public void TheRoomClampsBallsToItsMapClosesUnknownKeysAndIgnoresDivesThatChangeNothing()
 	{
 		Player bob = server.AddAccount("bob", "pw"), carol = server.AddAccount("carol", "pw");

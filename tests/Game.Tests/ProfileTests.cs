@@ -172,7 +172,7 @@ public class ProfileTests : IDisposable
 		Assert.True(Until(() => StageManager.stage == EnumStageType.TEAM_BATTLE));
 		Assert.Equal(LoginManager.defaultTeamBattleMapId, BattleModel.Instance.mapID);
 		Assert.Equal(9u, alice.TeamRoomId);
-		Assert.Contains(LoginManager.roomServerKey, server.TeamRoomKeys.Keys);
+		Assert.True(Until(() => alice.Room != null && alice.Room.TeamRoomId == 9));
 		Assert.Equal(1u, LoginManager.headIconIndex);
 	}
 
