@@ -221,14 +221,22 @@ public class BattleTests : IDisposable
 		readonly TcpClient client;
 		byte[] buffer = new byte[0];
 
-		public RoomPeer(Server server, Player p, Room room)
+		public RoomPeer(Server server, Player p, Room room) : this(server, p, Key(server, p, room))
 		{
-			string key;
-			lock (server.Sync) key = server.RoomKey(p, room);
+		}
+
+		/// <summary>Logged in with a key the server gave (c=3, a join or a team start).</summary>
+		public RoomPeer(Server server, Player p, string key)
+		{
 			client = new TcpClient("127.0.0.1", server.RoomPort);
 			client.GetStream().ReadTimeout = 10000;
 			Send(MsgTypeCmd.Login, new ReqTeamLogin { Key = key, Name = p.Name });
 			Scene(s => s.players.Exists(x => x.Id == p.Id));
+		}
+
+		static string Key(Server server, Player p, Room room)
+		{
+			lock (server.Sync) return server.RoomKey(p, room);
 		}
 
 		public void Send(MsgTypeCmd cmd, object body)
