@@ -5,11 +5,12 @@ using UnityEngine.UI;
 /// <summary>
 /// The alert box over the screen ("AlertUI" under the top UI layer): its text, a confirm button
 /// and, by style, a cancel button. A click on either hides the alert, then runs its callback.
-/// Showing it again while open replaces text, buttons and callbacks.
+/// Showing it again while open replaces text, buttons and callbacks; Hide closes it without a
+/// callback. AlertUI is the same alert under the name the lobby calls it by.
 /// </summary>
-public class AlertUI : MonoBehaviour
+public class WithBackgroundAlert : MonoBehaviour
 {
-    private static AlertUI _alert;
+    private static WithBackgroundAlert _alert;
 
     private Text _contentTxt;
     private Button _confirmBtn;
@@ -19,7 +20,7 @@ public class AlertUI : MonoBehaviour
     private Action _onConfirm;
     private Action _onCancel;
 
-    public static void Show(string content, Action onConfirm, EnumAlertStyle style = EnumAlertStyle.CONFIRM, Action onCancel = null, string confirmBtnName = "", string cancelBtnName = "")
+    public static WithBackgroundAlert Show(string content, Action onConfirm, EnumAlertStyle style = EnumAlertStyle.CONFIRM, Action onCancel = null, string confirmBtnName = "", string cancelBtnName = "")
     {
         if (_alert == null)
         {
@@ -35,6 +36,7 @@ public class AlertUI : MonoBehaviour
         _alert._cancelBtnTxt.text = string.IsNullOrEmpty(cancelBtnName) ? "取消" : cancelBtnName;
         _alert._onConfirm = onConfirm;
         _alert._onCancel = onCancel;
+        return _alert;
     }
 
     void Awake()
@@ -58,6 +60,11 @@ public class AlertUI : MonoBehaviour
         Close(_onCancel);
     }
 
+    public void Hide()
+    {
+        Close(null);
+    }
+
     private void Close(Action callback)
     {
         gameObject.SetActive(false);
@@ -68,4 +75,8 @@ public class AlertUI : MonoBehaviour
             callback();
         }
     }
+}
+
+public class AlertUI : WithBackgroundAlert
+{
 }

@@ -498,9 +498,7 @@ public class LoginPanel : AppModule
 
     private void onInviteInTeamSucess(object obj)
     {
-#if HAS_TEAMPANEL
         if (!TeamPanel.isTeamPanelIn)
-#endif
         {
             ModuleManager.Show(ModuleType.Team_Panel, true);
         }
@@ -830,18 +828,15 @@ public class LoginPanel : AppModule
         SetTimeout.Clear(HideInviteInTeamAlert);
         // Refusing only shows a tip when the inviter is already in the player's current team.
         // Nothing is sent to the server.
-#if HAS_TEAMPANEL
         if (TeamPanel.teamPlayers.ContainsKey(LoginManager.currentTeamInviteId))
         {
             PopManager.ShowSimpleItem("已在当前队伍中", POP_TYPE.TIP, 1.5f);
         }
-#endif
     }
 
     private void onJoinInTeam()
     {
         SetTimeout.Clear(HideInviteInTeamAlert);
-#if HAS_TEAMPANEL
         if (TeamPanel.teamPlayers.ContainsKey(LoginManager.currentTeamInviteId))
         {
             PopManager.ShowSimpleItem("已在当前队伍中", POP_TYPE.TIP, 1.5f);
@@ -855,7 +850,6 @@ public class LoginPanel : AppModule
             AlertUI.Show("确定离开队伍么？", JoinUserTeam, EnumAlertStyle.DOUBLE, null, "确定", "取消");
         }
         else
-#endif
         {
             JoinUserTeam();
         }

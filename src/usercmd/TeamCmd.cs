@@ -21,5 +21,6 @@ namespace usercmd
 		StartGame = 16,
 		ChangeName = 17,
 		RefreshName = 18,
+		OnlineFriendList = 19,
 	}
 }

@@ -29,7 +29,7 @@ namespace GameServer
 		public Team Team;
 	}
 
-	public class Team
+	public partial class Team
 	{
 		public Player Leader;
 		public List<Player> Members = new List<Player>();
@@ -364,10 +364,11 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>Answered only to a player in a team: a list while the team panel is closed opens it.</summary>
 		[Team(TeamCmd.InviteList)]
 		void InviteList(Conn conn, ReceivePackage pack)
 		{
-			if (conn.Player != null) conn.Send(TeamCmd.InviteList, TeamList(conn.Player.Team));
+			if (conn.Player != null && conn.Player.Team != null) conn.Send(TeamCmd.InviteList, TeamList(conn.Player.Team));
 		}
 
 		/// <summary>The leader starts the team match: a room for the team, a key for each member.</summary>

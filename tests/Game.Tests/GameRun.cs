@@ -37,6 +37,8 @@ static class GameRun
 		LoginManager.jiangguo.Value = LoginManager.mushRoom.Value = 0;
 		LoginPanel.isShowTeamReAlertWhenLogin = LoginPanel.isShowSurvivalReAlertWhenLogin = true;
 		Field(typeof(LoginPanel), "isShowSignPanelByRedPoint").SetValue(null, true);
+		TeamPanel.teamPlayers = new Dictionary<ulong, string>();
+		TeamPanel.isTeamPanelIn = TeamPanel.isTeamLeader = TeamPanel.isHasOtherPlayer = TeamPanel.isHasTeam = TeamPanel.isShowByInvite = false;
 		new GameObject("Main").AddComponent<MainEntry>();
 		if (server == null) return;
 		Initiator.instance.serverPort = server.HttpPort.ToString();

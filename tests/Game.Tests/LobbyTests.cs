@@ -208,7 +208,8 @@ public class LobbyTests : IDisposable
 		// An invite whose team is gone when it is accepted: the team server's error shows.
 		peer.Send(TeamCmd.TeamInvite, Invite(alice));
 		Assert.True(Until(() => Shows("邀请你加入队伍")));
-		lock (server.Sync) { server.LeaveTeam(alice); server.LeaveTeam(bob); }
+		peer.Send(TeamCmd.DissTeam, null);
+		Assert.True(Until(() => Shows("队伍已解散") && alice.Team == null));
 		Assert.True(EngineHost.Click(alert + "Btns/BtnConfirm"));
 		Assert.True(Until(() => Shows("目标队伍已解散，请加入其他队伍")));
 	}
@@ -290,7 +291,7 @@ public class LobbyTests : IDisposable
 	}
 
 	/// <summary>A second player: a raw team server connection speaking the game's codec.</summary>
-	sealed class Peer : IDisposable
+	internal sealed class Peer : IDisposable
 	{
 		readonly TcpClient client;
 		byte[] buffer = new byte[0];
