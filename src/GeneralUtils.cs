@@ -14,4 +14,20 @@ public class GeneralUtils
 		}
 		return sb.ToString();
 	}
+
+	/// <summary>The text of a player's state (PlayerStatus) on the friend rows.</summary>
+	public static string CheckState(PlayerStatus status)
+	{
+		switch (status)
+		{
+			case PlayerStatus.online:
+				return "在线";
+			case PlayerStatus.GAMEING:
+				return "游戏中";
+			case PlayerStatus.GAMEING_CAMP:
+				return "组队游戏中";
+			default:
+				return "离线";
+		}
+	}
 }
