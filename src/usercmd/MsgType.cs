@@ -38,5 +38,13 @@ namespace usercmd
 		SetIcon = 129,
 		FansNumRankList = 130,
 		AddReport = 131,
+		// The friend screen (150-159).
+		RelationStat = 150,
+		SearchUsers = 151,
+		FollowList = 152,
+		FansList = 153,
+		BanInfoList = 154,
+		UsersNearby = 155,
+		GLevelRankList = 156,
 	}
 }

@@ -197,7 +197,7 @@ namespace GameServer
 		{
 			Player p = new Player();
 			p.Id = _nextId++;
-			p.Account = account ?? ("u" + p.Id);
+			p.Account = account ?? ("U" + p.Id);
 			p.PasswordMd5 = passwordMd5;
 			p.Name = "玩家" + p.Id;
 			p.Guest = true;
