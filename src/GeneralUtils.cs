@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -28,6 +30,15 @@ public class GeneralUtils
 				return "组队游戏中";
 			default:
 				return "离线";
+		}
+	}
+
+	/// <summary>Calls action with each element of list and its index.</summary>
+	public static void ForEach<T>(List<T> list, Action<T, int> action)
+	{
+		for (int i = 0; i < list.Count; i++)
+		{
+			action(list[i], i);
 		}
 	}
 }

@@ -46,5 +46,6 @@ namespace usercmd
 		BanInfoList = 154,
 		UsersNearby = 155,
 		GLevelRankList = 156,
+		VehicleList = 160,	// the player's vehicles (no fields)
 	}
 }
