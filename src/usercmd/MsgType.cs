@@ -38,6 +38,11 @@ namespace usercmd
 		SetIcon = 129,
 		FansNumRankList = 130,
 		AddReport = 131,
+		AddFollow = 140,
+		UnFollow = 141,
+		AddBanList = 142,
+		DelBanList = 143,
+		JoinFriendGame = 144,
 		// The friend screen (150-159).
 		RelationStat = 150,
 		SearchUsers = 151,
