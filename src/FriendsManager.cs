@@ -10,22 +10,22 @@ public class FriendsManager : SingletonBase<FriendsManager>
 {
     public void FollowPlayer(ulong id, Action onSuccess)
     {
-        Request(MsgType.AddFollow, id, e => Done(e.GetData<RetAddFollow>().Ret, onSuccess));
+        Request<RetAddFollow>(MsgType.AddFollow, "u", id.ToString(), r => Done(r.Ret, onSuccess));
     }
 
     public void CancelFollow(ulong id, Action onSuccess)
     {
-        Request(MsgType.UnFollow, id, e => Done(e.GetData<RetUnFollow>().Ret, onSuccess));
+        Request<RetUnFollow>(MsgType.UnFollow, "u", id.ToString(), r => Done(r.Ret, onSuccess));
     }
 
     public void AddBlackList(ulong id, Action onSuccess)
     {
-        Request(MsgType.AddBanList, id, e => Done(e.GetData<RetBanList>().Ret, onSuccess));
+        Request<RetBanList>(MsgType.AddBanList, "u", id.ToString(), r => Done(r.Ret, onSuccess));
     }
 
     public void CancelBlack(ulong id, Action onSuccess)
     {
-        Request(MsgType.DelBanList, id, e => Done(e.GetData<RetDelBanList>().Ret, onSuccess));
+        Request<RetDelBanList>(MsgType.DelBanList, "u", id.ToString(), r => Done(r.Ret, onSuccess));
     }
 
     /// <summary>
@@ -33,7 +33,7 @@ public class FriendsManager : SingletonBase<FriendsManager>
     /// </summary>
     public void JoinFriendGame(ulong id)
     {
-        Request(MsgType.JoinFriendGame, id, e => LoginManager.TryInRoom(e.GetData<RetIntoFRoom>()));
+        Request<RetIntoFRoom>(MsgType.JoinFriendGame, "u", id.ToString(), LoginManager.TryInRoom);
     }
 
     private static void Done(uint ret, Action onSuccess)
@@ -45,10 +45,10 @@ public class FriendsManager : SingletonBase<FriendsManager>
     }
 
     /// <summary>
-    /// The listener goes with the first reply to that command; a reply without body (an error)
-    /// calls nothing.
+    /// Posts cmd with one form field (none when key is null). The listener goes with the first
+    /// reply to that command; a reply without body (an error) calls nothing.
     /// </summary>
-    private void Request(MsgType cmd, ulong id, Action<HttpEvent> onReply)
+    public static void Request<T>(MsgType cmd, string key, string value, Action<T> onReply)
     {
         Action<BaseEvent> listener = null;
         listener = evt =>
@@ -57,12 +57,15 @@ public class FriendsManager : SingletonBase<FriendsManager>
             HttpEvent e = evt as HttpEvent;
             if (e != null && e.HasBody())
             {
-                onReply(e);
+                onReply(e.GetData<T>());
             }
         };
         HttpManager.AddCmdListener(cmd, listener);
         WWWForm form = HttpManager.CreateWWWForm(cmd);
-        form.AddField("u", id.ToString());
+        if (key != null)
+        {
+            form.AddField(key, value);
+        }
         HttpManager.Request(form, EnumHTTPHead.Message);
     }
 }

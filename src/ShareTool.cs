@@ -19,6 +19,14 @@ public class ShareTool : SingletonBase<ShareTool>
     }
 
     /// <summary>
+    /// The text the friend screen's own QR code holds: the player's account.
+    /// </summary>
+    public string PlayerAccount
+    {
+        get { return LoginManager.Account; }
+    }
+
+    /// <summary>
     /// No short-link service is named or reachable here, so the short link is the personal link itself.
     /// </summary>
     public void LongUrlToShort(Action onDone)
@@ -59,5 +67,13 @@ public class ShareTool : SingletonBase<ShareTool>
         texture.SetPixels(pixels);
         texture.Apply();
         return Sprite.Create(texture, new Rect(0, 0, w, h), new Vector2(0.5f, 0.5f));
+    }
+
+    /// <summary>
+    /// The QR code of text, 154 x 154 with no icon (the friend screen's own code).
+    /// </summary>
+    public Sprite CreateQRCode(string text)
+    {
+        return CreateQRCode(text, null, 154, 154);
     }
 }

@@ -10,10 +10,6 @@ public class ShowPlayerProfileUtil : MonoBehaviour, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData eventData)
     {
-#if HAS_PROFILEMANAGER
         ProfileManager.ShowPanel(Id);
-#else
-        ModuleManager.Show(ModuleType.PROFILE_PANEL);
-#endif
     }
 }
