@@ -17,6 +17,22 @@ public class GeneralUtils
 		return sb.ToString();
 	}
 
+	/// <summary>The text of a player's state (PlayerStatus) on the friend rows.</summary>
+	public static string CheckState(PlayerStatus status)
+	{
+		switch (status)
+		{
+			case PlayerStatus.online:
+				return "在线";
+			case PlayerStatus.GAMEING:
+				return "游戏中";
+			case PlayerStatus.GAMEING_CAMP:
+				return "组队游戏中";
+			default:
+				return "离线";
+		}
+	}
+
 	/// <summary>Calls action with each element of list and its index.</summary>
 	public static void ForEach<T>(List<T> list, Action<T, int> action)
 	{

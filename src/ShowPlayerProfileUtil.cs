@@ -1,8 +1,15 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
 
-// TEMPORARY placeholder so the team views compile until the friends area lands its own
-// ShowPlayerProfileUtil; this file goes when main brings that one.
-public class ShowPlayerProfileUtil : MonoBehaviour
+/// <summary>
+/// A click on the object (a head icon) opens the profile of the player Id.
+/// </summary>
+public class ShowPlayerProfileUtil : MonoBehaviour, IPointerClickHandler
 {
-    public ulong Id;
+    public ulong Id { get; set; }
+
+    public void OnPointerClick(PointerEventData eventData)
+    {
+        ProfileManager.ShowPanel(Id);
+    }
 }
