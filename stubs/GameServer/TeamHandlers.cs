@@ -1,5 +1,5 @@
 // The server stand-in's team commands from the team panel: create, dissolve, leave, kick, open to
-// joining, the waiting teams, rename and the friends online to invite. Everything is computed from
+// joining, the waiting teams, rename and the friends online to invite (Follows, ProfileHandlers.cs). Everything is computed from
 // the players' teams and the request. See Server.cs and LobbyHandlers.cs (join, invite, start).
 using System;
 using System.Collections.Generic;
@@ -117,6 +117,30 @@ namespace GameServer
 			conn.Player.Name = name;
 			conn.Send(TeamCmd.ChangeName, new RetChangeName());
 			if (conn.Player.Team != null) SendTeam(conn.Player.Team);
+		}
+
+		/// <summary>The followed players on the team server and not in the player's team; Playing during their team match.</summary>
+		[Team(TeamCmd.OnlineFriendList)]
+		void OnlineFriendList(Conn conn, ReceivePackage pack)
+		{
+			Player p = conn.Player;
+			if (p == null) return;
+			RetOnlineFriendList msg = new RetOnlineFriendList();
+			foreach (ulong id in p.Follows)
+			{
+				Player f = PlayerById(id);
+				if (f == null || TeamConnOf(f) == null || (f.Team != null && f.Team == p.Team)) continue;
+				RetOnlineFriendList.FriendData d = new RetOnlineFriendList.FriendData();
+				d.Id = f.Id;
+				d.Account = f.Account;
+				d.Icon = f.Icon;
+				d.Sex = f.Sex;
+				d.Level = f.Level;
+				d.Scores = f.Scores;
+				d.State = (uint)(f.TeamRoomId != 0 && f.TeamRoomEnd > DateTime.Now ? PlayerStatus.Playing : PlayerStatus.online);
+				msg.Players.Add(d);
+			}
+			conn.Send(TeamCmd.OnlineFriendList, msg);
 		}
 	}
 }

@@ -36,6 +36,40 @@ public class TeamTests : IDisposable
 	}
 
 	[Fact]
+	public void TheLeaderInvitesAFriendWhoJoinsAndStartSendsTheTeamIntoTheMatch()
+	{
+		Player carol = server.AddAccount("carol", "pw");
+		lock (server.Sync)
+		{
+			alice.Follows.Add(bob.Id);
+			alice.Follows.Add(carol.Id);
+			carol.TeamRoomId = 9;
+			carol.TeamRoomEnd = DateTime.Now.AddSeconds(60);
+		}
+		OpenTeam();
+		using Peer peer = new Peer(server, bob), playing = new Peer(server, carol);
+		Assert.True(EngineHost.Click(Self + "InviteBtn"));
+		const string Row = "UIRoot/TeamInvitePanel/ScrollRect/Viewport/Content/Item ";
+		Assert.True(Until(() => Active(Row + "(1)")));
+		string b = EngineHost.Find(Row + "(0)/Name").GetComponent<Text>().text == bob.Account ? "(0)" : "(1)", c = b == "(0)" ? "(1)" : "(0)";
+		// A friend in a match cannot be chosen.
+		Assert.False(Active(Row + c + "/SelectBtn"));
+		Assert.True(EngineHost.Toggle(Row + b + "/SelectBtn", true));
+		Assert.True(EngineHost.Click("UIRoot/TeamInvitePanel/InviteBtn"));
+		Assert.False(Active("UIRoot/TeamInvitePanel"));
+		Assert.Equal(alice.Id, peer.Read<RetTeamInvite>(TeamCmd.TeamInvite).LeaderId);
+		Join(peer, alice);
+		Assert.True(Until(() => Shows(bob.Account + "加入了队伍") && Active(Slot + "(1)/Other")));
+		// The leader's Start: every member gets the match's room.
+		Assert.True(EngineHost.Click(Self + "StartMatchBtn"));
+		Assert.True(Until(() => StageManager.stage == EnumStageType.TEAM_BATTLE));
+		Assert.Equal(BattleModeType.TEAM, BattleModel.Instance.battleMode);
+		Assert.NotEmpty(peer.Read<RetStartGame>(TeamCmd.StartGame).Key);
+		Assert.True(Until(() => { lock (server.Sync) return server.RoomConns.Count > 0; }));
+		Assert.Equal(bob.TeamRoomId, alice.TeamRoomId);
+	}
+
+	[Fact]
 	public void KickLeaveAndDissolveTellEachSide()
 	{
 		OpenTeam();
