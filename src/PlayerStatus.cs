@@ -8,4 +8,7 @@ public enum PlayerStatus
     online = 1,
     GAMEING = 2,
     GAMEING_CAMP = 3,
+    /// <summary>The team invite rows' names: busy in a match, playing a team match.</summary>
+    Busy = GAMEING,
+    Playing = GAMEING_CAMP,
 }
