@@ -494,9 +494,7 @@ public class LoginPanel : AppModule
 
     private void onInviteInTeamSucess(object obj)
     {
-#if HAS_TEAMPANEL
         if (!TeamPanel.isTeamPanelIn)
-#endif
         {
             ModuleManager.Show(ModuleType.Team_Panel, true);
         }
@@ -826,18 +824,15 @@ public class LoginPanel : AppModule
         SetTimeout.Clear(HideInviteInTeamAlert);
         // Refusing only shows a tip when the inviter is already in the player's current team.
         // Nothing is sent to the server.
-#if HAS_TEAMPANEL
         if (TeamPanel.teamPlayers.ContainsKey(LoginManager.currentTeamInviteId))
         {
             PopManager.ShowSimpleItem("已在当前队伍中", POP_TYPE.TIP, 1.5f);
         }
-#endif
     }
 
     private void onJoinInTeam()
     {
         SetTimeout.Clear(HideInviteInTeamAlert);
-#if HAS_TEAMPANEL
         if (TeamPanel.teamPlayers.ContainsKey(LoginManager.currentTeamInviteId))
         {
             PopManager.ShowSimpleItem("已在当前队伍中", POP_TYPE.TIP, 1.5f);
@@ -851,7 +846,6 @@ public class LoginPanel : AppModule
             AlertUI.Show("确定离开队伍么？", JoinUserTeam, EnumAlertStyle.DOUBLE, null, "确定", "取消");
         }
         else
-#endif
         {
             JoinUserTeam();
         }

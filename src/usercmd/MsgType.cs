@@ -43,6 +43,14 @@ namespace usercmd
 		AddBanList = 142,
 		DelBanList = 143,
 		JoinFriendGame = 144,
+		// The friend screen (150-159).
+		RelationStat = 150,
+		SearchUsers = 151,
+		FollowList = 152,
+		FansList = 153,
+		BanInfoList = 154,
+		UsersNearby = 155,
+		GLevelRankList = 156,
 		VehicleList = 160,	// the player's vehicles (no fields)
 	}
 }
