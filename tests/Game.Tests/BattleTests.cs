@@ -111,6 +111,27 @@ public class BattleTests : IDisposable
 	}
 
 	[Fact]
+	public void ATeamStartFromTheTeamPanelEntersTheTeamsRoomInTeamNamesAndUniforms()
+	{
+		Player bob = server.AddAccount("bob", "pw");
+		const string Start = "UIRoot/TeamPanel/TeamSelf/StartMatchBtn";
+		Boot();
+		Assert.True(Until(() => Active(UI + "TeamBtn")));
+		Assert.True(EngineHost.Click(UI + "TeamBtn"));
+		Assert.True(Until(() => alice.Team != null && Active(Start)));
+		using LobbyTests.Peer team = new LobbyTests.Peer(server, bob);
+		team.Send(TeamCmd.JoinUserTeam, new ReqJoinUserTeam { LeaderId = alice.Id });
+		Assert.True(Until(() => bob.Team == alice.Team && Shows(bob.Account + "加入了队伍")));
+		Assert.True(EngineHost.Click(Start));
+		using RoomPeer peer = new RoomPeer(server, bob, team.Read<RetStartGame>(TeamCmd.StartGame).Key);
+		Assert.True(Until(() => StageManager.stage == EnumStageType.TEAM_BATTLE && PetManager.GetPetList().Count == 2));
+		Assert.Equal(LoginManager.defaultTeamBattleMapId, alice.Room.MapId);
+		Assert.Equal(new uint[] { 1, 1 }, alice.Room.Balls.ConvertAll(b => b.Team).ToArray());
+		Assert.Equal(3, EngineHost.Tree("ActorUIRoot").Split("Text:\"红队\"").Length);
+		foreach (Pet pet in PetManager.GetPetList()) Assert.NotNull(EngineHost.Find("ActorRoot/" + pet.Info.id + "/Model/红队队服"));
+	}
+
+	[Fact]
 	public void ASurvivalMapBelowItsRankPopsUpElseShowsTheLives()
 	{
 		alice.MaxLevel = 6;
