@@ -9,4 +9,9 @@ public static class UIUtil
     {
         rect.sizeDelta = new Vector2(w, h);
     }
+
+    public static void SetAnchoredPosition(RectTransform rect, float x, float y)
+    {
+        rect.anchoredPosition = new Vector2(x, y);
+    }
 }

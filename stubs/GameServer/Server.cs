@@ -200,7 +200,7 @@ namespace GameServer
 		{
 			Player p = new Player();
 			p.Id = _nextId++;
-			p.Account = account ?? ("u" + p.Id);
+			p.Account = account ?? ("U" + p.Id);
 			p.PasswordMd5 = passwordMd5;
 			p.Name = "玩家" + p.Id;
 			p.Guest = true;
@@ -401,7 +401,11 @@ namespace GameServer
 			catch (IOException) { }
 			catch (ObjectDisposedException) { }
 			catch (Exception e) { Console.WriteLine("GameServer: " + e); }
-			lock (Sync) conns.Remove(conn);
+			lock (Sync)
+			{
+				conns.Remove(conn);
+				if (conns == RoomConns) LeaveRoom(conn);
+			}
 			conn.Client.Close();
 		}
 	}
