@@ -112,7 +112,7 @@ public class MainEntry : MonoBehaviour
         LoginManager.Login(LoginManager.Account, LoginManager.Password);
     }
 
-    /// <summary>Step 4: show the UI stage with the lobby.</summary>
+    /// <summary>Step 4: show the UI stage with the lobby, or, on the first run, the tutorial, which ends in it.</summary>
     private void OnLoginSuccess(BaseEvent evt)
     {
         Debug.Log("Boot 4/4: show the UI stage");
@@ -120,6 +120,13 @@ public class MainEntry : MonoBehaviour
         SceneLoadingPanel.Instance.Hide();
         TeamInviteAlert.Setup();
         TeamReconnectAlert.Setup();
-        StageManager.Show(EnumStageType.UI);
+        if (PlayerPrefs.HasKey(LoginPanel.ALREADY_PLAYED))
+        {
+            StageManager.Show(EnumStageType.UI);
+        }
+        else
+        {
+            GuideManager.Start();
+        }
     }
 }

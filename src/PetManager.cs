@@ -4,11 +4,13 @@ using usercmd;
 
 /// <summary>
 /// Every player's creature (Pet) in the battle, by ball id: the room's scenes make, move and
-/// remove them; hero is one's own. BattleUI updates them each frame.
+/// remove them; hero is one's own. BattleUI updates them each frame (the tutorial's ground, its
+/// own creatures and guideHero, its hero).
 /// </summary>
 public static class PetManager
 {
     public static Pet hero;
+    public static GuideHero guideHero;
     private static Dictionary<uint, Pet> _pets = new Dictionary<uint, Pet>();
     private static List<Pet> _petList = new List<Pet>();
 
@@ -71,13 +73,21 @@ public static class PetManager
         }
     }
 
-    private static void Add(Pet pet)
+    /// <summary>The tutorial's hero, which no room sends: made from its info and updated with the creatures.</summary>
+    public static GuideHero CreateGuideHero(PetInfo info)
+    {
+        guideHero = new GuideHero();
+        guideHero.SetData(info);
+        return guideHero;
+    }
+
+    public static void Add(Pet pet)
     {
         _pets[pet.Info.id] = pet;
         _petList.Add(pet);
     }
 
-    private static void Remove(Pet pet)
+    public static void Remove(Pet pet)
     {
         _pets.Remove(pet.Info.id);
         _petList.Remove(pet);
@@ -93,6 +103,10 @@ public static class PetManager
         for (int i = 0; i < _petList.Count; i++)
         {
             _petList[i].Update();
+        }
+        if (guideHero != null)
+        {
+            guideHero.Update();
         }
     }
 

@@ -38,6 +38,10 @@ namespace usercmd
         public uint equipLevel { get; set; }
         [ProtoMember(10, Name = @"lives", DataFormat = DataFormat.TwosComplement)]
         public int lives { get; set; }
+        [ProtoMember(11, Name = @"curexp", DataFormat = DataFormat.TwosComplement)]
+        public uint curexp { get; set; }
+        [ProtoMember(12, Name = @"water", DataFormat = DataFormat.TwosComplement)]
+        public uint water { get; set; }
     }
 
     /// <summary>One ball: where it is and heads (degrees, y down), its animal (level), size, hp and water.</summary>

@@ -46,6 +46,11 @@ static class GameRun
 		Field(typeof(LoginPanel), "isShowSignPanelByRedPoint").SetValue(null, true);
 		TeamPanel.teamPlayers = new Dictionary<ulong, string>();
 		TeamPanel.isTeamPanelIn = TeamPanel.isTeamLeader = TeamPanel.isHasOtherPlayer = TeamPanel.isHasTeam = TeamPanel.isShowByInvite = false;
+		// An unfinished tutorial and the timers of earlier runs go with their process.
+		Field(typeof(GuideManager), "_modules").SetValue(null, null);
+		PetManager.guideHero = null;
+		object timers = Field(typeof(SetTimeout), "_timers").GetValue(null);
+		((IList)timers.GetType().GetField("_timers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(timers)).Clear();
 		new GameObject("Main").AddComponent<MainEntry>();
 		if (server == null) return;
 		Initiator.instance.serverPort = server.HttpPort.ToString();
