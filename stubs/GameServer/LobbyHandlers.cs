@@ -82,10 +82,16 @@ namespace GameServer
 			return Path.Combine(AppContext.BaseDirectory, "Resources", "Config", name);
 		}
 
-		static uint ActivityGoal(uint id)
+		/// <summary>The Activity table, read once from the data.</summary>
+		static List<ActivityDef> ActivityDefs()
 		{
 			if (ActivityConfig.GetActivityList() == null) ActivityConfig.Parse(File.ReadAllBytes(DataFile("Activity.bytes")));
-			ActivityDef def = ActivityConfig.GetDef(id);
+			return ActivityConfig.GetActivityList();
+		}
+
+		static uint ActivityGoal(uint id)
+		{
+			ActivityDef def = ActivityDefs().Find(d => d.id == id);
 			return def != null ? def.typeValue : uint.MaxValue;
 		}
 
