@@ -74,4 +74,15 @@ static class GameRun
 	{
 		return EngineHost.Tree().Contains(text);
 	}
+
+	public static string Text(string path)
+	{
+		return EngineHost.Find(path).GetComponent<UnityEngine.UI.Text>().text;
+	}
+
+	public static bool Active(string path)
+	{
+		GameObject go = EngineHost.Find(path);
+		return go != null && go.activeInHierarchy;
+	}
 }

@@ -179,15 +179,4 @@ public class VehicleTests : IDisposable
 	{
 		lock (log) return log.ToString().Contains(text);
 	}
-
-	static string Text(string path)
-	{
-		return EngineHost.Find(path).GetComponent<Text>().text;
-	}
-
-	static bool Active(string path)
-	{
-		GameObject go = EngineHost.Find(path);
-		return go != null && go.activeInHierarchy;
-	}
 }
