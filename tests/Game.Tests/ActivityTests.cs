@@ -29,7 +29,7 @@ public class ActivityTests : IDisposable
 		server.Start();
 		Console.SetOut(log);
 		alice = server.AddAccount("alice", "pw");
-		alice.SignDay = DateTime.Today;
+		alice.SignDates.Add(server.Now.Date);
 		SavedAccount(persist, alice.Account, "pw");
 		ActivityConfig.Parse(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources", "Config", "Activity.bytes")));
 		win = ActivityConfig.GetActivityList()[0];
