@@ -376,7 +376,7 @@ namespace GameServer
 			if (conn.Player != null && conn.Player.Team != null) conn.Send(TeamCmd.InviteList, TeamList(conn.Player.Team));
 		}
 
-		/// <summary>The leader starts the team match: a room for the team, a key for each member.</summary>
+		/// <summary>The leader starts the team match: a room for the team, a key for each member, who counts the match (CountTeamMatch).</summary>
 		[Team(TeamCmd.StartGame)]
 		void StartGame(Conn conn, ReceivePackage pack)
 		{
@@ -392,6 +392,7 @@ namespace GameServer
 			{
 				m.TeamRoomId = roomId;
 				m.TeamRoomEnd = DateTime.Now.AddSeconds(TeamMatchSeconds);
+				CountTeamMatch(m);
 				Conn c = TeamConnOf(m);
 				if (c != null) SendRoom(c, m);
 			}

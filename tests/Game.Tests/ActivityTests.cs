@@ -7,6 +7,7 @@ using UnityEngine.UI;
 using usercmd;
 using Xunit;
 using static GameRun;
+using Peer = LobbyTests.Peer;
 
 /// <summary>
 /// The team activities (job 24): the lobby's activity button opens TeamActivityPanel with a row per
@@ -22,7 +23,7 @@ public class ActivityTests : IDisposable
 	readonly Player alice;
 	readonly ActivityDef win, play;	// the table's two activities: team wins (row 1) and team matches played
 	const string P = "UIRoot/TeamActivityPanel/", Row = P + "ScrollRect/Viewport/Content/Item(Clone)/";
-	const string Btn = "UIRoot/LoginPanel/ModeUI/ButtonGroup/BtnActivity";
+	const string Btn = "UIRoot/LoginPanel/ModeUI/ButtonGroup/BtnActivity", Team = "UIRoot/LoginPanel/ModeUI/TeamBtn";
 
 	public ActivityTests()
 	{
@@ -75,7 +76,7 @@ public class ActivityTests : IDisposable
 		Record(win, 0);
 		Open();
 		Assert.True(EngineHost.Click(Row + "BtnGo"));
-		Assert.True(Until(() => shown.Contains(ModuleType.Team_Panel) || Logged("the screen Team_Panel is not")));
+		Assert.True(Until(() => shown.Contains(ModuleType.Team_Panel) && Active("UIRoot/TeamPanel")));
 
 		lock (server.Sync) { alice.TeamRoomId = 5; alice.TeamRoomEnd = DateTime.Now.AddSeconds(90.5); }
 		const string alert = "TopUIRoot/TeamReconnectAlertUI(Clone)(Clone)/two/";
@@ -106,6 +107,34 @@ public class ActivityTests : IDisposable
 		Assert.Equal((0u, 0u, 2), (alice.JiangGuo, alice.MushRoom, alice.Activities.Count));
 		Assert.True(alice.Activities[0].Reward && !alice.Activities[1].Reward);
 		Assert.Equal(play.typeValue - 1, alice.Activities[1].Progress);
+	}
+
+	[Fact]
+	public void ATeamMatchStartCreatesTheRecordsAndCountsTheMatchesPlayedOnly()
+	{
+		Player bob = server.AddAccount("bob", "pw");
+		bob.Activities.Add(new RetActivityInfos.ActiviInfo { Id = win.id });
+		bob.Activities.Add(new RetActivityInfos.ActiviInfo { Id = play.id, Progress = play.typeValue - 1 });
+		NewRun(persist, server);
+		Assert.True(Until(() => Active(Team)));
+		Assert.True(EngineHost.Click(Team));
+		Assert.True(Until(() => Active("UIRoot/TeamPanel/TeamSelf/StartMatchBtn")));
+		using Peer peer = new Peer(server, bob);
+		peer.Send(TeamCmd.JoinUserTeam, new ReqJoinUserTeam { LeaderId = alice.Id });
+		Assert.True(Until(() => Active("UIRoot/TeamPanel/TeamSelf/TeamGroup/Player (1)/Other")));
+		Assert.True(EngineHost.Click("UIRoot/TeamPanel/TeamSelf/StartMatchBtn"));
+		Assert.True(Until(() => StageManager.stage == EnumStageType.TEAM_BATTLE));
+		// bob's reached activity is pushed as a red point; alice gets a record per activity.
+		Assert.Contains(peer.Read<RetPushMsgCmd>(TeamCmd.PushMsgCmd).Infos, i => i.RedType == (uint)RedPointType.activity && i.IsShow);
+		lock (server.Sync)
+		{
+			Assert.Equal(new uint[] { 0, 1, 0, play.typeValue }, new[] { alice.Activities[0].Progress, alice.Activities[1].Progress, bob.Activities[0].Progress, bob.Activities[1].Progress });
+			Assert.Equal(new[] { win.id, play.id }, alice.Activities.ConvertAll(a => a.Id));
+		}
+		// The next login's activity button opens the panel with them.
+		Open();
+		Assert.Equal("0/" + win.typeValue, Text(Row + "TxtProgress"));
+		Assert.True(Active(Row + "BtnGo") && Shows("1/" + play.typeValue));
 	}
 
 	[Fact]
