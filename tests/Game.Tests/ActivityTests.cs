@@ -85,7 +85,7 @@ public class ActivityTests : IDisposable
 		EngineHost.RunUntil(() => false, 31);
 		Assert.Equal("1:29", Text(alert + "Time"));
 		Assert.True(EngineHost.Click(alert + "SuretBtn"));
-		Assert.True(Until(() => StageManager.stage == EnumStageType.TEAM_BATTLE));
+		Assert.True(Until(() => StageManager.stage == EnumStageType.TEAM_BATTLE && alice.Room != null && alice.Room.TeamRoomId == 5));
 	}
 
 	[Fact]
