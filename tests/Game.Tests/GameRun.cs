@@ -84,6 +84,17 @@ static class GameRun
 		return EngineHost.Tree().Contains(text);
 	}
 
+	public static string Text(string path)
+	{
+		return EngineHost.Find(path).GetComponent<UnityEngine.UI.Text>().text;
+	}
+
+	public static bool Active(string path)
+	{
+		GameObject go = EngineHost.Find(path);
+		return go != null && go.activeInHierarchy;
+	}
+
 	/// <summary>The next frame of that command on a raw team or room connection (earlier ones are skipped); buffer keeps what is read beyond it.</summary>
 	public static T ReadFrame<T>(TcpClient client, ref byte[] buffer, int cmd)
 	{
