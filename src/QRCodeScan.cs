@@ -1,8 +1,9 @@
 using System;
 
 /// <summary>
-/// Reads a QR code with the camera: Start(onDone) scans, then ScanResult holds the text read and
-/// onDone runs. There is no camera here, so a scan reads nothing: ScanResult is null.
+/// A plain stand-in for the camera's QR code reader (no camera device here; see README):
+/// Start(onDone) scans, then ScanResult holds the text read and onDone runs. With no camera a scan
+/// reads nothing: ScanResult is null.
 /// </summary>
 public class QRCodeScan
 {
