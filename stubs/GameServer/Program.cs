@@ -11,7 +11,7 @@ namespace GameServer
 			Server s = new Server();
 			s.Start(18080, 18081, 18082, 18083, 18084);
 			Console.WriteLine("GameServer on 127.0.0.1: http " + s.HttpPort + " (POST /msg), cdn " + s.CdnUrl + ", reserve http " + s.ReservePort + ", team " + s.TeamPort + ", room " + s.RoomPort);
-			Console.WriteLine("commands: maintenance on|off, whitelist <account>, login down|up, account <account> <password>, money <account> <mushrooms> <cherries>, quit");
+			Console.WriteLine("commands: maintenance on|off, whitelist <account>, login down|up, account <account> <password>, quit");
 			string line;
 			while ((line = Console.ReadLine()) != null)
 			{
@@ -24,7 +24,6 @@ namespace GameServer
 					else if (w[0] == "whitelist" && w.Length > 1) s.WhiteList.Add(w[1]);
 					else if (w[0] == "login" && w.Length > 1) s.LoginDown = w[1] == "down";
 					else if (w[0] == "account" && w.Length > 2) s.AddAccount(w[1], w[2]);
-					else if (w[0] == "money" && w.Length > 3 && s.Accounts.ContainsKey(w[1]) && uint.TryParse(w[2], out uint m) && uint.TryParse(w[3], out uint c)) { s.Accounts[w[1]].MushRoom = m; s.Accounts[w[1]].JiangGuo = c; }
 					else { Console.WriteLine("unknown command: " + line); continue; }
 				}
 				Console.WriteLine("ok");

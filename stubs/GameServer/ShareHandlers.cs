@@ -23,7 +23,7 @@ namespace GameServer
 			Player p = PlayerById(id);
 			if (p == null) return Error(LoginServerErrorCode.ErrorCodeNotExist);
 			RetShareObject msg = new RetShareObject();
-			msg.daynum = p.ShareDay.Date == DateTime.Today ? p.ShareDayNum : 0;
+			msg.daynum = p.ShareDay.Date == Now.Date ? p.ShareDayNum : 0;
 			msg.totalnum = p.ShareTotal;
 			return Reply(call, msg);
 		}

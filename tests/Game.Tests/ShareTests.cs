@@ -36,7 +36,7 @@ public class ShareTests : IDisposable
 	public void ShareScreenShowsTheRewardsTheLinkAndItsQrCodeThenCopiesSavesSharesAndCloses()
 	{
 		Player alice = Alice();
-		alice.ShareDay = DateTime.Today; alice.ShareDayNum = 3; alice.ShareTotal = 11;
+		alice.ShareDay = server.Now.Date; alice.ShareDayNum = 3; alice.ShareTotal = 11;
 		Boot();
 		OpenShare();
 		Assert.True(Until(() => Text("Total") == "11"));
@@ -59,7 +59,7 @@ public class ShareTests : IDisposable
 	public void TodayIsZeroAfterTheRewardDayAndWithTheMessageServerDownOnlyTheCountsAreMissing()
 	{
 		Player alice = Alice();
-		alice.ShareDay = DateTime.Today.AddDays(-1); alice.ShareDayNum = 4; alice.ShareTotal = 9;
+		alice.ShareDay = server.Now.Date.AddDays(-1); alice.ShareDayNum = 4; alice.ShareTotal = 9;
 		Boot();
 		OpenShare();
 		Assert.True(Until(() => Text("Total") == "9"));
