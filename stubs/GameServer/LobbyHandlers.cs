@@ -81,10 +81,16 @@ namespace GameServer
 			return Path.Combine(AppContext.BaseDirectory, "Resources", "Config", name);
 		}
 
-		static uint ActivityGoal(uint id)
+		/// <summary>The Activity table, read once from the data.</summary>
+		static List<ActivityDef> ActivityDefs()
 		{
 			if (ActivityConfig.GetActivityList() == null) ActivityConfig.Parse(File.ReadAllBytes(DataFile("Activity.bytes")));
-			ActivityDef def = ActivityConfig.GetDef(id);
+			return ActivityConfig.GetActivityList();
+		}
+
+		static uint ActivityGoal(uint id)
+		{
+			ActivityDef def = ActivityDefs().Find(d => d.id == id);
 			return def != null ? def.typeValue : uint.MaxValue;
 		}
 
@@ -370,7 +376,7 @@ namespace GameServer
 			if (conn.Player != null && conn.Player.Team != null) conn.Send(TeamCmd.InviteList, TeamList(conn.Player.Team));
 		}
 
-		/// <summary>The leader starts the team match: a room for the team, a key for each member.</summary>
+		/// <summary>The leader starts the team match: a room for the team, a key for each member, who counts the match (CountTeamMatch).</summary>
 		[Team(TeamCmd.StartGame)]
 		void StartGame(Conn conn, ReceivePackage pack)
 		{
@@ -386,6 +392,7 @@ namespace GameServer
 			{
 				m.TeamRoomId = roomId;
 				m.TeamRoomEnd = DateTime.Now.AddSeconds(TeamMatchSeconds);
+				CountTeamMatch(m);
 				Conn c = TeamConnOf(m);
 				if (c != null) SendRoom(c, m);
 			}
