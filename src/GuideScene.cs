@@ -52,8 +52,8 @@ public class GuideScene : IGuideModule
             case GuideStep.ATTACK_MONKEY:
                 // The monkey stops with its back to the hero.
                 _animalRuns = false;
-                Vector3 away = _animal.Position - HeroPos;
-                _animal.SetNetMovePos(_animal.Position, Angle(away));
+                Vector3 away = _animal.netPosition - HeroPos;
+                _animal.SetNetMovePos(_animal.netPosition, Angle(away));
                 break;
             case GuideStep.SHOW_BANANER:
                 _peel = Place("Banana", HeroPos);
