@@ -97,3 +97,4 @@ public static class ResourceManager
 namespace Day.ResourceManager { }
 namespace resource { }
 namespace Framework { }
+namespace user { }

@@ -4,5 +4,6 @@ namespace usercmd
 	public enum MsgTypeCmd
 	{
 		UnderWater = 1,
+		EndRoom = 20,	// MsgEndRoom: the match is over, each player's result
 	}
 }
