@@ -4,8 +4,8 @@ using usercmd;
 /// <summary>
 /// The battle's HUD under UIRoot, made by StageManager for each battle: it logs in to the room,
 /// turns the room's scenes into MyInfo and every player's creature (PetManager), and holds the
-/// dive button, the air and water bars, the lives (survival maps) and the joystick, whose drags
-/// move one's own ball.
+/// dive button, the air and water bars, the lives (survival maps), the joystick, whose drags
+/// move one's own ball, and the result panel shown when the room ends the match.
 /// </summary>
 public class BattleUI : MonoBehaviour
 {
@@ -16,6 +16,7 @@ public class BattleUI : MonoBehaviour
     private bool _diveShown;
     private BattleLifeUI _lifeUI;
     private BELVANOJoyStick _joyStick;
+    private BattleResultUI _resultUI;
 
     void Awake()
     {
@@ -34,6 +35,7 @@ public class BattleUI : MonoBehaviour
         _joyStick = transform.FindChild("Joystick").gameObject.AddComponent<BELVANOJoyStick>();
         _joyStick.Online();
         _joyStick.Drag.AddListener(OnDrag);
+        _resultUI = transform.FindChild("BattleResultUI").gameObject.AddComponent<BattleResultUI>();
 
         ReqTeamLogin req = new ReqTeamLogin();
         req.Key = LoginManager.roomServerKey;
@@ -59,12 +61,14 @@ public class BattleUI : MonoBehaviour
     void OnEnable()
     {
         SocketManager.AddCmdListener<MsgS2CScene>(MsgTypeCmd.Scene, OnScene);
+        SocketManager.AddCmdListener<MsgEndRoom>(MsgTypeCmd.EndRoom, OnEndRoom);
     }
 
     /// <summary>A battle that ends hears no more scenes, even before it is gone.</summary>
     void OnDisable()
     {
         SocketManager.RemoveCmdListener(MsgTypeCmd.Scene, OnScene);
+        SocketManager.RemoveCmdListener(MsgTypeCmd.EndRoom, OnEndRoom);
     }
 
     void OnDestroy()
@@ -83,6 +87,12 @@ public class BattleUI : MonoBehaviour
         {
             _lifeUI.SetLife(model.MyInfo.lives);
         }
+    }
+
+    /// <summary>The match is over: the result panel shows every player's result.</summary>
+    private void OnEndRoom(object obj)
+    {
+        _resultUI.Show(obj as MsgEndRoom);
     }
 
     /// <summary>One's own ball heads where the stick points (the server's y runs down).</summary>

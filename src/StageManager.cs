@@ -10,8 +10,9 @@ public enum EnumStageType
 
 /// <summary>
 /// Switches the game between its stages: the UI (lobby) and the battles. A battle stage ends an
-/// earlier battle, hides the lobby and puts a new BattleUI under UIRoot; the UI stage ends the
-/// battle (BattleUI, the creatures, ActorRoot and ActorUIRoot cleared) and shows the lobby.
+/// earlier battle, closes the lobby and puts a new BattleUI under UIRoot; the UI stage ends the
+/// battle (BattleUI, the creatures, ActorRoot and ActorUIRoot cleared) and shows the lobby anew
+/// (its data asked again: the rank and best scores a match changed).
 /// </summary>
 public class StageManager
 {
@@ -40,7 +41,7 @@ public class StageManager
 		{
 			if (module.moduleType == ModuleType.LOGIN_PANEL)
 			{
-				module.Hide();
+				module.Destroy();
 			}
 		}
 		BattleModel model = SingletonBase<BattleModel>.Instance;

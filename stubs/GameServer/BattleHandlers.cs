@@ -1,7 +1,8 @@
 // The server stand-in's room (battle) server: c=3 gives a key to a room of the map and mode, the
 // room's Login takes that key (or a team match's, from StartGame/JoinTeam), and a tick moves each
 // ball along its last MsgMove and sends the room's scene to its players. Dives are told to the
-// room. There is no eating, no skill and no death here. See Server.cs.
+// room. There is no eating, no skill and no death here; a room ends at its end time
+// (BattleEndHandlers.cs). See Server.cs.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -18,7 +19,7 @@ namespace GameServer
 	}
 
 	/// <summary>One battle room: its map and mode, the map's size and the balls in it.</summary>
-	public class Room
+	public partial class Room
 	{
 		public uint MapId, MapType, TeamRoomId;	// TeamRoomId: the team match it plays, 0 for none
 		public int Mode;
@@ -28,7 +29,7 @@ namespace GameServer
 	}
 
 	/// <summary>A player's ball: where it is (y down), where it heads, its looks and state.</summary>
-	public class Ball
+	public partial class Ball
 	{
 		public Player Player;
 		public Conn Conn;
@@ -75,6 +76,7 @@ namespace GameServer
 			room.MapType = def != null ? def.mapType : 0;
 			room.Mode = mode;
 			room.TeamRoomId = teamRoomId;
+			room.End = RoomEnd(teamRoomId);
 			room.Width = size[0];
 			room.Height = size[1];
 			Rooms.Add(room);
@@ -244,11 +246,14 @@ namespace GameServer
 					{
 						if (!b.Moving) continue;
 						double a = b.Angle * Math.PI / 180;
+						float x = b.X, y = b.Y;
 						b.X = Math.Clamp(b.X + (float)Math.Cos(a) * BallSpeed * dt, 0, room.Width);
 						b.Y = Math.Clamp(b.Y + (float)Math.Sin(a) * BallSpeed * dt, 0, room.Height);
+						b.Distance += MathF.Sqrt((b.X - x) * (b.X - x) + (b.Y - y) * (b.Y - y));
 					}
 					SendScene(room);
 				}
+				EndRooms();
 			}
 		}
 

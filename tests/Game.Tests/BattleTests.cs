@@ -49,7 +49,7 @@ public class BattleTests : IDisposable
 		uint bobs = room.Balls[0].Id;
 		EnterMap("ForestMap");
 		Assert.Equal(EnumStageType.BATTLE, StageManager.stage);
-		Assert.False(EngineHost.Find("UIRoot/LoginPanel").activeSelf);
+		Assert.Null(EngineHost.Find("UIRoot/LoginPanel"));
 		Ball mine = MyBall();
 		Assert.Same(room, mine.Player.Room);
 		Assert.True(Until(() => EngineHost.Find("ActorRoot/" + bobs) != null && PetManager.hero != null));
@@ -237,7 +237,7 @@ public class BattleTests : IDisposable
 	}
 
 	/// <summary>A second player: a raw room connection, logged in with a key to the room.</summary>
-	sealed class RoomPeer : IDisposable
+	internal sealed class RoomPeer : IDisposable
 	{
 		readonly TcpClient client;
 		byte[] buffer = new byte[0];
