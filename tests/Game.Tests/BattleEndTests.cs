@@ -77,6 +77,74 @@ public class BattleEndTests : IDisposable
 		Assert.Null(alice.Room);
 	}
 
+	[Fact]
+	public void ShareContinueAndBackLeadToTheScreenshotTheNextMatchAndTheLobbysBest()
+	{
+		EnterForest();
+		Player bob = server.AddAccount("bob", "pw");
+		using (new RoomPeer(server, bob, alice.Room))
+		{
+			Assert.True(EngineHost.Drag("UIRoot/BattleUI/Joystick", 100, 0));
+			Assert.True(Until(() => Mine().Distance >= 1));
+			EndMatch();
+			Assert.True(Until(() => Active(Rows + "PlayerListItem(Clone)")));
+		}
+		uint best = alice.TopScores[1001];
+		EngineHost.Tick(0.03f);	// the panel's Start: its buttons' listeners
+		Assert.True(EngineHost.Click(Result + "BtnShareImage"));
+		Assert.True(Until(() => Active("UIRoot/ShareScreenshotPanel")));
+
+		// The next match on the same map, in a new BattleUI: a room of one, a worse score, no star.
+		Assert.True(EngineHost.Click(Result + "BtnContinue"));
+		Assert.True(Until(() => alice.Room != null && EngineHost.Find(Result) != null && !Active(Result)));
+		Assert.Equal(1001u, alice.Room.MapId);
+		EndMatch();
+		Assert.True(Until(() => Active(Result)));
+		Assert.Equal("0", Text(Result + "TxtMyLength"));
+		Assert.Null(EngineHost.Find(Rows + "PlayerListItem(Clone)"));
+		Assert.Equal((best, 1u), (alice.TopScores[1001], alice.Scores));
+		EngineHost.Tick(0.03f);
+
+		Assert.True(EngineHost.Click(Result + "BtnBack"));
+		Assert.True(Until(() => Active(UI + "ForestMap/Score") && Text(UI + "ForestMap/Score") == best.ToString()));
+		Assert.Null(EngineHost.Find("UIRoot/BattleUI"));
+	}
+
+	[Fact]
+	public void TheRoomRanksByDistancePaysWithinTheDaysCapKeepsTheBestAndRaisesTheWinnersLevel()
+	{
+		Player bob = server.AddAccount("bob", "pw"), carol = server.AddAccount("carol", "pw"), dave = server.AddAccount("dave", "pw");
+		Room room;
+		lock (server.Sync) room = server.NewRoom(1003, BattleModeType.UNLIMIT_TIME, 0);
+		using RoomPeer b = new RoomPeer(server, bob, room), c = new RoomPeer(server, carol, room), d = new RoomPeer(server, dave, room);
+		RankConf.Parse(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources", "Config", "RankStar.bytes")));
+		lock (server.Sync)
+		{
+			foreach ((Player p, float distance) in new[] { (bob, 12.7f), (carol, 40f), (dave, 5f) }) room.Balls.Find(x => x.Player == p).Distance = distance;
+			bob.RewardDay = dave.RewardDay = server.Now.Date;
+			bob.RewardLeft = 15;
+			bob.TopScores[1003] = 50;
+			carol.Scores = (uint)RankConf.GetRankConf(1).Star;
+			bob.Follows.Add(carol.Id);
+			room.End = DateTime.Now;
+		}
+		MsgEndRoom toBob = b.Read<MsgEndRoom>(MsgTypeCmd.EndRoom), toCarol = c.Read<MsgEndRoom>(MsgTypeCmd.EndRoom);
+		Assert.Equal(new[] { carol.Id, bob.Id, dave.Id }, toBob.players.Select(p => p.Id));
+		Assert.Equal(new uint[] { 1, 2, 3 }, toBob.players.Select(p => p.Rank));
+		Assert.Equal(new uint[] { 40, 12, 5 }, toBob.players.Select(p => p.Score));
+		// 10 fruit a place from the bottom, within what is left of the day's cap: bob has 15 left, dave none.
+		Assert.Equal(new[] { 30, 15, -1 }, toBob.players.Select(p => p.AddMoney));
+		Assert.Equal(-1, d.Read<MsgEndRoom>(MsgTypeCmd.EndRoom).UserSelf.AddMoney);
+		Assert.Equal((30u, 15u, 0u, server.DailyReward - 30), (carol.JiangGuo, bob.JiangGuo, dave.JiangGuo, carol.RewardLeft));
+		Assert.Equal(new[] { true, false, false }, toBob.players.Select(p => p.IsFollow));
+		Assert.Equal((carol.Id, false), (toCarol.UserSelf.Id, toCarol.players.Exists(p => p.IsFollow)));
+		Assert.Equal((50u, 40u), (bob.TopScores[1003], carol.TopScores[1003]));
+		// The winner's stars were full: the next level with one star.
+		Assert.Equal((2u, 1u, 2u, 0u), (carol.Level, carol.Scores, carol.MaxLevel, bob.Scores));
+		Assert.DoesNotContain(room, server.Rooms);
+		Assert.Null(bob.Room);
+	}
+
 	void EnterForest()
 	{
 		NewRun(persist, server);
