@@ -129,10 +129,27 @@ namespace GameServer
 		/// </summary>
 		void EndTeamMatch(Room room)
 		{
+			long all = room.Balls.Sum(b => (long)Score(b));
+			foreach (Ball b in room.Balls)
+			{
+				long team = room.Balls.Where(m => m.Team == b.Team).Sum(m => (long)Score(m));
+				if (team > all - team) CountTeamWin(b.Player);
+			}
 			foreach (Player p in Accounts.Values)
 			{
 				if (p.TeamRoomId == room.TeamRoomId) p.TeamRoomId = 0;
 			}
+		}
+
+		/// <summary>A team match won: the player's team wins records go up by one (the records come with the match's start, CountTeamMatch).</summary>
+		void CountTeamWin(Player p)
+		{
+			foreach (RetActivityInfos.ActiviInfo a in p.Activities)
+			{
+				ActivityDef def = ActivityDefs().Find(d => d.id == a.Id);
+				if (def != null && def.type == TeamMatchesWon) a.Progress++;
+			}
+			PushRedPoints(p);
 		}
 	}
 }

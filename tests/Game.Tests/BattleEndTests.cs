@@ -145,6 +145,36 @@ public class BattleEndTests : IDisposable
 		Assert.Null(bob.Room);
 	}
 
+	[Fact]
+	public void ATeamMatchEndsWithItsTeamMatchCountsTheWinningTeamAndEndsTheTeamMatch()
+	{
+		Player bob = server.AddAccount("bob", "pw"), carol = server.AddAccount("carol", "pw"), erin = server.AddAccount("erin", "pw");
+		Room room;
+		lock (server.Sync)
+		{
+			foreach (Player p in new[] { bob, carol, erin })
+			{
+				p.TeamRoomId = 7;
+				p.TeamRoomEnd = DateTime.Now.AddSeconds(300);
+				server.CountTeamMatch(p);
+			}
+			room = server.NewRoom(1101, BattleModeType.TEAM, 7);
+		}
+		Assert.Equal(bob.TeamRoomEnd, room.End);
+		// Keys from c=3 alternate the teams: bob 1, carol 2; erin has left.
+		using RoomPeer b = new RoomPeer(server, bob, room), c = new RoomPeer(server, carol, room);
+		lock (server.Sync)
+		{
+			room.Balls.Find(x => x.Player == bob).Distance = 30;
+			room.Balls.Find(x => x.Player == carol).Distance = 10;
+			room.End = DateTime.Now;
+		}
+		Assert.Equal(2u, c.Read<MsgEndRoom>(MsgTypeCmd.EndRoom).UserSelf.Rank);
+		ActivityDef won = ActivityConfig.GetActivityList().Find(d => d.type == Server.TeamMatchesWon);
+		Assert.Equal(new uint[] { 1, 0, 0 }, new[] { bob, carol, erin }.Select(p => p.Activities.Find(a => a.Id == won.id).Progress));
+		Assert.Equal(new uint[] { 0, 0, 0 }, new[] { bob, carol, erin }.Select(p => p.TeamRoomId));
+	}
+
 	void EnterForest()
 	{
 		NewRun(persist, server);
@@ -161,16 +191,5 @@ public class BattleEndTests : IDisposable
 	void EndMatch()
 	{
 		lock (server.Sync) alice.Room.End = DateTime.Now;
-	}
-
-	static string Text(string path)
-	{
-		return EngineHost.Find(path).GetComponent<Text>().text;
-	}
-
-	static bool Active(string path)
-	{
-		GameObject go = EngineHost.Find(path);
-		return go != null && go.activeInHierarchy;
 	}
 }
