@@ -98,3 +98,4 @@ namespace Day.ResourceManager { }
 namespace resource { }
 namespace HTTPCMD { }
 namespace Framework { }
+namespace user { }

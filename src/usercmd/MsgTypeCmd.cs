@@ -7,5 +7,6 @@ namespace usercmd
 		Login = 2,	// ReqTeamLogin: the room key and the name
 		Scene = 3,	// MsgS2CScene: the room's players and balls, each tick
 		Move = 4,	// MsgMove: the heading of one's own ball
+		EndRoom = 20,	// MsgEndRoom: the match is over, each player's result
 	}
 }

@@ -46,9 +46,10 @@ static class GameRun
 		Field(typeof(LoginPanel), "isShowSignPanelByRedPoint").SetValue(null, true);
 		TeamPanel.teamPlayers = new Dictionary<ulong, string>();
 		TeamPanel.isTeamPanelIn = TeamPanel.isTeamLeader = TeamPanel.isHasOtherPlayer = TeamPanel.isHasTeam = TeamPanel.isShowByInvite = false;
-		// An unfinished tutorial and the timers of earlier runs go with their process.
+		// An unfinished tutorial, its hero's physics body and the timers of earlier runs go with their process.
 		Field(typeof(GuideManager), "_modules").SetValue(null, null);
 		PetManager.guideHero = null;
+		((IList)Field(typeof(Physics.APEngine), "_bodies").GetValue(null)).Clear();
 		object timers = Field(typeof(SetTimeout), "_timers").GetValue(null);
 		((IList)timers.GetType().GetField("_timers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(timers)).Clear();
 		new GameObject("Main").AddComponent<MainEntry>();
