@@ -46,6 +46,12 @@ static class GameRun
 		Field(typeof(LoginPanel), "isShowSignPanelByRedPoint").SetValue(null, true);
 		TeamPanel.teamPlayers = new Dictionary<ulong, string>();
 		TeamPanel.isTeamPanelIn = TeamPanel.isTeamLeader = TeamPanel.isHasOtherPlayer = TeamPanel.isHasTeam = TeamPanel.isShowByInvite = false;
+		// An unfinished tutorial, its hero's physics body and the timers of earlier runs go with their process.
+		Field(typeof(GuideManager), "_modules").SetValue(null, null);
+		PetManager.guideHero = null;
+		((IList)Field(typeof(Physics.APEngine), "_bodies").GetValue(null)).Clear();
+		object timers = Field(typeof(SetTimeout), "_timers").GetValue(null);
+		((IList)timers.GetType().GetField("_timers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(timers)).Clear();
 		new GameObject("Main").AddComponent<MainEntry>();
 		if (server == null) return;
 		Initiator.instance.serverPort = server.HttpPort.ToString();
@@ -58,12 +64,13 @@ static class GameRun
 		return type.GetField(name, BindingFlags.Static | BindingFlags.NonPublic);
 	}
 
-	/// <summary>The account an earlier run saved in the persistent folder.</summary>
+	/// <summary>The account an earlier run saved in the persistent folder, a run that played the tutorial (so login shows the lobby).</summary>
 	public static void SavedAccount(string persist, string account, string password)
 	{
 		EngineHost.Reset(null, persist);
 		PlayerPrefs.SetString(LoginManager.LOCAL_ACCOUNT, account);
 		PlayerPrefs.SetString(LoginManager.LOCAL_PASSWORD, password);
+		PlayerPrefs.SetInt(LoginPanel.ALREADY_PLAYED, 1);
 	}
 
 	/// <summary>Runs frames until the condition holds, waiting at most 10 s for loopback traffic.</summary>
