@@ -84,7 +84,7 @@ public static class Program
 				case "drag":
 					Say(EngineHost.Drag(Middle(a, 2), float.Parse(a[a.Count - 2], CultureInfo.InvariantCulture), float.Parse(a[a.Count - 1], CultureInfo.InvariantCulture)), "dragged", "nothing there takes a drag");
 					break;
-				case "gui": EngineHost.Gui(Rest(1)); break;
+				case "gui": EngineHost.Gui(Rest(1)); return 1 / 30.0;	// the press takes the next frame's OnGUI pass
 				case "send": Say(EngineHost.Send(a[1], a[2], Rest(3)), "sent", "not sent"); break;
 				case "wait": return double.Parse(a[1], CultureInfo.InvariantCulture);
 				case "quit": case "exit": quit = true; break;
