@@ -13,12 +13,8 @@ using Peer = LobbyTests.Peer;
 /// The team activities (job 24): the lobby's activity button opens TeamActivityPanel with a row per
 /// activity; rows claim their award from the server stand-in (in-process on loopback ports) or go to a team match.
 /// </summary>
-public class ActivityTests : IDisposable
+public class ActivityTests : GameTest
 {
-	readonly Server server = new Server();
-	readonly string persist = Path.Combine(Path.GetTempPath(), "activity-tests-" + Guid.NewGuid().ToString("N"));
-	readonly StringWriter log = new StringWriter();
-	readonly TextWriter stdout = Console.Out;
 	readonly List<ModuleType> shown = new List<ModuleType>();
 	readonly Player alice;
 	readonly ActivityDef win, play;	// the table's two activities: team wins (row 1) and team matches played
@@ -27,22 +23,12 @@ public class ActivityTests : IDisposable
 
 	public ActivityTests()
 	{
-		server.Start();
-		Console.SetOut(log);
 		alice = server.AddAccount("alice", "pw");
 		alice.SignDates.Add(server.Now.Date);
 		SavedAccount(persist, alice.Account, "pw");
 		ActivityConfig.Parse(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources", "Config", "Activity.bytes")));
 		win = ActivityConfig.GetActivityList()[0];
 		play = ActivityConfig.GetActivityList()[1];
-	}
-
-	public void Dispose()
-	{
-		Console.SetOut(stdout);
-		TeamSocketManager.Close(false);
-		server.Stop();
-		if (Directory.Exists(persist)) Directory.Delete(persist, true);
 	}
 
 	[Fact]

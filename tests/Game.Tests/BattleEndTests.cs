@@ -14,28 +14,23 @@ using RoomPeer = BattleTests.RoomPeer;
 /// server sends each player the match's results; BattleUI's result panel shows them. The other
 /// players are raw room connections.
 /// </summary>
-public class BattleEndTests : IDisposable
+public class BattleEndTests : GameTest
 {
-	readonly Server server = new Server();
-	readonly string persist = Path.Combine(Path.GetTempPath(), "battleend-tests-" + Guid.NewGuid().ToString("N"));
 	const string UI = "UIRoot/LoginPanel/ModeUI/", Result = "UIRoot/BattleUI/BattleResultUI/";
 	const string Rows = Result + "PlayerScrollView/Viewport/Content/";
 	readonly Player alice;
 
 	public BattleEndTests()
 	{
-		server.Start();
 		alice = server.AddAccount("alice", "pw");
 		alice.SignDates.Add(server.Now.Date);
 		SavedAccount(persist, alice.Account, "pw");
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
 		SocketManager.Close(false);
-		TeamSocketManager.Close(false);
-		server.Stop();
-		if (Directory.Exists(persist)) Directory.Delete(persist, true);
+		base.Dispose();
 	}
 
 	[Fact]

@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using System.IO;
 using System.Net.Sockets;
 using GameServer;
 using Protocol.Bussiness;
@@ -14,26 +13,21 @@ using static GameRun;
 /// The battle (job 26): a map view or a team start enters a room of the server stand-in (in-process);
 /// the other player is a raw room connection speaking the game's codec.
 /// </summary>
-public class BattleTests : IDisposable
+public class BattleTests : GameTest
 {
-	readonly Server server = new Server();
-	readonly string persist = Path.Combine(Path.GetTempPath(), "battle-tests-" + Guid.NewGuid().ToString("N"));
 	const string UI = "UIRoot/LoginPanel/ModeUI/", HUD = "UIRoot/BattleUI/";
 	Player alice;
 
 	public BattleTests()
 	{
-		server.Start();
 		alice = server.AddAccount("alice", "pw");
 		SavedAccount(persist, "alice", "pw");
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
 		SocketManager.Close(false);
-		TeamSocketManager.Close(false);
-		server.Stop();
-		if (Directory.Exists(persist)) Directory.Delete(persist, true);
+		base.Dispose();
 	}
 
 	[Fact]

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net.Sockets;
 using System.Reflection;
@@ -16,28 +15,15 @@ using static GameRun;
 /// server stand-in in-process. Other players are set under the server's lock; a team connection
 /// makes one online.
 /// </summary>
-public class FriendsTests : IDisposable
+public class FriendsTests : GameTest
 {
-	readonly Server server = new Server();
-	readonly string persist = Path.Combine(Path.GetTempPath(), "friends-tests-" + Guid.NewGuid().ToString("N"));
-	readonly TextWriter stdout = Console.Out;
 	const string F = "UIRoot/FriendUIFindPlayer/";
 	Player alice;
 
 	public FriendsTests()
 	{
-		server.Start();
-		Console.SetOut(new StringWriter());
 		alice = server.AddAccount("ALICE", "pw");
 		SavedAccount(persist, "ALICE", "pw");
-	}
-
-	public void Dispose()
-	{
-		Console.SetOut(stdout);
-		TeamSocketManager.Close(false);
-		server.Stop();
-		if (Directory.Exists(persist)) Directory.Delete(persist, true);
 	}
 
 	/// <summary>Logs in, resets the friend data a new process starts without, and clicks the lobby button.</summary>

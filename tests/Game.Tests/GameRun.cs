@@ -124,3 +124,30 @@ static class GameRun
 		}
 	}
 }
+
+/// <summary>
+/// What a job's tests set up alike: the server stand-in in-process, a persistent folder of their own and the
+/// program's console output captured in log; Dispose closes the team connection and removes them again.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+	protected readonly Server server = new Server();
+	protected readonly string persist;
+	protected readonly StringWriter log = new StringWriter();
+	readonly TextWriter stdout = Console.Out;
+
+	protected GameTest()
+	{
+		persist = Path.Combine(Path.GetTempPath(), GetType().Name + "-" + Guid.NewGuid().ToString("N"));
+		server.Start();
+		Console.SetOut(log);
+	}
+
+	public virtual void Dispose()
+	{
+		Console.SetOut(stdout);
+		TeamSocketManager.Close(false);
+		server.Stop();
+		if (Directory.Exists(persist)) Directory.Delete(persist, true);
+	}
+}

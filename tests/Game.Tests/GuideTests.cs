@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using GameServer;
 using UnityEngine;
 using UnityEngine.UI;
@@ -10,24 +9,10 @@ using static GameRun;
 /// The tutorial (job 28): a fresh folder logs in (server in-process) and plays it with real drags
 /// and clicks on its HUD; the steps waiting on the ground are passed by steering the hero.
 /// </summary>
-public class GuideTests : IDisposable
+public class GuideTests : GameTest
 {
-	readonly Server server = new Server();
-	readonly string persist = Path.Combine(Path.GetTempPath(), "guide-tests-" + Guid.NewGuid().ToString("N"));
 	const string HUD = "UIRoot/GuideBattleUI(Clone)/", Intro = "UIRoot/GuideBattleFirstUI(Clone)";
 	static readonly Vector3 Up = new Vector3(0, 1);
-
-	public GuideTests()
-	{
-		server.Start();
-	}
-
-	public void Dispose()
-	{
-		TeamSocketManager.Close(false);
-		server.Stop();
-		if (Directory.Exists(persist)) Directory.Delete(persist, true);
-	}
 
 	[Fact]
 	public void AFreshFolderPlaysTheTutorialToTheLobbyAndTheNextRunGoesStraightThere()

@@ -14,28 +14,10 @@ using static GameRun;
 /// The lobby (jobs 5-10): the start logs in and shows LoginPanel; the buttons are clicked by path,
 /// the server stand-in runs in-process on loopback ports.
 /// </summary>
-public class LobbyTests : IDisposable
+public class LobbyTests : GameTest
 {
-	readonly Server server = new Server();
-	readonly string persist = Path.Combine(Path.GetTempPath(), "lobby-tests-" + Guid.NewGuid().ToString("N"));
-	readonly StringWriter log = new StringWriter();
-	readonly TextWriter stdout = Console.Out;
 	readonly List<ModuleType> shown = new List<ModuleType>();
 	const string UI = "UIRoot/LoginPanel/ModeUI/";
-
-	public LobbyTests()
-	{
-		server.Start();
-		Console.SetOut(log);
-	}
-
-	public void Dispose()
-	{
-		Console.SetOut(stdout);
-		TeamSocketManager.Close(false);
-		server.Stop();
-		if (Directory.Exists(persist)) Directory.Delete(persist, true);
-	}
 
 	[Fact]
 	public void LobbyShowsTheAccountNameRankMapsAndBalancesFromTheServer()

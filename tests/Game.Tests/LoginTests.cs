@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using GameServer;
 using UnityEngine;
@@ -10,23 +8,9 @@ using static GameRun;
 /// The start's login (jobs 2-4) against the server stand-in in-process on loopback ports: each
 /// "run" boots a fresh Main with MainEntry on the same persistent folder (PlayerPrefs).
 /// </summary>
-public class LoginTests : IDisposable
+public class LoginTests : GameTest
 {
-	readonly Server server = new Server();
-	readonly string persist = Path.Combine(Path.GetTempPath(), "login-tests-" + Guid.NewGuid().ToString("N"));
 	bool loggedIn;
-
-	public LoginTests()
-	{
-		server.Start();
-	}
-
-	public void Dispose()
-	{
-		TeamSocketManager.Close(false);
-		server.Stop();
-		if (Directory.Exists(persist)) Directory.Delete(persist, true);
-	}
 
 	/// <summary>A new run of the program that notes its login.</summary>
 	void Boot()

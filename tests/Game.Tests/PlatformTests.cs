@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -9,26 +7,8 @@ using static GameRun;
 /// The platform bridge (job 29): SDKManager and SDKTest on the start object Main; the debug
 /// buttons reach the Android layer's stand-in, native messages reach Main's CallBack.
 /// </summary>
-public class PlatformTests : IDisposable
+public class PlatformTests : GameTest
 {
-	readonly Server server = new Server();
-	readonly string persist = Path.Combine(Path.GetTempPath(), "platform-tests-" + Guid.NewGuid().ToString("N"));
-	readonly StringWriter log = new StringWriter();
-	readonly TextWriter stdout = Console.Out;
-
-	public PlatformTests()
-	{
-		server.Start();
-		Console.SetOut(log);
-	}
-
-	public void Dispose()
-	{
-		Console.SetOut(stdout);
-		TeamSocketManager.Close(false);
-		server.Stop();
-		if (Directory.Exists(persist)) Directory.Delete(persist, true);
-	}
 
 	string Log()
 	{

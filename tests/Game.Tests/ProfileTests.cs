@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using GameServer;
 using UnityEngine;
 using UnityEngine.UI;
@@ -12,10 +11,8 @@ using static GameRun;
 /// Rank and profile (jobs 17-19): the rank-star panel, the profile screen of the player or of another,
 /// the head icon grid and ProfileManager's calls, against the server stand-in in-process.
 /// </summary>
-public class ProfileTests : IDisposable
+public class ProfileTests : GameTest
 {
-	readonly Server server = new Server();
-	readonly string persist = Path.Combine(Path.GetTempPath(), "profile-tests-" + Guid.NewGuid().ToString("N"));
 	readonly Player alice;
 	const string Rank = "UIRoot/RankStarPanel/RankItem/";
 	const string Home = "UIRoot/ProfilePanel/Home/";
@@ -23,18 +20,10 @@ public class ProfileTests : IDisposable
 
 	public ProfileTests()
 	{
-		server.Start();
 		alice = server.AddAccount("alice", "pw");
 		alice.SignDates.Add(server.Now.Date);
 		SavedAccount(persist, "alice", "pw");
 		PlayerPrefs.SetString(LoginManager.LOCAL_NAME, "小红");
-	}
-
-	public void Dispose()
-	{
-		TeamSocketManager.Close(false);
-		server.Stop();
-		if (Directory.Exists(persist)) Directory.Delete(persist, true);
 	}
 
 	[Fact]

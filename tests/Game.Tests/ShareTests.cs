@@ -10,27 +10,9 @@ using static GameRun;
 /// The share screen (job 15): opened from the lobby after a real login, with the server stand-in
 /// in-process on loopback ports.
 /// </summary>
-public class ShareTests : IDisposable
+public class ShareTests : GameTest
 {
-	readonly Server server = new Server();
-	readonly string persist = Path.Combine(Path.GetTempPath(), "share-tests-" + Guid.NewGuid().ToString("N"));
-	readonly StringWriter log = new StringWriter();
-	readonly TextWriter stdout = Console.Out;
 	const string Panel = "UIRoot/ShareGamePanel/mainPanel/";
-
-	public ShareTests()
-	{
-		server.Start();
-		Console.SetOut(log);
-	}
-
-	public void Dispose()
-	{
-		Console.SetOut(stdout);
-		TeamSocketManager.Close(false);
-		server.Stop();
-		if (Directory.Exists(persist)) Directory.Delete(persist, true);
-	}
 
 	[Fact]
 	public void ShareScreenShowsTheRewardsTheLinkAndItsQrCodeThenCopiesSavesSharesAndCloses()

@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using GameServer;
 using UnityEngine;
 using UnityEngine.UI;
@@ -11,12 +9,8 @@ using static GameRun;
 /// The shop (jobs 11-12): BtnShop opens ShopUI; tabs, items and pane buttons are clicked by path,
 /// the server stand-in runs in-process on loopback ports.
 /// </summary>
-public class ShopTests : IDisposable
+public class ShopTests : GameTest
 {
-	readonly Server server = new Server();
-	readonly string persist = Path.Combine(Path.GetTempPath(), "shop-tests-" + Guid.NewGuid().ToString("N"));
-	readonly StringWriter log = new StringWriter();
-	readonly TextWriter stdout = Console.Out;
 	readonly Player shopper;
 	const string Shop = "UIRoot/ShopUI/";
 	const string Content = Shop + "mainPanel/Scroll View/Viewport/Content/";
@@ -24,19 +18,9 @@ public class ShopTests : IDisposable
 
 	public ShopTests()
 	{
-		server.Start();
-		Console.SetOut(log);
 		shopper = server.AddAccount("shopper", "pw");
 		shopper.SignDates.Add(server.Now.Date);	// no sign-in screen over the shop
 		SavedAccount(persist, shopper.Account, "pw");
-	}
-
-	public void Dispose()
-	{
-		Console.SetOut(stdout);
-		TeamSocketManager.Close(false);
-		server.Stop();
-		if (Directory.Exists(persist)) Directory.Delete(persist, true);
 	}
 
 	[Fact]

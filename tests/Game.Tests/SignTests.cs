@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using GameServer;
 using UnityEngine;
 using UnityEngine.UI;
@@ -10,25 +9,11 @@ using static GameRun;
 /// The daily sign-in (jobs 13-14): the start logs in with the server's clock on a fixed day of
 /// November 2026, and the calendar's cells and buttons are clicked by path.
 /// </summary>
-public class SignTests : IDisposable
+public class SignTests : GameTest
 {
-	readonly Server server = new Server();
-	readonly string persist = Path.Combine(Path.GetTempPath(), "sign-tests-" + Guid.NewGuid().ToString("N"));
 	const string P = "UIRoot/SignPanel/";
 	const string Bonus = P + "ContinueSignRewardItemContainer/ContinueSignRewardItem ";
 	Player alice;
-
-	public SignTests()
-	{
-		server.Start();
-	}
-
-	public void Dispose()
-	{
-		TeamSocketManager.Close(false);
-		server.Stop();
-		if (Directory.Exists(persist)) Directory.Delete(persist, true);
-	}
 
 	/// <summary>Today is the day of November 2026; the days given are signed; the program runs until the calendar shows.</summary>
 	void Boot(int today, params int[] signed)

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using GameServer;
 using UnityEngine;
 using UnityEngine.UI;
@@ -12,27 +11,17 @@ using Peer = LobbyTests.Peer;
 /// The team panel (job 23): the lobby's team button, the panel's tabs, slots and buttons clicked by
 /// path; other players are raw team connections (Peer) or server state.
 /// </summary>
-public class TeamTests : IDisposable
+public class TeamTests : GameTest
 {
-	readonly Server server = new Server();
-	readonly string persist = Path.Combine(Path.GetTempPath(), "team-tests-" + Guid.NewGuid().ToString("N"));
 	const string P = "UIRoot/TeamPanel/", Self = P + "TeamSelf/", Slot = Self + "TeamGroup/Player ";
 	const string Alert = "TopUIRoot/AlertUI/Btns/BtnConfirm", Invite = "TopUIRoot/TeamInviteAlertUI(Clone)(Clone)/Btns/BtnConfirm";
 	readonly Player alice, bob;
 
 	public TeamTests()
 	{
-		server.Start();
 		alice = server.AddAccount("alice", "pw");
 		bob = server.AddAccount("bob", "pw");
 		SavedAccount(persist, alice.Account, "pw");
-	}
-
-	public void Dispose()
-	{
-		TeamSocketManager.Close(false);
-		server.Stop();
-		if (Directory.Exists(persist)) Directory.Delete(persist, true);
 	}
 
 	[Fact]

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using GameServer;
 using UnityEngine;
 using UnityEngine.UI;
@@ -11,33 +10,19 @@ using static GameRun;
 /// The vehicle screen (job 25): the lobby's BtnVehicle opens VehiclePanel, whose carousel shows the
 /// server's vehicles; the server stand-in runs in-process on loopback ports.
 /// </summary>
-public class VehicleTests : IDisposable
+public class VehicleTests : GameTest
 {
-	readonly Server server = new Server();
-	readonly string persist = Path.Combine(Path.GetTempPath(), "vehicle-tests-" + Guid.NewGuid().ToString("N"));
-	readonly StringWriter log = new StringWriter();
-	readonly TextWriter stdout = Console.Out;
 	readonly List<ModuleType> shown = new List<ModuleType>(), hidden = new List<ModuleType>();
 	readonly Player alice;
 	const string P = "UIRoot/VehiclePanel/", V = P + "Vehicle/", A = V + "Scroll/Avatar/", S = P + "VehicleShower/";
 
 	public VehicleTests()
 	{
-		server.Start();
-		Console.SetOut(log);
 		alice = server.AddAccount("alice", "pw");
 		alice.VehicleLevels[2] = 3;
 		alice.VehicleProgress[3] = 40;
 		alice.MushRoom = 7; alice.JiangGuo = 120;
 		alice.SignDates.Add(server.Now.Date);
-	}
-
-	public void Dispose()
-	{
-		Console.SetOut(stdout);
-		TeamSocketManager.Close(false);
-		server.Stop();
-		if (Directory.Exists(persist)) Directory.Delete(persist, true);
 	}
 
 	[Fact]
