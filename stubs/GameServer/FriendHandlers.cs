@@ -44,7 +44,7 @@ namespace GameServer
 		public uint FriendState(Player p)
 		{
 			if (p.TeamRoomId != 0 && p.TeamRoomEnd > DateTime.Now) return 3;
-			if (RoomConns.Exists(c => c.Player == p) || (p.SurvivalScene != 0 && p.SurvivalEnd > DateTime.Now)) return 2;
+			if (p.Room != null || (p.SurvivalScene != 0 && p.SurvivalEnd > DateTime.Now)) return 2;
 			return TeamConnOf(p) != null ? 1u : 0u;
 		}
 

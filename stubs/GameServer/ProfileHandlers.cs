@@ -35,8 +35,8 @@ namespace GameServer
 
 		public UserState StateOf(Player p)
 		{
-			if (p.Room != null || (p.TeamRoomId != 0 && p.TeamRoomEnd > DateTime.Now) || (p.SurvivalScene != 0 && p.SurvivalEnd > DateTime.Now)) return UserState.play;
-			return TeamConnOf(p) != null ? UserState.libing : UserState.offline;
+			uint state = FriendState(p);
+			return state >= 2 ? UserState.play : (UserState)state;
 		}
 
 		Player Target(HttpCall call, string field)

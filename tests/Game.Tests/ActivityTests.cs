@@ -37,7 +37,7 @@ public class ActivityTests : GameTest
 		Record(win, win.typeValue + 1);
 		Record(play, 2);
 		Open();
-		Assert.True(Active(Btn + "/RedPoint"));
+		Assert.True(Until(() => Active(Btn + "/RedPoint")));
 		Assert.Equal(win.name, Text(P + "title/Text"));
 		Assert.Equal("活动时间：" + win.showTime, Text(P + "bg/TxtTime"));
 		Assert.Equal("活动介绍：" + win.desc, Text(P + "bg/TxtIntro"));

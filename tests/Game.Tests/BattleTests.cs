@@ -53,6 +53,7 @@ public class BattleTests : GameTest
 		Assert.Null(EngineHost.Find("ActorRoot/" + bobs + "/Model/小翅膀"));
 		Assert.True(Shows("Text:\"" + bob.Name + "\"") && Shows("Text:\"" + alice.Name + "\""));
 
+		lock (server.Sync) mine.X = 0;	// room to move right, wherever it spawned
 		float x = mine.X;
 		Assert.True(EngineHost.Drag(HUD + "Joystick", 100, 0));
 		MsgPlayerBall seen = peer.Scene(s => s.balls.Exists(b => b.id == mine.Id && b.x > x + 50)).balls.Find(b => b.id == mine.Id);

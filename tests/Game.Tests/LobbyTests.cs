@@ -36,6 +36,7 @@ public class LobbyTests : GameTest
 		Assert.Equal("57", Text("visitor/Rank/Score"));
 		Assert.True(Active("visitor/Rank/Star (1)/Light") && !Active("visitor/Rank/Star (2)/Light"));
 		Assert.Equal(120u, LoginManager.jiangguo.Value);
+		Assert.True(Until(() => LoginManager.activedHeadIconList.Count == 3));
 		Assert.Equal(new List<uint> { 1, 2, 9 }, LoginManager.activedHeadIconList);
 		// Level 3 opened the maps up to unlock level 3: the right neighbour is open and new, the left locked.
 		Assert.True(Until(() => LoginManager.achlistList.Contains(1004)));
