@@ -39,6 +39,7 @@ public class BattleEndTests : GameTest
 		EnterForest();
 		Player bob = server.AddAccount("bob", "pw");
 		using RoomPeer peer = new RoomPeer(server, bob, alice.Room);
+		lock (server.Sync) Mine().X = 0;	// room to move right, wherever it spawned
 		Assert.True(EngineHost.Drag("UIRoot/BattleUI/Joystick", 100, 0));
 		Assert.True(Until(() => Mine().Distance >= 1));
 		EndMatch();
@@ -79,6 +80,7 @@ public class BattleEndTests : GameTest
 		Player bob = server.AddAccount("bob", "pw");
 		using (new RoomPeer(server, bob, alice.Room))
 		{
+			lock (server.Sync) Mine().X = 0;	// room to move right, wherever it spawned
 			Assert.True(EngineHost.Drag("UIRoot/BattleUI/Joystick", 100, 0));
 			Assert.True(Until(() => Mine().Distance >= 1));
 			EndMatch();
