@@ -225,12 +225,6 @@ public class BattleTests : GameTest
 		lock (server.Sync) return alice.Room.Balls.Find(b => b.Player == alice);
 	}
 
-	static bool Active(string path)
-	{
-		GameObject go = EngineHost.Find(path);
-		return go != null && go.activeInHierarchy;
-	}
-
 	/// <summary>A second player: a raw room connection, logged in with a key to the room.</summary>
 	internal sealed class RoomPeer : IDisposable
 	{

@@ -48,10 +48,6 @@ public class FriendsTests : GameTest
 		return p;
 	}
 
-	static string Text(string path) { return EngineHost.Find(path).GetComponent<Text>().text; }
-
-	static bool Active(string path) { GameObject go = EngineHost.Find(path); return go != null && go.activeInHierarchy; }
-
 	static string[] Shown(string list, int cards = 5)
 	{
 		return Enumerable.Range(1, cards).Where(i => Active(list + "Card" + i)).Select(i => Text(list + "Card" + i + "/PlayerName")).ToArray();

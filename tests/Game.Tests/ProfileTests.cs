@@ -248,12 +248,6 @@ public class ProfileTests : GameTest
 		return Active(Rank + "Content/RankStar" + star + "/Light");
 	}
 
-	static bool Active(string path)
-	{
-		GameObject go = EngineHost.Find(path);
-		return go != null && go.activeInHierarchy;
-	}
-
 	static string Text(string path)
 	{
 		GameObject go = EngineHost.Find(path);

@@ -210,17 +210,6 @@ public class ShopTests : GameTest
 		return names;
 	}
 
-	static string Text(string path)
-	{
-		return EngineHost.Find(path).GetComponent<Text>().text;
-	}
-
-	static bool Active(string path)
-	{
-		GameObject go = EngineHost.Find(path);
-		return go != null && go.activeInHierarchy;
-	}
-
 	int Count(string text)
 	{
 		lock (log) return log.ToString().Split(text).Length - 1;

@@ -207,10 +207,4 @@ public class TeamTests : GameTest
 		GameObject go = EngineHost.Find(Self + "TeamName");
 		return go != null && go.activeInHierarchy ? go.GetComponent<Text>().text : null;
 	}
-
-	static bool Active(string path)
-	{
-		GameObject go = EngineHost.Find(path);
-		return go != null && go.activeInHierarchy;
-	}
 }
