@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Xml;
 using ProtoBuf;
 using Protocol.Bussiness;
 using usercmd;
@@ -125,12 +124,7 @@ namespace GameServer
 		byte[] AchievementList(HttpCall call)
 		{
 			if (call.Player == null) return Error(LoginServerErrorCode.ErrorCodeNotExist);
-			if (MapUnlockConfig.mapUnlockDefList.Count == 0)
-			{
-				XmlDocument doc = new XmlDocument();
-				doc.Load(DataFile("mapUnlock.xml"));
-				MapUnlockConfig.Parse(doc.SelectSingleNode("config"));
-			}
+			if (MapUnlockConfig.mapUnlockDefList.Count == 0) MapUnlockConfig.Parse(ConfigNode("mapUnlock.xml"));
 			RetAchievementList msg = new RetAchievementList();
 			foreach (MapUnlockDef def in MapUnlockConfig.mapUnlockDefList)
 			{
@@ -142,10 +136,8 @@ namespace GameServer
 		[Http(MsgType.DetailInfo)]
 		byte[] DetailInfo(HttpCall call)
 		{
-			ulong id;
-			ulong.TryParse(call.Form["u"], out id);
-			Player p = PlayerById(id);
-			if (call.Player == null || p == null) return Error(LoginServerErrorCode.ErrorCodeNotExist);
+			Player p = Target(call, "u");
+			if (p == null) return Error(LoginServerErrorCode.ErrorCodeNotExist);
 			RetDetailInfo msg = new RetDetailInfo();
 			msg.Id = p.Id;
 			msg.Account = p.Account;
@@ -290,12 +282,7 @@ namespace GameServer
 			Player p = conn.Player;
 			if (p == null) return;
 			ReqTeamInvite req = Serializer.Deserialize<ReqTeamInvite>(pack.BodyStream);
-			if (p.Team == null)
-			{
-				p.Team = new Team();
-				p.Team.Leader = p;
-				p.Team.Members.Add(p);
-			}
+			OwnTeam(p);
 			foreach (ulong id in req.Ids)
 			{
 				Player invited = PlayerById(id);

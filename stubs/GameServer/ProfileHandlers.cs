@@ -3,7 +3,6 @@
 // praise, the head icon, follows, blacklist and joining a friend's running match. See Server.cs.
 using System;
 using System.Collections.Generic;
-using System.Xml;
 using Protocol.Bussiness;
 using usercmd;
 
@@ -251,12 +250,7 @@ namespace GameServer
 				p.SurvivalScene = msg.SceneId = friend.SurvivalScene;
 				p.SurvivalEnd = friend.SurvivalEnd;
 				SurvivalRoomKeys[msg.Key] = p;
-				if (GameConfig.GetBattleDef(msg.SceneId) == null)
-				{
-					XmlDocument doc = new XmlDocument();
-					doc.Load(DataFile("game.xml"));
-					GameConfig.Parse(doc.SelectSingleNode("config"));
-				}
+				if (GameConfig.GetBattleDef(msg.SceneId) == null) GameConfig.Parse(ConfigNode("game.xml"));
 				msg.Model = (uint)GameConfig.GetBattleDef(msg.SceneId).battleMode;
 			}
 			return Reply(call, msg);

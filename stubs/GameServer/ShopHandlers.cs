@@ -1,7 +1,6 @@
 // The server stand-in's skin shop (ShopUI): the balances, the skins a player owns and which are worn.
 // Prices and kinds come from ShopItemConfig (shop.xml). See Server.cs.
 using System.Collections.Generic;
-using System.Xml;
 using Protocol.Bussiness;
 using usercmd;
 
@@ -98,12 +97,7 @@ namespace GameServer
 		// shop.xml is read only when nothing has: in the tests the client's defs, which hold its item objects, are these.
 		static ShopItemDef ShopDef(uint id)
 		{
-			if (ShopItemConfig._itemDict.Count == 0)
-			{
-				XmlDocument doc = new XmlDocument();
-				doc.Load(DataFile("shop.xml"));
-				ShopItemConfig.Parse(doc.SelectSingleNode("config"));
-			}
+			if (ShopItemConfig._itemDict.Count == 0) ShopItemConfig.Parse(ConfigNode("shop.xml"));
 			return ShopItemConfig.GetDef((int)id);
 		}
 	}

@@ -21,20 +21,27 @@ namespace GameServer
 			return p != null && p.Team != null && p.Team.Leader == p;
 		}
 
-		/// <summary>A player in no team leads a new one; one in a team keeps it. The member list follows.</summary>
-		[Team(TeamCmd.CreateTeam)]
-		void CreateTeam(Conn conn, ReceivePackage pack)
+		/// <summary>The player's team: a player in no team leads a new one; one in a team keeps it.</summary>
+		static Team OwnTeam(Player p)
 		{
-			Player p = conn.Player;
-			if (p == null) return;
 			if (p.Team == null)
 			{
 				p.Team = new Team();
 				p.Team.Leader = p;
 				p.Team.Members.Add(p);
 			}
+			return p.Team;
+		}
+
+		/// <summary>The player's own team (OwnTeam); the member list follows.</summary>
+		[Team(TeamCmd.CreateTeam)]
+		void CreateTeam(Conn conn, ReceivePackage pack)
+		{
+			Player p = conn.Player;
+			if (p == null) return;
+			Team team = OwnTeam(p);
 			conn.Send(TeamCmd.CreateTeam, new RetCreateTeam());
-			conn.Send(TeamCmd.InviteList, TeamList(p.Team));
+			conn.Send(TeamCmd.InviteList, TeamList(team));
 		}
 
 		[Team(TeamCmd.LeaveTeam)]
