@@ -4,13 +4,13 @@ using usercmd;
 
 /// <summary>
 /// Follows, blacklist and joining a friend's match, one HTTP request each with the player's id
-/// (u); onSuccess runs when the reply's Ret is 0.
+/// (u); onSuccess runs when the reply's Ret is 0, a follow's onFail when it is not.
 /// </summary>
 public class FriendsManager : SingletonBase<FriendsManager>
 {
-    public void FollowPlayer(ulong id, Action onSuccess)
+    public void FollowPlayer(ulong id, Action onSuccess, Action onFail = null)
     {
-        Request<RetAddFollow>(MsgType.AddFollow, "u", id.ToString(), r => Done(r.Ret, onSuccess));
+        Request<RetAddFollow>(MsgType.AddFollow, "u", id.ToString(), r => Done(r.Ret, onSuccess, onFail));
     }
 
     public void CancelFollow(ulong id, Action onSuccess)
@@ -36,11 +36,12 @@ public class FriendsManager : SingletonBase<FriendsManager>
         Request<RetIntoFRoom>(MsgType.JoinFriendGame, "u", id.ToString(), LoginManager.TryInRoom);
     }
 
-    private static void Done(uint ret, Action onSuccess)
+    private static void Done(uint ret, Action onSuccess, Action onFail = null)
     {
-        if (ret == 0 && onSuccess != null)
+        Action done = ret == 0 ? onSuccess : onFail;
+        if (done != null)
         {
-            onSuccess();
+            done();
         }
     }
 

@@ -90,9 +90,9 @@ public class GlobalRankUI : AppModule
         }
     }
 
-    /// <summary>Follows the player; onSuccess once the server has it, else onFail.</summary>
+    /// <summary>Follows the player; onSuccess once the server has it, onFail when it refuses.</summary>
     public static void requestFollow(ulong id, string name, Action onSuccess, Action onFail)
     {
-        FriendsManager.Instance.FollowPlayer(id, onSuccess);
+        FriendsManager.Instance.FollowPlayer(id, onSuccess, onFail);
     }
 }
