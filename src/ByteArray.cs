@@ -93,13 +93,6 @@ public class ByteArray
         Buffer.BlockCopy(bytes, offset, _buf, at, count);
     }
 
-    public void WriteUnsignedShort(ushort value)
-    {
-        int at = Put(2);
-        _buf[at] = (byte)(value >> 8);
-        _buf[at + 1] = (byte)value;
-    }
-
     public void WriteUnsignedInt(uint value)
     {
         int at = Put(4);
@@ -107,26 +100,6 @@ public class ByteArray
         _buf[at + 1] = (byte)(value >> 16);
         _buf[at + 2] = (byte)(value >> 8);
         _buf[at + 3] = (byte)value;
-    }
-
-    public void WriteSignedInt(int value)
-    {
-        WriteUnsignedInt((uint)value);
-    }
-
-    public void WriteFloat(float value)
-    {
-        WriteUnsignedInt(BitConverter.SingleToUInt32Bits(value));
-    }
-
-    /// <summary>UTF-8 text in a field of exactly byteLen bytes (cut or zero-padded).</summary>
-    public void WriteUTFByte(string value, int byteLen)
-    {
-        byte[] text = Encoding.UTF8.GetBytes(value ?? "");
-        int n = Math.Min(text.Length, byteLen);
-        int at = Put(byteLen);
-        Buffer.BlockCopy(text, 0, _buf, at, n);
-        Array.Clear(_buf, at + n, byteLen - n);
     }
 
     // ---------------- reads ----------------
@@ -141,12 +114,6 @@ public class ByteArray
         byte[] result = new byte[count];
         Buffer.BlockCopy(_buf, Take(count), result, 0, count);
         return result;
-    }
-
-    public ushort ReadUnsignedShort()
-    {
-        int at = Take(2);
-        return (ushort)((_buf[at] << 8) | _buf[at + 1]);
     }
 
     public uint ReadUnsignedInt()
@@ -178,18 +145,6 @@ public class ByteArray
     }
 
     // ---------------- zlib ----------------
-
-    /// <summary>Replaces the whole content with its zlib form; position goes to the end.</summary>
-    public void Compress()
-    {
-        MemoryStream output = new MemoryStream();
-        using (ZLibStream z = new ZLibStream(output, CompressionLevel.Optimal, true))
-        {
-            z.Write(_buf, 0, _length);
-        }
-        SetContent(output.ToArray());
-        _position = _length;
-    }
 
     /// <summary>Replaces the whole content with its zlib-inflated form; position goes to 0.</summary>
     public void UnCompress()

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
+using System.Text;
 using UnityEngine;
 using Xunit;
 
@@ -85,31 +87,29 @@ public class ConfigTests
     }
 
     [Fact]
-    public void ByteArrayRoundTripsThroughZlibInBigEndian()
+    public void ByteArrayReadsZlibInBigEndian()
     {
-        ByteArray buf = new ByteArray();
-        buf.WriteUnsignedInt(0x01020304);
-        buf.WriteSignedInt(-5);
-        buf.WriteFloat(1.5f);
-        buf.WriteUTFByte("小熊", 16);
-        buf.WriteUnsignedShort(65535);
-        buf.WriteBytes(new byte[] { 9, 8, 7 }, 1);
-        Assert.Equal(new byte[] { 1, 2, 3, 4 }, buf.ToArray().Take(4));
-        int plain = buf.length;
-        buf.Compress();
-        Assert.NotEqual(plain, buf.length);
+        MemoryStream plain = new MemoryStream();
+        plain.Write(new byte[] { 1, 2, 3, 4, 0xFF, 0xFF, 0xFF, 0xFB, 0x3F, 0xC0, 0, 0 });
+        byte[] name = Encoding.UTF8.GetBytes("小熊");
+        plain.Write(name);
+        plain.Write(new byte[16 - name.Length]);
+        plain.Write(new byte[] { 8, 7 });
+        MemoryStream packed = new MemoryStream();
+        using (ZLibStream z = new ZLibStream(packed, CompressionLevel.Optimal, true))
+        {
+            z.Write(plain.ToArray());
+        }
 
         ByteArray read = new ByteArray();
-        read.WriteBytes(buf.ToArray(), 0);
+        read.WriteBytes(packed.ToArray(), 0);
         read.UnCompress();
-        Assert.Equal(plain, read.length);
+        Assert.Equal((int)plain.Length, read.length);
         Assert.Equal(0x01020304u, read.ReadUnsignedInt());
         Assert.Equal(-5, read.ReadSignedInt());
         Assert.Equal(1.5f, read.ReadFloat());
         Assert.Equal("小熊", read.ReadUTFByte(16));
-        Assert.Equal(65535, read.ReadUnsignedShort());
         Assert.Equal(new byte[] { 8, 7 }, read.ReadBytes(2));
-        Assert.Equal(0, read.bytesAvailable);
         Assert.Throws<EndOfStreamException>(() => read.ReadUnsignedInt());
     }
 }
