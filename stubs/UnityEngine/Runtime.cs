@@ -48,7 +48,6 @@ namespace UnityEngine
 				return m;
 			}
 		}
-		internal static bool Has(MonoBehaviour mb, string name) => Lifecycle(mb.GetType(), name) != null;
 		internal static void Call(MonoBehaviour mb, string name)
 		{
 			var m = Lifecycle(mb.GetType(), name);
@@ -321,7 +320,7 @@ namespace UnityEngine
 			foreach (var mb in behaviours.ToArray())
 				if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Call(mb, "LateUpdate");
 			foreach (var mb in behaviours.ToArray())
-				if (!mb.destroyed && mb.isActiveAndEnabled && Has(mb, "OnGUI")) Call(mb, "OnGUI");
+				if (!mb.destroyed && mb.isActiveAndEnabled) Call(mb, "OnGUI");
 			guiRequests.Clear();
 			Resume(true);
 			FlushDestroys();
