@@ -9,25 +9,24 @@ using UnityEngine;
 /// </summary>
 public class ModuleManager
 {
-    // Class names rather than types: the screens come into the build with their own areas.
-    private static readonly Dictionary<ModuleType, string> _classes = new Dictionary<ModuleType, string>
+    private static readonly Dictionary<ModuleType, Type> _classes = new Dictionary<ModuleType, Type>
     {
-        { ModuleType.LOGIN_PANEL, "LoginPanel" },
-        { ModuleType.SHOPUI, "ShopUI" },
-        { ModuleType.GLOBALRANKUI, "GlobalRankUI" },
-        { ModuleType.SHARE_PANEL, "ShareGamePanel" },
-        { ModuleType.SHARESCREENSHOT_PANEL, "ShareScreenshotPanel" },
-        { ModuleType.RULESOFJIANGUO_PANEL, "RulesOfGetJiangGuoPanel" },
-        { ModuleType.SIGN_PANELl, "SignPanel" },
-        { ModuleType.VEHICLE_PANEL, "VehiclePanel" },
-        { ModuleType.Team_Panel, "TeamPanel" },
-        { ModuleType.TeamInvite_Panel, "TeamInvitePanel" },
-        { ModuleType.TEAM_ACTIVITY_PANEL, "TeamActivityPanel" },
-        { ModuleType.FRIEND_FINDPLAYER, "FriendUIFindPlayer" },
-        { ModuleType.FRIEND_YAOYIYAO, "FriendUIYaoYiYao" },
-        { ModuleType.RANKSTAR_PANEL, "RankStarPanel" },
-        { ModuleType.PROFILE_PANEL, "ProfilePanel" },
-        { ModuleType.ACCOUNT_HEADICON_SELECT_PANEL, "AccountSelectHeadIconPanel" },
+        { ModuleType.LOGIN_PANEL, typeof(LoginPanel) },
+        { ModuleType.SHOPUI, typeof(ShopUI) },
+        { ModuleType.GLOBALRANKUI, typeof(GlobalRankUI) },
+        { ModuleType.SHARE_PANEL, typeof(ShareGamePanel) },
+        { ModuleType.SHARESCREENSHOT_PANEL, typeof(ShareScreenshotPanel) },
+        { ModuleType.RULESOFJIANGUO_PANEL, typeof(RulesOfGetJiangGuoPanel) },
+        { ModuleType.SIGN_PANELl, typeof(SignPanel) },
+        { ModuleType.VEHICLE_PANEL, typeof(VehiclePanel) },
+        { ModuleType.Team_Panel, typeof(TeamPanel) },
+        { ModuleType.TeamInvite_Panel, typeof(TeamInvitePanel) },
+        { ModuleType.TEAM_ACTIVITY_PANEL, typeof(TeamActivityPanel) },
+        { ModuleType.FRIEND_FINDPLAYER, typeof(FriendUIFindPlayer) },
+        { ModuleType.FRIEND_YAOYIYAO, typeof(FriendUIYaoYiYao) },
+        { ModuleType.RANKSTAR_PANEL, typeof(RankStarPanel) },
+        { ModuleType.PROFILE_PANEL, typeof(ProfilePanel) },
+        { ModuleType.ACCOUNT_HEADICON_SELECT_PANEL, typeof(AccountSelectHeadIconPanel) },
     };
 
     private static Dictionary<ModuleType, AppModule> _modules = new Dictionary<ModuleType, AppModule>();
@@ -35,17 +34,13 @@ public class ModuleManager
 
     public static AppModule Show(ModuleType type, object data = null)
     {
-        string className;
-        Type moduleClass = null;
-        if (_classes.TryGetValue(type, out className))
+        Type moduleClass;
+        if (!_classes.TryGetValue(type, out moduleClass))
         {
-            moduleClass = typeof(ModuleManager).Assembly.GetType(className);
-        }
-        if (moduleClass == null || !typeof(AppModule).IsAssignableFrom(moduleClass))
-        {
-            Debug.Log("ModuleManager: the screen " + type + (className == null ? " is not part of this program" : " is not in this build yet"));
+            Debug.Log("ModuleManager: the screen " + type + " is not part of this program");
             return null;
         }
+        string className = moduleClass.Name;
         AppModule module;
         if (!_modules.TryGetValue(type, out module) || module == null)
         {
