@@ -35,10 +35,7 @@ public class NetSocket
 	public void Connect(string address)
 	{
 		Close(false);
-		object stale;
-		while (_inbox.TryDequeue(out stale))
-		{
-		}
+		_inbox.Clear();
 		int colon = address.LastIndexOf(':');
 		string host = address.Substring(0, colon);
 		int port = int.Parse(address.Substring(colon + 1));
