@@ -9,8 +9,9 @@ public enum EnumStageType
 }
 
 /// <summary>
-/// Switches the game between its stages: the UI (lobby) and the battles. A battle stage ends an
-/// earlier battle, closes the lobby and puts a new BattleUI under UIRoot; the UI stage ends the
+/// Switches the game between its stages: the UI (lobby) and the battles. Each change closes every
+/// screen under UIRoot, as the game's change of scene does. A battle stage ends an
+/// earlier battle and puts a new BattleUI under UIRoot; the UI stage ends the
 /// battle (BattleUI, the creatures, ActorRoot and ActorUIRoot cleared) and shows the lobby anew
 /// (its data asked again: the rank and best scores a match changed).
 /// </summary>
@@ -22,6 +23,14 @@ public class StageManager
 	public static void Show(EnumStageType type)
 	{
 		stage = type;
+		foreach (Transform child in LayerManager.uiLayer)
+		{
+			AppModule module = child.GetComponent<AppModule>();
+			if (module != null)
+			{
+				module.Destroy();
+			}
+		}
 		switch (type)
 		{
 			case EnumStageType.UI:
@@ -37,13 +46,6 @@ public class StageManager
 	private static void StartBattle()
 	{
 		EndBattle();
-		foreach (AppModule module in LayerManager.uiLayer.GetComponentsInChildren<AppModule>())
-		{
-			if (module.moduleType == ModuleType.LOGIN_PANEL)
-			{
-				module.Destroy();
-			}
-		}
 		BattleModel model = SingletonBase<BattleModel>.Instance;
 		model.myID = LoginManager.playerId;
 		model.mapType = (uint)GameConfig.GetMapType(model.mapID);

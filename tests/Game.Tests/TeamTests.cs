@@ -56,6 +56,16 @@ public class TeamTests : GameTest
 		Assert.NotEmpty(peer.Read<RetStartGame>(TeamCmd.StartGame).Key);
 		Assert.True(Until(() => { lock (server.Sync) return server.RoomConns.Count > 0; }));
 		Assert.Equal(bob.TeamRoomId, alice.TeamRoomId);
+		// The battle's stage closes the panel; after the match, TeamBtn shows the team anew.
+		Assert.True(Until(() => EngineHost.Find(P) == null && Active("UIRoot/BattleUI")));
+		Assert.True(Until(() => alice.Room != null));
+		lock (server.Sync) alice.Room.End = DateTime.Now;
+		Assert.True(Until(() => Active("UIRoot/BattleUI/BattleResultUI")));
+		EngineHost.Tick(0.03f);
+		Assert.True(EngineHost.Click("UIRoot/BattleUI/BattleResultUI/BtnBack"));
+		Assert.True(Until(() => Active("UIRoot/LoginPanel/ModeUI/TeamBtn")));
+		Assert.True(EngineHost.Click("UIRoot/LoginPanel/ModeUI/TeamBtn"));
+		Assert.True(Until(() => Title() == alice.Account + "的队伍(2/5)" && Active(Slot + "(1)/Other")));
 	}
 
 	[Fact]
