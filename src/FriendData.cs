@@ -92,7 +92,7 @@ public abstract class FriendListData<T>
         PLAYERS = list;
     }
 
-    public int GetMaxPage(int size)
+    public virtual int GetMaxPage(int size)
     {
         return (PLAYERS.Count + size - 1) / size;
     }
@@ -129,6 +129,12 @@ public class FriendFansData : FriendListData<RetFansList.FanUser>
     {
         CurrentSortType = type;
         SortOnlineFirst(type == SortType2.Online);
+    }
+
+    /// <summary>The pages loaded (ALL), which the tab's prefetch goes on from, whatever is shown.</summary>
+    public override int GetMaxPage(int size)
+    {
+        return (ALL.Count + size - 1) / size;
     }
 }
 

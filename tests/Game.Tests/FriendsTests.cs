@@ -125,6 +125,13 @@ public class FriendsTests : GameTest
 		Assert.True(Until(() => Text(list + "Card1/BtnFollow/Text") == "已关注"));
 		Assert.Contains(fans[5].Id, alice.Follows);
 		Assert.True(Active(list + "Card1/HeadIcon/FriendType"));
+		// A search that hides the fans fetches none of them again.
+		EngineHost.Type(F + "Pages/Fans/SEARCHBOX", "zzz");
+		Assert.Empty(Shown(list));
+		Assert.True(Until(() => !SingletonBase<FriendPageFansData>.Ins.isRequestGetFans));
+		EngineHost.Type(F + "Pages/Fans/SEARCHBOX", "F6");
+		Assert.Equal(new[] { "F6" }, Shown(list));
+		EngineHost.Type(F + "Pages/Fans/SEARCHBOX", "");
 
 		EngineHost.Click(F + "Tabs/BtnFind");
 		EngineHost.Click(F + "Tabs/BtnFans");
