@@ -160,7 +160,8 @@ namespace UnityEngine
 			return false;
 		}
 
-		// The active hierarchy (from a path, or all of it), one object a line, with the UI state that shows.
+		// The active hierarchy (from a path, or all of it), one object a line, with the UI state that shows
+		// and the positions on ActorRoot.
 		public static string Tree(string path = null)
 		{
 			var sb = new StringBuilder();
@@ -176,6 +177,10 @@ namespace UnityEngine
 		static void Print(Transform t, int depth, StringBuilder sb)
 		{
 			sb.Append(' ', depth * 2).Append(t.name);
+			// What lies on the battle's layer shows where it stands, so the player can steer to it.
+			var p = t.parentField;
+			if (p != null && p.parentField == null && p.name == "ActorRoot")
+				sb.Append(FormattableString.Invariant($"  at ({t.localPosition.x:0.0}, {t.localPosition.y:0.0})"));
 			foreach (var c in t.gameObject.components)
 			{
 				if (c.destroyed || c is Behaviour b && !b.enabled) continue;

@@ -2,7 +2,7 @@
 // build output's Resources) and the persistent folder (~/.game-client, or --data DIR), creates the
 // start object "Main" with the game's MainEntry, and runs frames at about 30 a second. Between
 // frames it takes commands from standard input, one a line:
-//   tree [path]                 the active hierarchy (with texts, inputs, toggles, buttons)
+//   tree [path]                 the active hierarchy (with texts, inputs, toggles, buttons; ActorRoot's children at (x, y))
 //   click <path>                tap the object at the hierarchy path, e.g. UIRoot/LoginPanel/ModeUI/BtnShop
 //   type <path> <text>          enter text into an InputField
 //   toggle <path> on|off        set a Toggle by clicking it
