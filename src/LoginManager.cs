@@ -122,7 +122,8 @@ public class LoginManager
         try
         {
 			PlayerPrefs.SetString(LOCAL_ACCOUNT, Account);
-			PlayerPrefs.SetString(LOCAL_PASSWORD, Password);
+			// Saved as the MD5 the login sends, which the next login sends as it is (32 characters).
+			PlayerPrefs.SetString(LOCAL_PASSWORD, Password.Length != 32 && Password.Length > 0 ? GeneralUtils.ToMd5(Password) : Password);
         }
         catch
         {

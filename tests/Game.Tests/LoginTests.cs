@@ -54,6 +54,19 @@ public class LoginTests : GameTest
 	}
 
 	[Fact]
+	public void ALoginSavesThePasswordsHashWithWhichTheNextRunLogsIn()
+	{
+		Player alice = server.AddAccount("alice", "secret");
+		SavedAccount(persist, "alice", "secret");
+		Boot();
+		Assert.True(Until(() => loggedIn));
+		Assert.Equal(alice.PasswordMd5, PlayerPrefs.GetString(LoginManager.LOCAL_PASSWORD));
+		Boot();
+		Assert.True(Until(() => loggedIn));
+		Assert.Equal(2, alice.Logins);
+	}
+
+	[Fact]
 	public void WrongPasswordShowsItsPopupUntilTheErrorsReachTheLimit()
 	{
 		Player alice = server.AddAccount("alice", "secret");
