@@ -31,8 +31,12 @@ public class SDKManager : MonoBehaviour
     void Awake()
     {
         _Instance = this;
-        // The Android bridge is always created here, whatever platform the game is running on.
+        // The Android bridge only on an Android device; elsewhere (the editor too) the no-op base.
+#if UNITY_ANDROID && !UNITY_EDITOR
         m_SdkApi = new SDKForAndroid();
+#else
+        m_SdkApi = new SDKBase();
+#endif
 
     }
 
