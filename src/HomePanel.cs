@@ -189,6 +189,13 @@ public class HomePanel : IProfilePanel
         }
         int maxStar = def.Star;
         RankNameTxt.text = def.name;
+        // Every slot is cleared first, so a reply after the first (an account update) keeps none of
+        // the stars drawn before.
+        foreach (Transform star in startList)
+        {
+            star.gameObject.SetActive(false);
+            star.FindChild("Image").gameObject.SetActive(false);
+        }
         Vector3 v = rankHelpIcon.transform.localPosition;
         Transform temp = null;
         Transform temp2 = null;

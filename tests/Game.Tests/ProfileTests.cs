@@ -124,6 +124,21 @@ public class ProfileTests : GameTest
 	}
 
 	[Fact]
+	public void AnAccountUpdateRedrawsTheStarsOfTheRankItBrings()
+	{
+		alice.Level = 3; alice.Scores = 2;
+		NewRun(persist, server);
+		Assert.True(Until(() => EngineHost.Find("UIRoot/LoginPanel/ModeUI/visitor") != null));
+		Assert.True(EngineHost.Click("UIRoot/LoginPanel/ModeUI/visitor"));
+		Assert.True(Until(() => Active(Home + "Headicon/Duanwei/STAR_3") && Active(Home + "Headicon/Duanwei/STAR_1/Image")));
+
+		lock (server.Sync) { alice.Level = 1; alice.Scores = 0; }
+		ChooseIcon(3);
+		Assert.True(Until(() => Text(Home + "Headicon/Duanwei/Text") == ConfigManager.GetRankConf(1).name));
+		Assert.False(Active(Home + "Headicon/Duanwei/STAR_3") || Active(Home + "Headicon/Duanwei/STAR_0/Image"));
+	}
+
+	[Fact]
 	public void AnothersProfileFollowsUnfollowsBlacklistsAndJoinsTheirMatch()
 	{
 		Player bob = server.AddAccount("bob", "pw");
