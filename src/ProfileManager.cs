@@ -365,6 +365,7 @@ public class ProfileManager
     /// </summary>
     static void onSetIconScuess(BaseEvent e)
     {
+        HttpManager.RemoveCmdListener(MsgType.SetIcon, onSetIconScuess);
         LoginManager.headPassIcon = miniPic;
         Dispatcher.DispatchEvent(SET_ICON_SUCCESS, null);
     }
