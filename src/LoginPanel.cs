@@ -885,8 +885,8 @@ public class LoginPanel : AppModule
 
     private void onUpdateShowNewTagEffect(BaseEvent obj)
     {
-        leftBtnEffect.SetActive(true);
-        rightBtnEffect.SetActive(true);
+        leftBtnEffect.SetActive(leftBtnNewTag.activeSelf);
+        rightBtnEffect.SetActive(rightBtnNewTag.activeSelf);
     }
 
     private void onTurnLeft()
