@@ -99,8 +99,11 @@ public class FriendCardFans : FriendCard
 
     private void OnGetIcon(object obj)
     {
-        GameObject PREFAB = (GameObject)obj;
-        HeadIcon.sprite = PREFAB.GetComponent<SpriteRenderer>().sprite;
+        if (obj != null)
+        {
+            GameObject PREFAB = (GameObject)obj;
+            HeadIcon.sprite = PREFAB.GetComponent<SpriteRenderer>().sprite;
+        }
     }
 
     public override void Close()
