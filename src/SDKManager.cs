@@ -31,12 +31,8 @@ public class SDKManager : MonoBehaviour
     void Awake()
     {
         _Instance = this;
-        // The Android bridge only on an Android device; elsewhere (the editor too) the no-op base.
-#if UNITY_ANDROID && !UNITY_EDITOR
+        // The Android bridge is always created here, whatever platform the game is running on.
         m_SdkApi = new SDKForAndroid();
-#else
-        m_SdkApi = new SDKBase();
-#endif
 
     }
 

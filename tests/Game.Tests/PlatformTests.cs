@@ -4,9 +4,8 @@ using Xunit;
 using static GameRun;
 
 /// <summary>
-/// The platform bridge (job 29): SDKManager and SDKTest on the start object Main; off Android the
-/// debug buttons reach the no-op base, SDKForAndroid the Android layer's stand-in; native messages
-/// reach Main's CallBack.
+/// The platform bridge (job 29): SDKManager and SDKTest on the start object Main; the debug
+/// buttons reach the Android layer's stand-in, native messages reach Main's CallBack.
 /// </summary>
 public class PlatformTests : GameTest
 {
@@ -17,7 +16,7 @@ public class PlatformTests : GameTest
 	}
 
 	[Fact]
-	public void OffAndroidTheDebugButtonsCallNoNativeLayerAndNativeMessagesShowTheirPopUps()
+	public void TheDebugButtonsCallTheNativeLayerAndNativeMessagesShowTheirPopUps()
 	{
 		NewRun(persist, server);
 		Assert.True(Until(() => Log().Contains("Boot 4/4")));
@@ -27,13 +26,6 @@ public class PlatformTests : GameTest
 			EngineHost.Gui(label);
 			EngineHost.Tick(1 / 30f);
 		}
-		Assert.DoesNotContain("AndroidJava:", Log().Substring(from));
-		from = Log().Length;
-		SDKBase android = new SDKForAndroid();
-		android.Init();
-		android.Login();
-		android.LogOut();
-		android.Pay();
 		string calls = Log().Substring(from);
 		int at = 0;
 		foreach (string call in new[] { "Init(0)", "Login()", "LogOut()", "Pay()" })
