@@ -31,8 +31,15 @@ public class SDKManager : MonoBehaviour
     void Awake()
     {
         _Instance = this;
-        // The Android bridge is always created here, whatever platform the game is running on.
-        m_SdkApi = new SDKForAndroid();
+        // The Android bridge; where its native class can't be created (off Android), the no-op base.
+        try
+        {
+            m_SdkApi = new SDKForAndroid();
+        }
+        catch (System.Exception)
+        {
+            m_SdkApi = new SDKBase();
+        }
 
     }
 
