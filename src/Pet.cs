@@ -366,8 +366,7 @@ public class Pet : BaseActor
 
     public void ChangeModel(uint newModelID)
     {
-        // The same id or an id of 0 changes nothing. An unknown id also returns early, but
-        // _levelDef has already been replaced by then.
+        // The same id, an id of 0 or an id missing from the level config changes nothing.
         if (newModelID == _info.animalid)
         {
             //do nothing
@@ -376,11 +375,12 @@ public class Pet : BaseActor
             Debug.LogError("newmodel id:"+newModelID);
             return;
 		}
-		_levelDef = LevelConfig.GetDef (newModelID);
-        if (_levelDef == null)
+		LevelDef def = LevelConfig.GetDef (newModelID);
+        if (def == null)
         {
             return;
         }
+		_levelDef = def;
 		
         CheckShowCircleEff();
         CheckInMixSky();

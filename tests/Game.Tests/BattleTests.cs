@@ -198,6 +198,18 @@ public class BattleTests : GameTest
 		Assert.Equal(2, room.Balls.Count);
 	}
 
+	[Fact]
+	public void ARelifeOrShowWithAModelMissingFromTheLevelsKeepsTheCreaturesLevel()
+	{
+		EnterMap("ForestMap");
+		Assert.True(Until(() => PetManager.hero != null));
+		Pet hero = PetManager.hero;
+		hero.Show(new MsgPlayerBall { id = hero.Info.id, level = 99, hp = 10 });
+		hero.Relife(new MsgS2CRelife { ballId = hero.Info.id, SnapInfo = new BallSnap(), animalid = 99 });
+		Assert.Equal(1u, hero.levelDef.id);
+		Assert.Equal(1u, hero.Info.animalid);
+	}
+
 	/// <summary>A new run that logs in and clicks the map view (after turning with the button given).</summary>
 	void EnterMap(string map, string turn = null)
 	{
