@@ -843,13 +843,16 @@ public class Pet : BaseActor
     }
 
     /// <summary>
-    /// A bulk resync shows the effects but leaves _buffList unchanged, so HasBuff does not see
-    /// these buffs.
+    /// A bulk resync records each buff type once, as UpdateBuff does, and shows its effects.
     /// </summary>
     public void UpdateBuffList(List<MsgBufItem> buffList)
     {
         for (int i = 0, max = buffList.Count; i < max; i++)
         {
+            if (!_buffList.Contains(buffList[i].buftype))
+            {
+                _buffList.Add(buffList[i].buftype);
+            }
             AddBuffSpecialEffect(buffList[i].SkillID, buffList[i].buftype, buffList[i].balltype, buffList[i].LeftTime);
             AddBuffEffect(buffList[i].SkillID, buffList[i].buftype);
         }

@@ -210,6 +210,23 @@ public class BattleTests : GameTest
 		Assert.Equal(1u, hero.Info.animalid);
 	}
 
+	[Fact]
+	public void AnotherCreatureHiddenByABuffResyncKeepsItsNameHiddenWhenItSurfaces()
+	{
+		EnterMap("ForestMap");
+		Player bob = server.AddAccount("bob", "pw");
+		using RoomPeer peer = new RoomPeer(server, bob, alice.Room);
+		Assert.True(Until(() => PetManager.GetPetList().Count == 2));
+		Pet bobs = PetManager.GetPetList().Find(p => p != PetManager.hero);
+		bobs.UpdateBuffList(new System.Collections.Generic.List<MsgBufItem> { new MsgBufItem { SkillID = 2, buftype = 15 } });
+		Assert.False(bobs.ACTORUI.TROOT.activeSelf);
+		peer.Send(MsgTypeCmd.UnderWater, new MsgUnderWater { IsOn = true });
+		Assert.True(Until(() => bobs.IsInvisible));
+		peer.Send(MsgTypeCmd.UnderWater, new MsgUnderWater { IsOn = false });
+		Assert.True(Until(() => !bobs.IsInvisible));
+		Assert.False(bobs.ACTORUI.TROOT.activeSelf);
+	}
+
 	/// <summary>A new run that logs in and clicks the map view (after turning with the button given).</summary>
 	void EnterMap(string map, string turn = null)
 	{
