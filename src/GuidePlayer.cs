@@ -131,6 +131,7 @@ public class GuidePlayer : IGuideModule
         {
             player.Dispose();
         }
+        Physics.APEngine.RemoveBody(circle);
 
         // Cancels a pending water tip so it can't fire after the tutorial is torn down.
         SetTimeout.Clear(EateWaterTip);

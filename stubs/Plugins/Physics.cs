@@ -1,6 +1,7 @@
 // Stand-in for the game's circle-body physics engine (namespace Physics): bodies added to
-// APEngine move by their velocity (a displacement per frame) every frame, on the hidden plug-in
-// runner, and overlapping circles are pushed apart along the line between their centres.
+// APEngine (until removed) move by their velocity (a displacement per frame) every frame, on the
+// hidden plug-in runner, and overlapping circles are pushed apart along the line between their
+// centres.
 using System.Collections.Generic;
 using UnityEngine;
 using Plugins;
@@ -28,6 +29,11 @@ namespace Physics
 		{
 			if (!_bodies.Contains(body)) _bodies.Add(body);
 			PluginRunner.Add(Step);
+		}
+
+		public static void RemoveBody(CirclePhysBody body)
+		{
+			_bodies.Remove(body);
 		}
 
 		static void Step(float dt)
