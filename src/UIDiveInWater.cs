@@ -36,14 +36,15 @@ public class UIDiveInWater
 	{
 		COOLDOWN = true;
 		CurrentCD = MaxCD;
-		// Subscribes on every call, so calling Online twice fires OnDiveInWater twice per press;
-		// Offline does not remove this handler.
+		// Subscribes on every call, so calling Online twice without Offline in between fires
+		// OnDiveInWater twice per press.
 		EventTriggerHandler.Get(TROOT).onPointerDown += OnDiveInWater;
 		SocketManager.AddCmdListener<MsgS2CUnderWater>(MsgTypeCmd.UnderWater, OnDiveCallBack);
 	}
 
 	public void Offline()
 	{
+		EventTriggerHandler.Get(TROOT).onPointerDown -= OnDiveInWater;
 		SocketManager.RemoveCmdListener(MsgTypeCmd.UnderWater, OnDiveCallBack);
 	}
 

@@ -43,6 +43,7 @@ public class UISkillDiveInWater:UISkill
 
 	public override void Offline ()
 	{   
+		EventTriggerHandler.Get(TROOT).onPointerDown-=OnDiveInWater;
 		SocketManager.RemoveCmdListener(MsgTypeCmd.UnderWater, OnDiveCallBack); 
 	}
 
