@@ -965,11 +965,12 @@ public class Pet : BaseActor
         else if (skillID == 1101 && buffType == 9 || skillID == 1207 && buffType == 2)
         {
             _avatar.ChangeBodyOrder(9999);
-            // A punch effect that scales to 1.8 and back to 1 over 0.5 seconds in total; the body
-            // draws at order 9999 until the buff is removed.
-            this.transform.DOScale(1.8f, 0.25f).OnComplete(() =>
+            // A punch effect that scales to 1.8 and back to the body scale over 0.5 seconds in
+            // total; the body draws at order 9999 until the buff is removed.
+            ClearScaleTweenerEffect();
+            _transfScaleTweener = this.transform.DOScale(1.8f, 0.25f).OnComplete(() =>
             {
-                this.transform.DOScale(1f, 0.25f);
+                _transfScaleTweener = this.transform.DOScale(_bodyScale, 0.25f);
             });
         }
     }
