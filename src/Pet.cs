@@ -366,8 +366,7 @@ public class Pet : BaseActor
 
     public void ChangeModel(uint newModelID)
     {
-        // The same id or an id of 0 changes nothing. An unknown id also returns early, but
-        // _levelDef has already been replaced by then.
+        // The same id, an id of 0 or an id missing from the level config changes nothing.
         if (newModelID == _info.animalid)
         {
             //do nothing
@@ -376,11 +375,12 @@ public class Pet : BaseActor
             Debug.LogError("newmodel id:"+newModelID);
             return;
 		}
-		_levelDef = LevelConfig.GetDef (newModelID);
-        if (_levelDef == null)
+		LevelDef def = LevelConfig.GetDef (newModelID);
+        if (def == null)
         {
             return;
         }
+		_levelDef = def;
 		
         CheckShowCircleEff();
         CheckInMixSky();
@@ -843,13 +843,16 @@ public class Pet : BaseActor
     }
 
     /// <summary>
-    /// A bulk resync shows the effects but leaves _buffList unchanged, so HasBuff does not see
-    /// these buffs.
+    /// A bulk resync records each buff type once, as UpdateBuff does, and shows its effects.
     /// </summary>
     public void UpdateBuffList(List<MsgBufItem> buffList)
     {
         for (int i = 0, max = buffList.Count; i < max; i++)
         {
+            if (!_buffList.Contains(buffList[i].buftype))
+            {
+                _buffList.Add(buffList[i].buftype);
+            }
             AddBuffSpecialEffect(buffList[i].SkillID, buffList[i].buftype, buffList[i].balltype, buffList[i].LeftTime);
             AddBuffEffect(buffList[i].SkillID, buffList[i].buftype);
         }
@@ -962,11 +965,12 @@ public class Pet : BaseActor
         else if (skillID == 1101 && buffType == 9 || skillID == 1207 && buffType == 2)
         {
             _avatar.ChangeBodyOrder(9999);
-            // A punch effect that scales to 1.8 and back to 1 over 0.5 seconds in total; the body
-            // draws at order 9999 until the buff is removed.
-            this.transform.DOScale(1.8f, 0.25f).OnComplete(() =>
+            // A punch effect that scales to 1.8 and back to the body scale over 0.5 seconds in
+            // total; the body draws at order 9999 until the buff is removed.
+            ClearScaleTweenerEffect();
+            _transfScaleTweener = this.transform.DOScale(1.8f, 0.25f).OnComplete(() =>
             {
-                this.transform.DOScale(1f, 0.25f);
+                _transfScaleTweener = this.transform.DOScale(_bodyScale, 0.25f);
             });
         }
     }
