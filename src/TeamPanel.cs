@@ -84,12 +84,11 @@ public class TeamPanel : AppModule
 		void onKickedByLeader (object obj)
 		{
 				RetTeamKickUser msg = obj as RetTeamKickUser;
-				// Any kick message closes the panel, but the notice is shown only to the kicked
-				// player.
+				// Only the kicked player's panel shows the notice and closes.
 				if (msg.Id == LoginManager.playerId) {
 						PopManager.ShowSimpleItem ("你已被队长移出队伍", POP_TYPE.NORMAL, 1.5f);
+						onClose ();
 				}
-				onClose ();
 		}
 
 		void onDissTeam (object obj)

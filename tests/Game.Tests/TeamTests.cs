@@ -81,6 +81,8 @@ public class TeamTests : GameTest
 		Assert.True(EngineHost.Click(Alert));
 		Assert.True(Until(() => Title() == alice.Account + "的队伍(1/5)" && bob.Team == null));
 		Assert.Equal(bob.Id, peer.Read<RetTeamKickUser>(TeamCmd.TeamKickUser).Id);
+		// A kick of another member reaching the leader leaves her panel and team as they are.
+		server.TeamConnOf(alice).Send(TeamCmd.TeamKickUser, new RetTeamKickUser { Id = bob.Id });
 		// A member leaving is told to the leader (once the kick's notice is gone).
 		Join(peer, alice);
 		Assert.True(Until(() => Title() == alice.Account + "的队伍(2/5)"));
