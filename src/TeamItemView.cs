@@ -126,11 +126,11 @@ class TeamItemView : MonoBehaviour
         // to disband and a member is asked to leave. A player with no teammates joins at once.
         if (TeamPanel.isTeamLeader && TeamPanel.isHasOtherPlayer)
         {
-            WithBackgroundAlert.Show("确定解散队伍么？", JoinUserTeam, EnumAlertStyle.ONEBTN, null, "确定", "取消");
+            WithBackgroundAlert.Show("确定解散队伍么？", JoinUserTeam, EnumAlertStyle.Double, null, "确定", "取消");
         }
         else if(!TeamPanel.isTeamLeader && TeamPanel.isHasOtherPlayer)
         {
-            WithBackgroundAlert.Show("确定离开队伍么？", JoinUserTeam, EnumAlertStyle.ONEBTN, null, "确定", "取消");
+            WithBackgroundAlert.Show("确定离开队伍么？", JoinUserTeam, EnumAlertStyle.Double, null, "确定", "取消");
         }
         else
         {

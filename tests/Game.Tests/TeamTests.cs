@@ -141,6 +141,9 @@ public class TeamTests : GameTest
 		Assert.False(Shows(carol.Account + "的队伍"));
 		Assert.True(EngineHost.Click(P + "TeamList/TeamGroup/Team (0)/JoinBtn"));
 		Assert.True(Shows("确定离开队伍么？"));
+		// The question can be declined.
+		Assert.True(EngineHost.Click("TopUIRoot/AlertUI/Btns/BtnCancel"));
+		Assert.True(alice.Team == carol.Team && EngineHost.Click(P + "TeamList/TeamGroup/Team (0)/JoinBtn"));
 		Assert.True(EngineHost.Click(Alert));
 		Assert.True(Until(() => alice.Team == frank.Team && Title() == frank.Account + "的队伍(2/5)"));
 
