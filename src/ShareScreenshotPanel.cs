@@ -148,6 +148,7 @@ public class ShareScreenshotPanel : AppModule
         }
         else if (currentCheckScreenshotExists >= maxCheckScreenshotExists)
         {
+            SetInterval.Clear(CheckScreenshotExists);
             PopManager.ShowSimpleItem("截屏分享失败，请稍后再试。", POP_TYPE.TIPS,1.5f);
             StartShare();
         }

@@ -86,6 +86,19 @@ public class ShareTests : GameTest
 		Assert.True(EngineHost.Find(Avatar).activeInHierarchy);
 	}
 
+	[Fact]
+	public void AScreenshotThatNeverAppearsIsToldAndSharedOnce()
+	{
+		Alice();
+		Boot();
+		Assert.True(Until(() => EngineHost.Find("UIRoot/LoginPanel/ModeUI/ButtonGroup/BtnShare") != null));
+		ModuleManager.Show(ModuleType.SHARESCREENSHOT_PANEL, null);	// as the battle result's BtnShareImage
+		foreach (string file in Directory.GetFiles(Application.dataPath, "ClScreenshot*")) File.Delete(file);
+		Assert.True(EngineHost.RunUntil(() => Shows("截屏分享失败，请稍后再试。"), 90));
+		EngineHost.RunUntil(() => false, 30);
+		Assert.Equal(2, log.ToString().Split("Share imagePath, ").Length);
+	}
+
 	/// <summary>Logs in and taps 分享 in the lobby.</summary>
 	void OpenShare()
 	{
