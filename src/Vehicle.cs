@@ -58,7 +58,7 @@ class Vehicle : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHandler
         scroll = transform.FindChild("Scroll").gameObject;
 
         scrollRectTransform = scroll.GetComponent<RectTransform>();
-        scrollInitPostion = scroll.transform.localPosition;
+        scrollInitPostion = scroll.transform.position;
 
         avatar = scroll.transform.FindChild("Avatar").gameObject.AddComponent<Avatar>();
 

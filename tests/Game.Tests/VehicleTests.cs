@@ -133,6 +133,20 @@ public class VehicleTests : GameTest
 		Assert.True(Until(() => Asked(ModuleType.RULESOFJIANGUO_PANEL)));
 	}
 
+	[Fact]
+	public void UnderACanvasAwayFromTheOriginTheCarouselTurnsAndComesBackToItsPlace()
+	{
+		Open();
+		Assert.True(EngineHost.Click(P + "CloseBtn"));
+		EngineHost.Find("UIRoot").transform.position = new Vector3(640, 360, 0);
+		Assert.True(EngineHost.Click("UIRoot/LoginPanel/ModeUI/ButtonGroup/BtnVehicle"));
+		Assert.True(Until(() => Active(A + "Detail/Name") && Text(A + "Detail") != ""));
+		Assert.True(EngineHost.Drag(V, -300, 0));
+		EngineHost.RunUntil(() => false, 10);
+		Assert.Equal(VehicleConfig.vehicleDic[2].name, Text(A + "Detail"));
+		Assert.Equal(Vector3.zero, EngineHost.Find(V + "Scroll").transform.localPosition);
+	}
+
 	/// <summary>Logs in as alice and opens the vehicle screen from the lobby.</summary>
 	void Open()
 	{
