@@ -153,11 +153,12 @@ public class TeamInviteAlert : MonoBehaviour
     }
 
     /// <summary>
-    /// The callback runs before Hide, so it may show a new alert; the Hide call that follows
-    /// destroys only this object.
+    /// The static reference is cleared before the callback runs, so a new alert the callback shows
+    /// is a new object; the Hide call that follows destroys only this one.
     /// </summary>
     private void OnConfirmBtnClicked()
     {
+        inviteInTeamAlert = null;
         if (_onConfirm != null)
         {
             _onConfirm();
@@ -167,6 +168,7 @@ public class TeamInviteAlert : MonoBehaviour
 
     private void OnCancelBtnClicked()
     {
+        inviteInTeamAlert = null;
         if (_onCancel != null)
         {
             _onCancel();
@@ -175,8 +177,7 @@ public class TeamInviteAlert : MonoBehaviour
     }
 
     /// <summary>
-    /// Hide does not clear the static reference. If a button closes the alert, the reference points
-    /// to a destroyed object and later Unity null checks treat it as gone.
+    /// Hide does not clear the static reference; the buttons and HideTeamInviteAlert do.
     /// </summary>
     public void Hide()
     {

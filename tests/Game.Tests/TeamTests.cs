@@ -173,6 +173,17 @@ public class TeamTests : GameTest
 	}
 
 	[Fact]
+	public void AnInviteAlertShownFromAnotherOnesButtonStaysOpen()
+	{
+		NewRun(persist, server);
+		Assert.True(Until(() => Active("UIRoot/LoginPanel/ModeUI/TeamBtn")));
+		TeamInviteAlert.ShowTeamInviteAlert("甲邀请你加入队伍", () => TeamInviteAlert.ShowTeamInviteAlert("乙邀请你加入队伍", null, EnumAlertStyle.DOUBLE), EnumAlertStyle.DOUBLE);
+		Assert.True(EngineHost.Click(Invite));
+		EngineHost.Tick(0.03f);
+		Assert.True(Shows("乙邀请你加入队伍") && Active(Invite));
+	}
+
+	[Fact]
 	public void TheSelfSlotRenamesRefusingEmptyAndDirtyNames()
 	{
 		OpenTeam();
