@@ -142,4 +142,12 @@ public class SignTests : GameTest
 		Assert.True(Until(() => Text(Bonus + "(0)/Text") == "已领取"));
 		lock (server.Sync) Assert.Equal(100u, alice.JiangGuo);
 	}
+
+	[Fact]
+	public void TheSeventhSignedInAMonthOfFewerSignedDaysStaysSigned()
+	{
+		Boot(8, 7);
+		Sign(7);
+		Assert.True(Shows("已签到") && Active(Day(7) + "/Signed"));
+	}
 }
