@@ -210,14 +210,12 @@ public class TeamPanel : AppModule
 												isTeamLeader = true;
 										}
 										// A new leader id, when one was already known, brings the
-										// player back to their own team tab; break ends the loop,
-										// so later members are left out of teamPlayersTemp.
+										// player back to their own team tab.
 										if (memberData.Id != teamLeaderId && teamLeaderId > 0) {
 												teamLeaderId = memberData.Id;
 												if (!selfTeamBtn.isOn) {
 														listTeamBtn.isOn = false;
 														selfTeamBtn.isOn = true;
-														break;
 												}
 										} else {
 												teamLeaderId = memberData.Id;
