@@ -19,6 +19,7 @@ class Vehicle : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHandler
     Toggle dot;
     List<Toggle> dotList;
     VehicleModel currentVehicleModel;
+    VehicleModel useVehicleModel;   // the vehicle of the use request awaiting its reply
     Text vName;
     Text childName;
     RectTransform progressBar;
@@ -396,6 +397,7 @@ class Vehicle : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHandler
     {
         // One-shot listener, removed again in onSyncUseOrUnUse or in Hide.
         HttpManager.AddCmdListener(usercmd.MsgType.EquOnOff, onSyncUseOrUnUse);
+        useVehicleModel = currentVehicleModel;
         WWWForm form = HttpManager.CreateWWWForm(usercmd.MsgType.EquOnOff);
         form.AddField("id", currentVehicleModel.id);
         // The flag sends the current state, not the target: "1" means the vehicle is in use now,
@@ -428,17 +430,17 @@ class Vehicle : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHandler
                 case VehicleUseSyncSate.sucess:
                     // The local state is flipped only after the server confirms. Equipping first
                     // clears every other vehicle, because only one can be in use at a time.
-                    if (!currentVehicleModel.isUsing.Value)
+                    if (!useVehicleModel.isUsing.Value)
                     {
                         ClearUsingState();
-                        currentVehicleModel.isUsing.Value = true;
-                        isUsing = currentVehicleModel.isUsing.Value;
+                        useVehicleModel.isUsing.Value = true;
+                        IsUsing_OnValueChange();
                         PopManager.ShowSimpleItem("骑乘成功");
                     }
                     else
                     {
-                        currentVehicleModel.isUsing.Value = false;
-                        isUsing = currentVehicleModel.isUsing.Value;
+                        useVehicleModel.isUsing.Value = false;
+                        IsUsing_OnValueChange();
                         PopManager.ShowSimpleItem("解除成功");
                     }
                     break;
