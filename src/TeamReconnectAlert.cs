@@ -27,7 +27,7 @@ public class TeamReconnectAlert : MonoBehaviour
     private Action _onCancel;
 
     /// <summary>
-    /// Requests made before Setup are queued here; each template load replays only the first one.
+    /// Requests made before Setup are queued here; the template load replays them all.
     /// </summary>
     static List<WaitShowTeamReconnectAlert> waitShowTeamReconnectAlertList = new List<WaitShowTeamReconnectAlert>();
     /// <summary>
@@ -89,8 +89,8 @@ public class TeamReconnectAlert : MonoBehaviour
         RectTransform rect = _teamReconnectPrefab.GetComponent<RectTransform>();
         rect.SetParent(_root, false);
         _teamReconnectPrefab.SetActive(false);
-        // Only one queued request is shown; any others stay in the list until the next load.
-        if (waitShowTeamReconnectAlertList.Count > 0)
+        // Every queued request is shown, first to last.
+        while (waitShowTeamReconnectAlertList.Count > 0)
         {
             WaitShowTeamReconnectAlert waitShowTeamReconnectAlert = waitShowTeamReconnectAlertList[0];
             waitShowTeamReconnectAlertList.RemoveAt(0);
