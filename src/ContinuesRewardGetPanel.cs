@@ -57,6 +57,7 @@ public class ContinuesRewardGetPanel : MonoBehaviour
         // these two.
         EventTriggerListener.Get(closeBtn).onClick = onHide;
         EventTriggerListener.Get(okBtn).onClick = onGetContinueDaysSignReward;
+        maskBtn.onClick.RemoveListener(onHide);
         maskBtn.onClick.AddListener(onHide);
 
         for (int i = 0; i < maxRewardItemCount; i++)
