@@ -114,7 +114,7 @@ public class ShopUI : AppModule
         // show item page
         var items = ShopItemConfig._itemListDict.Values.ToList();
         // Tabs follow ascending pageOrder. Kind 190 never gets a tab but still counts toward
-        // index, so if it sorts first, no tab starts selected.
+        // index, so if it sorts first, the second entry's tab starts selected.
         items.Sort((a, b) => a.pageOrder.CompareTo(b.pageOrder));
         GeneralUtils.ForEach<ShopItemListDef>(items, (def, index) =>
         {
@@ -136,7 +136,7 @@ public class ShopUI : AppModule
                     showItemListByKind(def.kind);
                 }
             });
-            if (index == 0)
+            if (index == 0 || index == 1 && items[0].kind == 190)
             {
                 toggle.isOn = true;
             }
