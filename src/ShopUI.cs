@@ -351,6 +351,7 @@ public class ShopUI : AppModule
         // the next frame.
         homelyRequest<RetSkinShopList>(MsgType.SkinShopList, null, (shopList) =>
         {
+            if (shopList == null) return;
             print("list shop items " + shopList.skins.Count);
             print("list mushroom " + shopList.Mushroom);
             _mushroomText.text = shopList.Mushroom.ToString();
