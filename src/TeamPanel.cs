@@ -84,12 +84,11 @@ public class TeamPanel : AppModule
 		void onKickedByLeader (object obj)
 		{
 				RetTeamKickUser msg = obj as RetTeamKickUser;
-				// Any kick message closes the panel, but the notice is shown only to the kicked
-				// player.
+				// Only the kicked player's panel shows the notice and closes.
 				if (msg.Id == LoginManager.playerId) {
 						PopManager.ShowSimpleItem ("你已被队长移出队伍", POP_TYPE.NORMAL, 1.5f);
+						onClose ();
 				}
-				onClose ();
 		}
 
 		void onDissTeam (object obj)
@@ -211,14 +210,12 @@ public class TeamPanel : AppModule
 												isTeamLeader = true;
 										}
 										// A new leader id, when one was already known, brings the
-										// player back to their own team tab; break ends the loop,
-										// so later members are left out of teamPlayersTemp.
+										// player back to their own team tab.
 										if (memberData.Id != teamLeaderId && teamLeaderId > 0) {
 												teamLeaderId = memberData.Id;
 												if (!selfTeamBtn.isOn) {
 														listTeamBtn.isOn = false;
 														selfTeamBtn.isOn = true;
-														break;
 												}
 										} else {
 												teamLeaderId = memberData.Id;

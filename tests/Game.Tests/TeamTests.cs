@@ -81,6 +81,8 @@ public class TeamTests : GameTest
 		Assert.True(EngineHost.Click(Alert));
 		Assert.True(Until(() => Title() == alice.Account + "的队伍(1/5)" && bob.Team == null));
 		Assert.Equal(bob.Id, peer.Read<RetTeamKickUser>(TeamCmd.TeamKickUser).Id);
+		// A kick of another member reaching the leader leaves her panel and team as they are.
+		server.TeamConnOf(alice).Send(TeamCmd.TeamKickUser, new RetTeamKickUser { Id = bob.Id });
 		// A member leaving is told to the leader (once the kick's notice is gone).
 		Join(peer, alice);
 		Assert.True(Until(() => Title() == alice.Account + "的队伍(2/5)"));
@@ -139,6 +141,9 @@ public class TeamTests : GameTest
 		Assert.False(Shows(carol.Account + "的队伍"));
 		Assert.True(EngineHost.Click(P + "TeamList/TeamGroup/Team (0)/JoinBtn"));
 		Assert.True(Shows("确定离开队伍么？"));
+		// The question can be declined.
+		Assert.True(EngineHost.Click("TopUIRoot/AlertUI/Btns/BtnCancel"));
+		Assert.True(alice.Team == carol.Team && EngineHost.Click(P + "TeamList/TeamGroup/Team (0)/JoinBtn"));
 		Assert.True(EngineHost.Click(Alert));
 		Assert.True(Until(() => alice.Team == frank.Team && Title() == frank.Account + "的队伍(2/5)"));
 
@@ -165,6 +170,17 @@ public class TeamTests : GameTest
 		Assert.True(Until(() => Shows("邀请你加入队伍")));
 		Assert.True(EngineHost.Click(Invite));
 		Assert.True(Shows("已在当前队伍中"));
+	}
+
+	[Fact]
+	public void AnInviteAlertShownFromAnotherOnesButtonStaysOpen()
+	{
+		NewRun(persist, server);
+		Assert.True(Until(() => Active("UIRoot/LoginPanel/ModeUI/TeamBtn")));
+		TeamInviteAlert.ShowTeamInviteAlert("甲邀请你加入队伍", () => TeamInviteAlert.ShowTeamInviteAlert("乙邀请你加入队伍", null, EnumAlertStyle.DOUBLE), EnumAlertStyle.DOUBLE);
+		Assert.True(EngineHost.Click(Invite));
+		EngineHost.Tick(0.03f);
+		Assert.True(Shows("乙邀请你加入队伍") && Active(Invite));
 	}
 
 	[Fact]
