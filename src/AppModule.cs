@@ -44,7 +44,7 @@ public class AppModule : MonoBehaviour
     public void Hide()
     {
         OnHide();
-        ModuleManager.DispathcEvent("hide", moduleType);
+        ModuleManager.DispatchEvent("hide", moduleType);
     }
 
     public void Destroy()

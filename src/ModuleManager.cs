@@ -54,7 +54,7 @@ public class ModuleManager
         }
         module.transform.SetAsLastSibling();
         module.Open(data);
-        DispathcEvent("show", type);
+        DispatchEvent("show", type);
         return module;
     }
 
@@ -77,7 +77,7 @@ public class ModuleManager
         _dispatcher.RemoveEventListener(type, listener);
     }
 
-    public static void DispathcEvent(string type, object eventObj = null)
+    public static void DispatchEvent(string type, object eventObj = null)
     {
         _dispatcher.DispatchEvent(type, eventObj);
     }

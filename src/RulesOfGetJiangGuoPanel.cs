@@ -29,7 +29,7 @@ public class RulesOfGetJiangGuoPanel : AppModule
 
 	void onClose()
 	{
-		ModuleManager.DispathcEvent("hide", ModuleType.RULESOFJIANGUO_PANEL);
+		ModuleManager.DispatchEvent("hide", ModuleType.RULESOFJIANGUO_PANEL);
 		Destroy();
 	}
 

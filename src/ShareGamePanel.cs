@@ -145,7 +145,7 @@ public class ShareGamePanel: AppModule
         // OnHide is called before Destroy so listeners and the share sub-panel are cleared first.
         OnHide();
         Destroy();
-        ModuleManager.DispathcEvent("hide", ModuleType.SHARE_PANEL);
+        ModuleManager.DispatchEvent("hide", ModuleType.SHARE_PANEL);
     }
 
     void onClickShareZone()

@@ -70,7 +70,7 @@ public class VehiclePanel : AppModule
     {
         // Pairs the carousel's Show(list): its listeners on the balances and the panels go.
         _vehicle.Hide();
-        ModuleManager.DispathcEvent("hide", ModuleType.VEHICLE_PANEL);
+        ModuleManager.DispatchEvent("hide", ModuleType.VEHICLE_PANEL);
         Destroy();
     }
 
