@@ -39,7 +39,7 @@ public class EventDispatcher
         return _listeners.TryGetValue(type, out list) && list.Count > 0;
     }
 
-    public void RemoveAllEventListender()
+    public void RemoveAllEventListener()
     {
         _listeners.Clear();
     }

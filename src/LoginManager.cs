@@ -560,7 +560,7 @@ public class LoginManager
 
     public static void RemoveAllEventListener()
     {
-        _dispatcher.RemoveAllEventListender();
+        _dispatcher.RemoveAllEventListener();
     }
 
     public static bool HasEventListener(string type)

@@ -1101,7 +1101,7 @@ public class LoginPanel : AppModule
     /// </summary>
     public static void RemoveAllEventListener()
     {
-        _dispatcher.RemoveAllEventListender();
+        _dispatcher.RemoveAllEventListener();
     }
 
     public static bool HasEventListener(string type)
