@@ -68,14 +68,14 @@ public class ConfigManager
     static void OnXMLConfigLoadComplete()
     {
         // 通过业务逻辑来分发相应的XML
-        OnLangeuageLoadComplete(ResourceManager.GetResource(AssetPathUtil.GetXML("LanguageConfig")));
+        OnLanguageLoadComplete(ResourceManager.GetResource(AssetPathUtil.GetXML("LanguageConfig")));
         OnNameConfigLoadComplete(ResourceManager.GetResource(AssetPathUtil.GetXML("NameConfig")));
         OnLocationConfigLoadComplete(ResourceManager.GetResource(AssetPathUtil.GetXML("locationcfg")));
         OnDirtyWordConfigLoadComplete(ResourceManager.GetResource(AssetPathUtil.GetXML("dirtywordconfig")));
         OnLevelConfigLoadComplete(ResourceManager.GetResource(AssetPathUtil.GetXML("level")));
         OnPetConfigLoadComplete(ResourceManager.GetResource(AssetPathUtil.GetXML("animal")));
         OnAnimalExConfigLoadComplete(ResourceManager.GetResource(AssetPathUtil.GetXML("animalEx")));
-        OnLayerConfigLoadCompete(ResourceManager.GetResource(AssetPathUtil.GetXML("layer")));
+        OnLayerConfigLoadComplete(ResourceManager.GetResource(AssetPathUtil.GetXML("layer")));
         OnGameConfigLoadComplete(ResourceManager.GetResource(AssetPathUtil.GetXML("game")));
         OnFoodConfigLoadComplete(ResourceManager.GetResource(AssetPathUtil.GetXML("food")));
         OnShopItemConfigLoadComplete(ResourceManager.GetResource(AssetPathUtil.GetXML("shop")));
@@ -206,7 +206,7 @@ public class ConfigManager
 		MapConfig.Parse(ta.text);
 	}
 
-    static void OnLangeuageLoadComplete(object content)
+    static void OnLanguageLoadComplete(object content)
     {
         TextAsset ta = (TextAsset)content;
         // These four XML files use the default root node name "Config"; the others use "config".
@@ -239,7 +239,7 @@ public class ConfigManager
         LevelConfig.Parse(LoadXml(ta, "config"));
     }
 
-    static void OnLayerConfigLoadCompete(object content)
+    static void OnLayerConfigLoadComplete(object content)
     {
         TextAsset ta = (TextAsset)content;
         LayerConfig.Parse(LoadXml(ta, "config"));
