@@ -317,9 +317,7 @@ public class ConfigManager
         {
             Debug.Log(e.Message);
         }
-        XmlNode layerNode = xmlDoc.SelectSingleNode(nodeName);
-
-        return layerNode;
+        return xmlDoc.SelectSingleNode(nodeName);
 	}
 
     public static bool HasEventListener(string type)
