@@ -44,7 +44,7 @@ public class ModuleManager
         AppModule module;
         if (!_modules.TryGetValue(type, out module) || module == null)
         {
-            GameObject go = (GameObject)GameObject.Instantiate((GameObject)ResourceManager.GetResource(AssetPathUtil.GetUI(className)));
+            GameObject go = GameObject.Instantiate((GameObject)ResourceManager.GetResource(AssetPathUtil.GetUI(className)));
             go.name = className;
             go.transform.SetParent(LayerManager.uiLayer, false);
             go.SetActive(true);

@@ -8,7 +8,7 @@ public class RedPointManager : SingletonBase<RedPointManager>
 {
     public RedPoint AddRedPoint(GameObject target)
     {
-        GameObject go = (GameObject)GameObject.Instantiate((GameObject)ResourceManager.GetResource(AssetPathUtil.GetUI("RedPoint")));
+        GameObject go = GameObject.Instantiate((GameObject)ResourceManager.GetResource(AssetPathUtil.GetUI("RedPoint")));
         go.name = "RedPoint";
         go.transform.SetParent(target.transform, false);
         go.SetActive(false);
