@@ -93,7 +93,7 @@ public static class ResourceManager
     }
 }
 
-// Namespaces that some first-commit files name in a using directive; ResourceManager itself is global.
+// Namespaces that some files name in a using directive; ResourceManager itself is global.
 namespace Day.ResourceManager { }
 namespace resource { }
 namespace HTTPCMD { }
