@@ -43,9 +43,9 @@ namespace GameServer
 		/// <summary>The PlayerStatus number: offline without a team connection, GAMEING_CAMP in a team match, GAMEING in a match (a room or a survival match to rejoin).</summary>
 		public uint FriendState(Player p)
 		{
-			if (p.TeamRoomId != 0 && p.TeamRoomEnd > DateTime.Now) return 3;
-			if (p.Room != null || (p.SurvivalScene != 0 && p.SurvivalEnd > DateTime.Now)) return 2;
-			return TeamConnOf(p) != null ? 1u : 0u;
+			if (p.TeamRoomId != 0 && p.TeamRoomEnd > DateTime.Now) return (uint)PlayerStatus.GAMEING_CAMP;
+			if (p.Room != null || (p.SurvivalScene != 0 && p.SurvivalEnd > DateTime.Now)) return (uint)PlayerStatus.GAMEING;
+			return (uint)(TeamConnOf(p) != null ? PlayerStatus.online : PlayerStatus.offline);
 		}
 
 		/// <summary>FriendLevel of b for a: 1 a follows b, 2 b follows a, 3 both.</summary>
