@@ -23,11 +23,11 @@ public class GuideUI : IGuideModule
 
     private float _pointDownTime;
     private float _clickResponseTime = 0.15f;
-    private bool _isDraging;
+    private bool _isDragging;
 
     private Vector2 _scaleHelp = Vector2.zero;
     private GuidePlayer player;
-    private bool fisrMove;
+    private bool firstMove;
     private GameObject effect;
     private RectTransform bg;
     private bool isMoving;
@@ -255,13 +255,13 @@ public class GuideUI : IGuideModule
 
     private void OnChangeDir()
     {
-        _isDraging = true;
+        _isDragging = true;
         GuideManager.player.Move(_joyStick.DIRECTION);
 
         // The first drag starts a 3 s timer that shows the exp bar and moves on to FINISH_MOVE.
-        if (!fisrMove)
+        if (!firstMove)
         {
-            fisrMove = true;
+            firstMove = true;
             SetTimeout.Start(ShowExpBar, 3);
         }
     }
@@ -275,7 +275,7 @@ public class GuideUI : IGuideModule
 
     private void OnStopChangeDir()
     {
-        _isDraging = false;
+        _isDragging = false;
         // A touch shorter than 0.15 s counts as a tap, which stops the player instead of steering.
         if (Time.time - _pointDownTime < _clickResponseTime)
         {
@@ -298,7 +298,7 @@ public class GuideUI : IGuideModule
         else if (GuideManager.Step == GuideStep.HIDE_IN_HOLE)
         {
             // Guards against advancing twice if the player taps again while still hidden.
-            if (isHidedInHole)
+            if (isHiddenInHole)
             {
                 return;
             }
@@ -307,13 +307,13 @@ public class GuideUI : IGuideModule
             // inside the hole.
             if (GuideManager.player.pet.IsInvisible)
             {
-                isHidedInHole = true;
+                isHiddenInHole = true;
                 GuideManager.Next();
             }
         }
     }
 
-    private bool isHidedInHole;
+    private bool isHiddenInHole;
 
     /// <summary>
     /// Exp bar fills from the previous form's threshold to the current one; e.g. thresholds 50 and
