@@ -238,13 +238,13 @@ public class GuideUI : IGuideModule
 
     private void OnSpeedUp(PointerEventData eventData)
     {
-        WaterBar.HeroOnDush(true);
+        WaterBar.HeroOnDash(true);
         GuideManager.player.SpeedUp();
     }
 
     private void OnSpeedRevert(PointerEventData eventData)
     {
-        WaterBar.HeroOnDush(false);
+        WaterBar.HeroOnDash(false);
         GuideManager.player.CancelSpeedUp();
     }
 

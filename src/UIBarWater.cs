@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// A bar of the battle HUD (water, air) on its object: Online binds it, Show and Hide show it;
-/// Change keeps a value that Update shows (the child Bar's fill and the Text); HeroOnDush and
+/// Change keeps a value that Update shows (the child Bar's fill and the Text); HeroOnDash and
 /// LowWater show or hide its dash and low-water marks.
 /// </summary>
 public class UIBarWater
@@ -46,7 +46,7 @@ public class UIBarWater
         TROOT.transform.FindChild("Text").GetComponent<Text>().text = _cur.ToString();
     }
 
-    public void HeroOnDush(bool on)
+    public void HeroOnDash(bool on)
     {
         TROOT.transform.FindChild("Dash").gameObject.SetActive(on);
     }
