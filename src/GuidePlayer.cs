@@ -133,8 +133,8 @@ public class GuidePlayer : IGuideModule
         }
         Physics.APEngine.RemoveBody(circle);
 
-        // Cancels a pending water tip so it can't fire after the tutorial is torn down.
-        SetTimeout.Clear(EateWaterTip);
+        // Cancels a pending speed-up tip so it can't fire after the tutorial is torn down.
+        SetTimeout.Clear(SpeedUpTip);
     }
 
     /// <summary>
@@ -279,11 +279,11 @@ public class GuidePlayer : IGuideModule
             pet.OpenProtectedEffect(5);
             GuideTip.Show("干得漂亮！变成狐狸了！", 350, 111, 3);
             // Delayed 4 s so the fox tip (3 s) has gone before the dash tip replaces it.
-            SetTimeout.Start(EateWaterTip, 4, true);
+            SetTimeout.Start(SpeedUpTip, 4, true);
         }
     }
 
-    private void EateWaterTip()
+    private void SpeedUpTip()
     {
         GuideTip.Show("按住加速键可以加速，但同时会消耗水", 500, 111, 5);
         GuideManager.Next();
