@@ -111,8 +111,7 @@ public class GuidePlayer : IGuideModule
         }
 
         // Base speed 1.5 per second; e.g. a dash at scale 3 over a 0.02 s frame gives a 0.09 step.
-        Vector3 v3 = 1.5f * scale * Time.deltaTime * _dir;
-        circle.velocity = v3;
+        circle.velocity = 1.5f * scale * Time.deltaTime * _dir;
 
         // The model follows the physics body, not _dir, so collisions resolved by the engine show
         // up here.
