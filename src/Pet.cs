@@ -196,7 +196,7 @@ public class Pet : BaseActor
     
     private void CreateInjureFlash()
     {
-        GameObject eff = GameObject.Instantiate(ResourceManager.GetResource(AssetPathUtil.GetEffectPath("Flash")) as GameObject) as GameObject;
+        GameObject eff = GameObject.Instantiate(ResourceManager.GetResource(AssetPathUtil.GetEffectPath("Flash")) as GameObject);
         _flashEffect = eff.GetComponent<SpriteRenderer>();
         _flashEffect.transform.SetParent(_model.transform, false);
         _flashEffect.sortingLayerName = "ActorUI";
@@ -245,7 +245,7 @@ public class Pet : BaseActor
             }
         }
 
-        GameObject hintRing = GameObject.Instantiate(ResourceManager.GetResource(AssetPathUtil.GetModel("Ring/" + this._ringType)) as GameObject) as GameObject;
+        GameObject hintRing = GameObject.Instantiate(ResourceManager.GetResource(AssetPathUtil.GetModel("Ring/" + this._ringType)) as GameObject);
         hintRing.transform.SetParent(this.transform, false);
         hintRing.transform.localScale = _initialScale;
         _ringRender = hintRing.GetComponent<SpriteRenderer>();
