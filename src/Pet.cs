@@ -487,7 +487,7 @@ public class Pet : BaseActor
     {
         _avatar.ChangeAnimal(_levelDef);
         ACTORUI.SetSortingOrder(_levelDef.layer);
-        UpdateEffectsSoringLayer();
+        UpdateEffectsSortingOrder();
         if (_circleEffect != null)
         {
             _circleEffect.SetSortingOrder(_render.sortingOrder);
@@ -1229,7 +1229,7 @@ public class Pet : BaseActor
         _transformEffect = null;
     }
 
-    private void UpdateEffectsSoringLayer()
+    private void UpdateEffectsSortingOrder()
     {
         if (_render == null)
         {
