@@ -153,15 +153,15 @@ public class UIDiveInWater
 	/// </summary>
 	public void OnDiveCallBack(object obj)
 	{
-		MsgS2CUnderWater uderWater = obj as MsgS2CUnderWater;
-		UInt64 id = uderWater.Id;
-		uint ballID = SingletonBase<BattleModel>.Instance.GetBallID(uderWater.Id);
+		MsgS2CUnderWater underWater = obj as MsgS2CUnderWater;
+		UInt64 id = underWater.Id;
+		uint ballID = SingletonBase<BattleModel>.Instance.GetBallID(underWater.Id);
 		Pet pet = PetManager.GetPet(ballID);
 		if (pet == null)
 		{
 			return;
 		}
-		if (uderWater.IsOn)
+		if (underWater.IsOn)
 		{
 			//玩家潜水
 			pet.Invisible();
@@ -170,7 +170,7 @@ public class UIDiveInWater
 			uint myBallID = SingletonBase<BattleModel>.Instance.MyInfo.ballId;
 			if (myBallID.Equals(ballID))
 			{
-				ACTION = uderWater.IsOn;
+				ACTION = underWater.IsOn;
 				BattleUI.AirBar.Show();
 				BattleUI.WaterBar.Hide();
 			}
@@ -182,7 +182,7 @@ public class UIDiveInWater
 
 			if (SingletonBase<BattleModel>.Instance.MyInfo.ballId.Equals(ballID))
 			{
-				ACTION = uderWater.IsOn;
+				ACTION = underWater.IsOn;
 				if (!ACTION)
 				{
 					// Surfacing starts a fresh cooldown, so the next dive waits MaxCD seconds.
