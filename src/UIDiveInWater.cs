@@ -154,7 +154,6 @@ public class UIDiveInWater
 	public void OnDiveCallBack(object obj)
 	{
 		MsgS2CUnderWater underWater = obj as MsgS2CUnderWater;
-		UInt64 id = underWater.Id;
 		uint ballID = SingletonBase<BattleModel>.Instance.GetBallID(underWater.Id);
 		Pet pet = PetManager.GetPet(ballID);
 		if (pet == null)

@@ -148,7 +148,6 @@ public class UISkillDiveInWater:UISkill
 	public void OnDiveCallBack(object obj)
 	{
 		MsgS2CUnderWater msg=obj as MsgS2CUnderWater;
-		ulong Id=msg.Id;
 		uint ballId=SingletonBase<BattleModel>.Instance.GetBallID(msg.Id);
 
 		Pet pet=PetManager.GetPet(ballId);
