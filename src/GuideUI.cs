@@ -148,7 +148,7 @@ public class GuideUI : IGuideModule
 
     private void OnGetEndUI(object content)
     {
-        Transform t = GameObject.Instantiate(content as GameObject).transform;
+        GameObject.Instantiate(content as GameObject);
         // Leaves the end screen up for 2 s before leaving the tutorial.
         SetTimeout.Start(ChangeStage, 2);
     }
