@@ -111,8 +111,7 @@ public class GuidePlayer : IGuideModule
         }
 
         // Base speed 1.5 per second; e.g. a dash at scale 3 over a 0.02 s frame gives a 0.09 step.
-        Vector3 v3 = 1.5f * scale * Time.deltaTime * _dir;
-        circle.velocity = v3;
+        circle.velocity = 1.5f * scale * Time.deltaTime * _dir;
 
         // The model follows the physics body, not _dir, so collisions resolved by the engine show
         // up here.
@@ -133,8 +132,8 @@ public class GuidePlayer : IGuideModule
         }
         Physics.APEngine.RemoveBody(circle);
 
-        // Cancels a pending water tip so it can't fire after the tutorial is torn down.
-        SetTimeout.Clear(EateWaterTip);
+        // Cancels a pending speed-up tip so it can't fire after the tutorial is torn down.
+        SetTimeout.Clear(SpeedUpTip);
     }
 
     /// <summary>
@@ -279,11 +278,11 @@ public class GuidePlayer : IGuideModule
             pet.OpenProtectedEffect(5);
             GuideTip.Show("干得漂亮！变成狐狸了！", 350, 111, 3);
             // Delayed 4 s so the fox tip (3 s) has gone before the dash tip replaces it.
-            SetTimeout.Start(EateWaterTip, 4, true);
+            SetTimeout.Start(SpeedUpTip, 4, true);
         }
     }
 
-    private void EateWaterTip()
+    private void SpeedUpTip()
     {
         GuideTip.Show("按住加速键可以加速，但同时会消耗水", 500, 111, 5);
         GuideManager.Next();
