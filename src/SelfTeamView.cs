@@ -55,7 +55,7 @@ class SelfTeamView : MonoBehaviour
 		this.gameObject.SetActive (true);
 
 		TeamSocketManager.AddCmdListener<RetChooseSyncTeam> (TeamCmd.ChooseSyncTeam, onChooseAllowAllJoin);
-		TeamSocketManager.AddCmdListener<RetCreateTeam> (TeamCmd.CreateTeam, onCreateTeamSucess);
+		TeamSocketManager.AddCmdListener<RetCreateTeam> (TeamCmd.CreateTeam, onCreateTeamSuccess);
 		TeamSocketManager.AddCmdListener<RetTeamInviteList> (TeamCmd.InviteList, onUpdateTeamPlayerList);
 		EventTriggerListener.Get (startMatchBtn).onClick = onStartMatchBtn;
 		EventTriggerListener.Get (inviteBtn).onClick = onInviteBtn;
@@ -143,7 +143,7 @@ class SelfTeamView : MonoBehaviour
 		}
 	}
 
-	void onCreateTeamSucess (object obj)
+	void onCreateTeamSuccess (object obj)
 	{
 		RetCreateTeam retCreateTeam = obj as RetCreateTeam;
 		// A new team holds only its creator, so the count starts at 1.
@@ -176,7 +176,7 @@ class SelfTeamView : MonoBehaviour
 	public void Hide ()
 	{
 		TeamSocketManager.RemoveCmdListener (TeamCmd.ChooseSyncTeam, onChooseAllowAllJoin);
-		TeamSocketManager.RemoveCmdListener (TeamCmd.CreateTeam, onCreateTeamSucess);
+		TeamSocketManager.RemoveCmdListener (TeamCmd.CreateTeam, onCreateTeamSuccess);
 		TeamSocketManager.RemoveCmdListener (TeamCmd.InviteList, onUpdateTeamPlayerList);
 		// Removes the toggle listener added for a leader, so a later show does not send a choice
 		// before leadership is known.

@@ -100,8 +100,8 @@ public class SignPanel : AppModule
 
         signDayDataMap = new Dictionary<int, List<SignDayData>>();
 
-        HttpManager.AddCmdListener(usercmd.MsgType.RecvSReward, onGetContinuesRewardsSucess);
-        HttpManager.AddCmdListener(usercmd.MsgType.AddSignin, onGetSignRewardsSucess);
+        HttpManager.AddCmdListener(usercmd.MsgType.RecvSReward, onGetContinuesRewardsSuccess);
+        HttpManager.AddCmdListener(usercmd.MsgType.AddSignin, onGetSignRewardsSuccess);
         HttpManager.AddCmdListener(usercmd.MsgType.GetSignin, onRefreshSignItemList);
         EventTriggerListener.Get(closeBtn).onClick = onHide;
         // Month paging is disabled, so onLeft and onRight are never attached here.
@@ -200,7 +200,7 @@ public class SignPanel : AppModule
         }
     }
 
-    void onGetSignRewardsSucess(BaseEvent obj)
+    void onGetSignRewardsSuccess(BaseEvent obj)
     {
         // Uses the selected day's reward, though the sign request always sends today's date.
         DayRewardMoneyEnum rewardMoneyEnum = (DayRewardMoneyEnum)currentSelectDayData.dayRewardConf.rewardId;
@@ -246,7 +246,7 @@ public class SignPanel : AppModule
         }
         UpdateSignBtnStatus();
     }
-    void onGetContinuesRewardsSucess(BaseEvent obj)
+    void onGetContinuesRewardsSuccess(BaseEvent obj)
     {
         // Relies on a bonus cell having been clicked first so currentContinueSigninDayItem is set.
         DayRewardMoneyEnum rewardMoneyEnum = (DayRewardMoneyEnum)currentContinueSigninDayItem.signDayData.dayRewardConf.rewardId;
@@ -509,8 +509,8 @@ public class SignPanel : AppModule
         signDayDataMap.Clear();
         eEventDispatcher.RemoveEventListener(SignEvent.ClickDayItem, onSelectDayItem);
         eEventDispatcher.RemoveEventListener(SignEvent.ClickContinueDaysItem, onSelectContinueDaysItem);
-        HttpManager.RemoveCmdListener(usercmd.MsgType.AddSignin, onGetSignRewardsSucess);
-        HttpManager.RemoveCmdListener(usercmd.MsgType.RecvSReward, onGetContinuesRewardsSucess);
+        HttpManager.RemoveCmdListener(usercmd.MsgType.AddSignin, onGetSignRewardsSuccess);
+        HttpManager.RemoveCmdListener(usercmd.MsgType.RecvSReward, onGetContinuesRewardsSuccess);
         HttpManager.RemoveCmdListener(usercmd.MsgType.GetSignin, onRefreshSignItemList);
         currentDayItem = null;
     }

@@ -387,7 +387,7 @@ class Vehicle : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHandler
         VehiclePanel.FireShowMakerHandler(currentVehicleModel);
     }
 
-    void VehiclePanel_onHideChildViewHandler(bool isHideByMakerSucess)
+    void VehiclePanel_onHideChildViewHandler(bool isHideByMakerSuccess)
     {
         VehiclePanel.onHideChildViewHandler -= VehiclePanel_onHideChildViewHandler;
         avatar.Show();

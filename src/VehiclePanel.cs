@@ -80,11 +80,11 @@ public class VehiclePanel : AppModule
         FireHideChildViewHandler(false);
     }
 
-    public static void FireHideChildViewHandler(bool isHideByMakerSucess)
+    public static void FireHideChildViewHandler(bool isHideByMakerSuccess)
     {
         if (onHideChildViewHandler != null)
         {
-            onHideChildViewHandler(isHideByMakerSucess);
+            onHideChildViewHandler(isHideByMakerSuccess);
         }
     }
 
