@@ -10,7 +10,7 @@ using DG.Tweening;
 public class SharePanel : MonoBehaviour
 {
     private Button Mask;
-    private Button WXFriendQzon;
+    private Button WXFriendQZone;
     private Button WXFriend;
     private Button QQ;
     private Button QQZone;
@@ -27,18 +27,18 @@ public class SharePanel : MonoBehaviour
         // Tapping the mask closes the sheet.
         Mask.onClick.AddListener(Hide);
 
-        WXFriendQzon = transform.FindChild("Buttons/WXFriendQZone").GetComponent<Button>();
+        WXFriendQZone = transform.FindChild("Buttons/WXFriendQZone").GetComponent<Button>();
 
-        WXFriendQzon.onClick.AddListener(OnClickWXFriendQzonEvent);
+        WXFriendQZone.onClick.AddListener(OnClickWXFriendQZoneEvent);
 
         WXFriend = transform.FindChild("Buttons/WXFriend").GetComponent<Button>();
         WXFriend.onClick.AddListener(OnClickWXFriendEvent);
 
         QQ = transform.FindChild("Buttons/QQ").GetComponent<Button>();
-        QQ.onClick.AddListener(OnClickQQvent);
+        QQ.onClick.AddListener(OnClickQQEvent);
 
         QQZone = transform.FindChild("Buttons/QQZone").GetComponent<Button>();
-        QQZone.onClick.AddListener(OnClickQQZonevent);
+        QQZone.onClick.AddListener(OnClickQQZoneEvent);
 
 
         SinaWeibo = transform.FindChild("Buttons/SinaWeibo").GetComponent<Button>();
@@ -61,7 +61,7 @@ public class SharePanel : MonoBehaviour
 		}
 	}
 
-	void OnClickQQZonevent()
+	void OnClickQQZoneEvent()
 	{
 		if (string.IsNullOrEmpty (imagePath))
 		{
@@ -89,7 +89,7 @@ public class SharePanel : MonoBehaviour
         this.gameObject.SetActive(false);
     }
 
-    void OnClickWXFriendQzonEvent()
+    void OnClickWXFriendQZoneEvent()
     {
 		if (string.IsNullOrEmpty (imagePath))
 		{
@@ -113,7 +113,7 @@ public class SharePanel : MonoBehaviour
 		}
     }
 
-    void OnClickQQvent()
+    void OnClickQQEvent()
     {
 		if (string.IsNullOrEmpty (imagePath))
 		{
