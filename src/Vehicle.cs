@@ -41,8 +41,8 @@ class Vehicle : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHandler
     GameObject scroll;
     RectTransform scrollRectTransform;
     List<GameObject> scrollAvatarList;
-    List<Vector3> scrollAvatarInitPostion;
-    Vector3 scrollInitPostion;
+    List<Vector3> scrollAvatarInitPosition;
+    Vector3 scrollInitPosition;
     Tweener tweener;
     Text _mushroomText;
     Button _mushroomAddBtn;
@@ -59,23 +59,23 @@ class Vehicle : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHandler
         scroll = transform.FindChild("Scroll").gameObject;
 
         scrollRectTransform = scroll.GetComponent<RectTransform>();
-        scrollInitPostion = scroll.transform.position;
+        scrollInitPosition = scroll.transform.position;
 
         avatar = scroll.transform.FindChild("Avatar").gameObject.AddComponent<Avatar>();
 
         scrollAvatarList = new List<GameObject>();
-        scrollAvatarInitPostion = new List<Vector3>();
+        scrollAvatarInitPosition = new List<Vector3>();
         GameObject go;
         go = scroll.transform.FindChild("LeftAvatar").gameObject;
         // World positions of the three slots, in left, centre, right order. OnEndDrag relies on
         // index 0 being left, 1 centre and 2 right.
-        scrollAvatarInitPostion.Add(go.transform.position);
+        scrollAvatarInitPosition.Add(go.transform.position);
         scrollAvatarList.Add(go);
         go = scroll.transform.FindChild("Avatar").gameObject;
-        scrollAvatarInitPostion.Add(go.transform.position);
+        scrollAvatarInitPosition.Add(go.transform.position);
         scrollAvatarList.Add(go);
         go = scroll.transform.FindChild("RightAvatar").gameObject;
-        scrollAvatarInitPostion.Add(go.transform.position);
+        scrollAvatarInitPosition.Add(go.transform.position);
         scrollAvatarList.Add(go);
 
         dotList = new List<Toggle>();
@@ -125,7 +125,7 @@ class Vehicle : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHandler
             float offset = currPos.x - startDragPoint.x;
             // The screen-pixel offset is scaled down by 100 into world units. A 300 px drag moves
             // the scroll 3 units.
-            scroll.transform.position = scrollInitPostion + new Vector3(offset / 100, 0, 0);
+            scroll.transform.position = scrollInitPosition + new Vector3(offset / 100, 0, 0);
         }
     }
 
@@ -137,13 +137,13 @@ class Vehicle : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHandler
         }
         // Snap back at once. The tween below then slides from the rest position by the distance
         // between the neighbour slot and the centre.
-        scroll.transform.position = scrollInitPostion;
+        scroll.transform.position = scrollInitPosition;
 
         Vector2 currPos = eventData.position;
         float offset = currPos.x - startDragPoint.x;
 
         GameObject targetGO = null;
-        Vector3 centerPos = scrollAvatarInitPostion[1];
+        Vector3 centerPos = scrollAvatarInitPosition[1];
         float moveX = 0;
         // A rightward swipe shows the previous vehicle and a leftward swipe the next. A zero
         // offset changes nothing.
@@ -177,13 +177,13 @@ class Vehicle : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHandler
     private void onInitScrollRect()
     {
         SetTimeout.Clear(InitScrollRect);
-        scroll.transform.position = scrollInitPostion;
+        scroll.transform.position = scrollInitPosition;
     }
 
     private void InitScrollRect()
     {
         if (tweener != null) tweener.OnComplete(null);
-        scroll.transform.position = scrollInitPostion;
+        scroll.transform.position = scrollInitPosition;
     }
 
     /// <summary>
@@ -410,7 +410,7 @@ class Vehicle : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHandler
     /// The server returns 0 for success, 3 if the vehicle is not owned, and 4 if it is already in
     /// use. Other codes fall through the switch silently.
     /// </summary>
-    enum VehicleUseSyncSate
+    enum VehicleUseSyncState
     {
         sucess,
         doNotHave = 3,
@@ -424,10 +424,10 @@ class Vehicle : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHandler
         if (httpEvent.HasBody())
         {
             var msg = httpEvent.GetData<usercmd.RetMsgEquOnOff>();
-            VehicleUseSyncSate state = (VehicleUseSyncSate)msg.Ret;
+            VehicleUseSyncState state = (VehicleUseSyncState)msg.Ret;
             switch (state)
             {
-                case VehicleUseSyncSate.sucess:
+                case VehicleUseSyncState.sucess:
                     // The local state is flipped only after the server confirms. Equipping first
                     // clears every other vehicle, because only one can be in use at a time.
                     if (!useVehicleModel.isUsing.Value)
@@ -444,10 +444,10 @@ class Vehicle : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHandler
                         PopManager.ShowSimpleItem("解除成功");
                     }
                     break;
-                case VehicleUseSyncSate.doNotHave:
+                case VehicleUseSyncState.doNotHave:
                     PopManager.ShowSimpleItem("还没有拥有该载具");
                     break;
-                case VehicleUseSyncSate.alreadyUsing:
+                case VehicleUseSyncState.alreadyUsing:
                     PopManager.ShowSimpleItem("已经骑乘该载具");
                     break;
             }
