@@ -89,7 +89,7 @@ class TeamPlayerView : MonoBehaviour
             // without Hide in between adds the end-edit listener a second time.
             TeamSocketManager.AddCmdListener<RetChangeName>(TeamCmd.ChangeName, onChangeName);
             EventTriggerListener.Get(changeNameBtn).onClick = onGetRandomNickName;
-            teamLeaderInputName.onEndEdit.AddListener(OnNameEndEidtor);
+            teamLeaderInputName.onEndEdit.AddListener(OnNameEndEditor);
             teamLeaderInputName.text = memberData.Name;
             teamName.text = memberData.Account;
             // Sex 0 shows the girl marker, any other value shows the boy marker.
@@ -174,7 +174,7 @@ class TeamPlayerView : MonoBehaviour
     /// Empty or dirty-word names are rejected before sending and the field reverts to the current
     /// LoginManager.Name.
     /// </summary>
-    private void OnNameEndEidtor(string str)
+    private void OnNameEndEditor(string str)
     {
         if (string.IsNullOrEmpty(str))
         {
@@ -234,7 +234,7 @@ class TeamPlayerView : MonoBehaviour
         gameObject.SetActive(false);
         if (teamLeaderInputName != null)
         {
-            teamLeaderInputName.onEndEdit.RemoveListener(OnNameEndEidtor);
+            teamLeaderInputName.onEndEdit.RemoveListener(OnNameEndEditor);
         }
         TeamSocketManager.RemoveCmdListener(TeamCmd.ChangeName, onChangeName);
     }
