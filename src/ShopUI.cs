@@ -35,7 +35,7 @@ public class ShopUI : AppModule
     public Image _cherryIcon;
 
     private Transform _pagePanel;
-    private Toggle _pageDecoraton;
+    private Toggle _pageDecoration;
     private Toggle _pageBags;
     private Toggle _pageWings;
 
@@ -97,10 +97,10 @@ public class ShopUI : AppModule
         _pagePanel = _mainPanel.FindChild("pagePanel");
         _pagePanel.gameObject.AddComponent<ToggleGroup>();  // the prefab's group: one page tab on at a time
         _scrollRect = _mainPanel.FindChild("Scroll View").GetComponent<ScrollRect>();
-        _pageDecoraton = _pagePanel.FindChild("decoration").GetComponent<Toggle>();
+        _pageDecoration = _pagePanel.FindChild("decoration").GetComponent<Toggle>();
         // The decoration toggle is only a template; each page tab is cloned from it and the
         // original stays hidden.
-        _pageDecoraton.gameObject.SetActive(false);
+        _pageDecoration.gameObject.SetActive(false);
 
         _inShopContainer = _mainPanel.FindChild("Scroll View/Viewport/Content/inShop");
         _inPocketContainer = _mainPanel.FindChild("Scroll View/Viewport/Content/inPocket");
@@ -122,7 +122,7 @@ public class ShopUI : AppModule
             {
                 return;
             }
-            Toggle toggle = Instantiate(_pageDecoraton);
+            Toggle toggle = Instantiate(_pageDecoration);
             toggle.gameObject.SetActive(true);
             toggle.transform.SetParent(_pagePanel);
             Text text = toggle.GetComponentInChildren<Text>();
