@@ -11,7 +11,7 @@ using UnityEngine.UI;
 public class TeamReconnectAlert : MonoBehaviour
 {
     public int leftTime = 0;
-    TeamReconnectAlertType teamReconnectAlertType1;
+    TeamReconnectAlertType teamReconnectAlertType;
 
     private GameObject contentOne;
     private GameObject contentTwo;
@@ -42,18 +42,18 @@ public class TeamReconnectAlert : MonoBehaviour
             go.SetActive(true);
             go.AddComponent<TeamReconnectAlert>();
             RectTransform gorect = go.GetComponent<RectTransform>();
-            TeamReconnectAlert teamReconnectAlert1 = go.GetComponent<TeamReconnectAlert>();
-            teamReconnectAlert1.leftTime = leftTime;
+            TeamReconnectAlert teamReconnectAlert = go.GetComponent<TeamReconnectAlert>();
+            teamReconnectAlert.leftTime = leftTime;
             // This goes through the property, which picks the layout, wires the buttons and may
             // start the countdown. It depends on Awake having found "one" and "two", which is why
             // the object is activated before AddComponent. leftTime is set first because the
             // countdown reads it immediately.
-            teamReconnectAlert1.TeamReconnectAlertType1 = teamReconnectAlertType;
+            teamReconnectAlert.TeamReconnectAlertType = teamReconnectAlertType;
             // The cancel callback is always null here, so the close button only hides the alert.
-            teamReconnectAlert1.SetCallBack(OnConfirm, null);
+            teamReconnectAlert.SetCallBack(OnConfirm, null);
             gorect.SetParent(_root, false);
             go.SetActive(true);
-            return teamReconnectAlert1;
+            return teamReconnectAlert;
         }
         WaitShowTeamReconnectAlert waitShowTeamReconnectAlert =
             new WaitShowTeamReconnectAlert
@@ -123,7 +123,7 @@ public class TeamReconnectAlert : MonoBehaviour
         {
             // On a timed alert whose countdown has reached zero, this shows a "match ended"
             // message instead of calling the callback, and the alert still closes.
-            if (teamReconnectAlertType1 == TeamReconnectAlertType.withTime && leftTime <= 0)
+            if (teamReconnectAlertType == TeamReconnectAlertType.withTime && leftTime <= 0)
             {
                 PopManager.ShowSimpleItem("比赛已经结束");
             }
@@ -163,16 +163,16 @@ public class TeamReconnectAlert : MonoBehaviour
     /// Each set adds the button listeners again and, for a timed layout, starts another timer.
     /// Setting it more than once makes each click fire repeatedly and the time count down faster.
     /// </summary>
-    public TeamReconnectAlertType TeamReconnectAlertType1
+    public TeamReconnectAlertType TeamReconnectAlertType
     {
         get
         {
-            return teamReconnectAlertType1;
+            return teamReconnectAlertType;
         }
         set
         {
-            teamReconnectAlertType1 = value;
-            if (teamReconnectAlertType1 == TeamReconnectAlertType.normal)
+            teamReconnectAlertType = value;
+            if (teamReconnectAlertType == TeamReconnectAlertType.normal)
             {
                 contentOne.SetActive(true);
                 contentTwo.SetActive(false);
