@@ -19,13 +19,13 @@ public class ShareSDKCenterPlugins : SingletonBase<ShareSDKCenterPlugins>
         Debug.Log("Share imagePath, " + imagePath);
         // Calls "showImageShare" on the current Unity activity, so this overload only has an
         // effect on Android.
-        AndroidJavaClass jclass2 = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        if (jclass2 != null)
+        AndroidJavaClass jclass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        if (jclass != null)
         {
-            AndroidJavaObject jobj2 = jclass2.GetStatic<AndroidJavaObject>("currentActivity");
-            if (jobj2 != null)
+            AndroidJavaObject jobj = jclass.GetStatic<AndroidJavaObject>("currentActivity");
+            if (jobj != null)
             {
-                jobj2.Call("showImageShare", imagePath);
+                jobj.Call("showImageShare", imagePath);
             }
         }
     }
