@@ -49,7 +49,7 @@ public class TeamInviteAlert : MonoBehaviour
             {
                 // Clones the inactive template made in OnGetAppModule; it is activated before
                 // AddComponent so Awake runs at once and finds the child widgets.
-                GameObject go = (GameObject)GameObject.Instantiate(_teamInvitePrefab);
+                GameObject go = GameObject.Instantiate(_teamInvitePrefab);
                 go.SetActive(true);
                 go.AddComponent<TeamInviteAlert>();
                 RectTransform gorect = go.GetComponent<RectTransform>();
@@ -94,7 +94,7 @@ public class TeamInviteAlert : MonoBehaviour
     {
         // The template is a hidden scene instance, not the asset itself, and every alert is cloned
         // from it.
-        _teamInvitePrefab = GameObject.Instantiate((GameObject)content) as GameObject;
+        _teamInvitePrefab = GameObject.Instantiate((GameObject)content);
         RectTransform rect = _teamInvitePrefab.GetComponent<RectTransform>();
         rect.SetParent(_root, false);
         _teamInvitePrefab.SetActive(false);

@@ -67,11 +67,11 @@ class TeamItemView : MonoBehaviour
         // The count is green below 5 members and grey at 5 or more, e.g. 4/5 green, 5/5 grey.
         if (teamData.MemNum < teamMaxPlayer)
         {
-            teamSize.text = "<color=#009900FF>" + teamData.MemNum + "/" + (int)teamMaxPlayer + "</color>";
+            teamSize.text = "<color=#009900FF>" + teamData.MemNum + "/" + teamMaxPlayer + "</color>";
         }
         else
         {
-            teamSize.text = "<color=#323232FF>" + teamData.MemNum + "/" + (int)teamMaxPlayer + "</color>";
+            teamSize.text = "<color=#323232FF>" + teamData.MemNum + "/" + teamMaxPlayer + "</color>";
         }
 
         teamLeaderName.text = teamData.Account;
@@ -92,7 +92,7 @@ class TeamItemView : MonoBehaviour
         {
             // The prefab is instantiated only to read its sprite, then destroyed. A null result
             // leaves the previous icon in place.
-            GameObject iconObj = (GameObject)Instantiate((GameObject)obj);
+            GameObject iconObj = Instantiate((GameObject)obj);
             teamIcon.sprite = iconObj.GetComponent<SpriteRenderer>().sprite;
             Destroy(iconObj);
         }

@@ -38,7 +38,7 @@ public class TeamReconnectAlert : MonoBehaviour
     {
         if (_teamReconnectPrefab != null)
         {
-            GameObject go = (GameObject)GameObject.Instantiate(_teamReconnectPrefab);
+            GameObject go = GameObject.Instantiate(_teamReconnectPrefab);
             go.SetActive(true);
             go.AddComponent<TeamReconnectAlert>();
             RectTransform gorect = go.GetComponent<RectTransform>();
@@ -85,7 +85,7 @@ public class TeamReconnectAlert : MonoBehaviour
 
     private static void OnGetAppModule(object content)
     {
-        _teamReconnectPrefab = GameObject.Instantiate((GameObject)content) as GameObject;
+        _teamReconnectPrefab = GameObject.Instantiate((GameObject)content);
         RectTransform rect = _teamReconnectPrefab.GetComponent<RectTransform>();
         rect.SetParent(_root, false);
         _teamReconnectPrefab.SetActive(false);
