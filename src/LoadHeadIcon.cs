@@ -42,7 +42,7 @@ internal class LoadHeadIcon
         // Clears the pending reveal and the server listener so a hidden panel neither pops back in
         // nor reacts to a late SetIcon reply.
         SetTimeout.Clear(TweenImage);
-        HttpManager.RemoveCmdListener(usercmd.MsgType.SetIcon, onSetIconScuess);
+        HttpManager.RemoveCmdListener(usercmd.MsgType.SetIcon, onSetIconSuccess);
         EventTriggerListener.Get(imageRect.gameObject).onClick = null;
     }
 
@@ -67,7 +67,7 @@ internal class LoadHeadIcon
         {
             // The listener is added for each request and removed in the reply handler, so each
             // reply is handled once.
-            HttpManager.AddCmdListener(usercmd.MsgType.SetIcon, onSetIconScuess);
+            HttpManager.AddCmdListener(usercmd.MsgType.SetIcon, onSetIconSuccess);
             WWWForm wwwForm = HttpManager.CreateWWWForm(usercmd.MsgType.SetIcon);
             wwwForm.AddField("u", LoginManager.playerId.ToString());
             wwwForm.AddField("i", headIconIndex);
@@ -81,10 +81,10 @@ internal class LoadHeadIcon
         }
     }
 
-    private void onSetIconScuess(BaseEvent obj)
+    private void onSetIconSuccess(BaseEvent obj)
     {
         // Removed before anything else so later SetIcon replies do not run this handler again.
-        HttpManager.RemoveCmdListener(usercmd.MsgType.SetIcon, onSetIconScuess);
+        HttpManager.RemoveCmdListener(usercmd.MsgType.SetIcon, onSetIconSuccess);
         PopManager.ShowSimpleItem("设置头像成功", POP_TYPE.Normal);
         // The local id is updated only after the server accepts it, and then UpdateAccount is
         // raised so account views refresh.

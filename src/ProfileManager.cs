@@ -349,7 +349,7 @@ public class ProfileManager
     {
         miniPic = Thumb198;
 
-        HttpManager.AddCmdListener(MsgType.SetIcon, onSetIconScuess);
+        HttpManager.AddCmdListener(MsgType.SetIcon, onSetIconSuccess);
 
         WWWForm _form = HttpManager.CreateWWWForm(MsgType.SetIcon);
         _form.AddField("u", LoginManager.playerId.ToString());
@@ -363,9 +363,9 @@ public class ProfileManager
     /// Runs on any reply, with no check of the event or its body, and treats every reply as
     /// success.
     /// </summary>
-    static void onSetIconScuess(BaseEvent e)
+    static void onSetIconSuccess(BaseEvent e)
     {
-        HttpManager.RemoveCmdListener(MsgType.SetIcon, onSetIconScuess);
+        HttpManager.RemoveCmdListener(MsgType.SetIcon, onSetIconSuccess);
         LoginManager.headPassIcon = miniPic;
         Dispatcher.DispatchEvent(SET_ICON_SUCCESS, null);
     }
