@@ -26,7 +26,7 @@ public class GlobalRankCard : MonoBehaviour
 	private GeneralRankStarView totalGeneralRankStarView;
 
 	/// <summary>
-	/// Run once before showRanckCard, after NotSelf is set; the follow button is only wired when
+	/// Run once before showRankCard, after NotSelf is set; the follow button is only wired when
 	/// NotSelf is true.
 	/// </summary>
 	public void Init ()
@@ -43,7 +43,7 @@ public class GlobalRankCard : MonoBehaviour
 		animal_or_fans = playerCard.FindChild ("animal_or_fans").GetComponent<Text>();
 		if (NotSelf) {
 			followToggle = playerCard.FindChild ("followBtn").GetComponent<Toggle> ();
-			followText = playerCard.FindChild ("followBtn").GetComponentInChildren<Text> ();;
+			followText = playerCard.FindChild ("followBtn").GetComponentInChildren<Text> ();
 			EventTriggerListener.Get (followToggle.gameObject).onClick = delegate {
 				// Captures the data shown at click time, so a late reply updates that entry even
 				// if the card has since been given another.
@@ -96,15 +96,14 @@ public class GlobalRankCard : MonoBehaviour
 		gameObject.SetActive (false);		
 	}
 
-	public void showRanckCard (int rank, GlobalRankCardData data)
+	public void showRankCard (int rank, GlobalRankCardData data)
 	{
 		gameObject.SetActive (true);
 		_data = data;
 		showPlayerProfileUtil.Id = _data.id;
 		rankText.text = rank.ToString ();
 
-		string aha = AssetPathUtil.GetUI ("HeadIcons/" + data.avatar);
-		ResourceManager.GetResource (aha, onLoadResource, false);			
+		ResourceManager.GetResource (AssetPathUtil.GetUI ("HeadIcons/" + data.avatar), onLoadResource, false);			
 
 		playerName.text = data.userName;
 

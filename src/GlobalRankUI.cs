@@ -78,7 +78,7 @@ public class GlobalRankUI : AppModule
                 card.Init();
                 _cards.Add(card);
             }
-            _cards[i].showRanckCard((int)list.Players[i].Rank, new GlobalRankCardData(list.Players[i]));
+            _cards[i].showRankCard((int)list.Players[i].Rank, new GlobalRankCardData(list.Players[i]));
         }
         for (int i = list.Players.Count; i < _cards.Count; i++)
         {
@@ -86,7 +86,7 @@ public class GlobalRankUI : AppModule
         }
         if (list.SelfInfo != null)
         {
-            _selfCard.showRanckCard((int)list.SelfInfo.Rank, new GlobalRankCardData(list.SelfInfo));
+            _selfCard.showRankCard((int)list.SelfInfo.Rank, new GlobalRankCardData(list.SelfInfo));
         }
     }
 
