@@ -963,7 +963,7 @@ public class LoginPanel : AppModule
 
             // Only the visible map view refreshes its score. The other views read it when they are
             // shown.
-            currentMapSelectView.UpateScore();
+            currentMapSelectView.UpdateScore();
 
             loginRankView.Show((int)LoginManager.playerRankLv, (int)LoginManager.playerRankScore, (int)ret.HideScores);
         }

@@ -37,7 +37,7 @@ public class MapSelectView : MonoBehaviour
     {
         gameObject.SetActive(true);
         UpdateLockable();
-        UpateScore();
+        UpdateScore();
         transform.FindChild("New").gameObject.SetActive(isOpen && !IsNewTagShown);
         if (isOpen)
         {
@@ -56,7 +56,7 @@ public class MapSelectView : MonoBehaviour
         transform.FindChild("Lock").gameObject.SetActive(!isOpen);
     }
 
-    public void UpateScore()
+    public void UpdateScore()
     {
         uint score;
         SingletonBase<BattleModel>.Instance.highestScores.TryGetValue((int)_def.mapId, out score);
