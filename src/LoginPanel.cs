@@ -128,11 +128,11 @@ public class LoginPanel : AppModule
         _refreshNameBtn.onClick.AddListener(OnChangeName);
 
         _userNameTxt = _modelUI.FindChild("namebg/nameTxt").GetComponent<InputField>();
-        _userNameTxt.onEndEdit.AddListener(OnNameEndEidtor);
+        _userNameTxt.onEndEdit.AddListener(OnNameEndEditor);
 
         headIcon = _modelUI.FindChild("visitor").gameObject;
         _accountTxt = _modelUI.FindChild("visitor/accountTxt").GetComponent<Text>();
-        EventTriggerHandler.Get(headIcon.gameObject).onClick = onShowSharePanel;
+        EventTriggerHandler.Get(headIcon.gameObject).onClick = onShowProfilePanel;
 
         buttonGroup = _modelUI.FindChild("ButtonGroup").gameObject;
         Button btnShop = _modelUI.FindChild("BtnShop").GetComponent<Button>();
@@ -310,7 +310,7 @@ public class LoginPanel : AppModule
 
     private void onGetRightEffect(object obj)
     {
-        GameObject go = GameObject.Instantiate((GameObject)obj) as GameObject;
+        GameObject go = GameObject.Instantiate((GameObject)obj);
         go.name = "RightMapOpenEffect";
         rightBtnNewTagEffect = go;
         go.transform.parent = rightBtnEffect.transform;
@@ -321,7 +321,7 @@ public class LoginPanel : AppModule
 
     private void onGetLeftEffect(object obj)
     {
-        GameObject go = GameObject.Instantiate((GameObject)obj) as GameObject;
+        GameObject go = GameObject.Instantiate((GameObject)obj);
         go.name = "LeftMapOpenEffect";
         leftBtnNewTagEffect = go;
         go.transform.parent = leftBtnEffect.transform;
@@ -430,11 +430,11 @@ public class LoginPanel : AppModule
         {
             RetGetIcons retIcons = evt.GetData<RetGetIcons>();
             // This replaces the list outright, dropping any defaults added during init.
-            LoginManager.activedHeadIconList = retIcons.icons as List<uint>;
+            LoginManager.activedHeadIconList = retIcons.icons;
         }
     }
 
-    private void onShowSharePanel(UnityEngine.EventSystems.PointerEventData eventData)
+    private void onShowProfilePanel(UnityEngine.EventSystems.PointerEventData eventData)
     {
         ProfileManager.ShowPanel(LoginManager.playerId);
     }
@@ -481,7 +481,7 @@ public class LoginPanel : AppModule
         ModuleManager.RemoveEventListener("hide", onUpdateShowNewTagEffect);
 
         TeamSocketManager.RemoveCmdListener(TeamCmd.PushMsgCmd, onPushRedPointMsg);
-        TeamSocketManager.RemoveCmdListener(TeamCmd.InviteList, onInviteInTeamSucess);
+        TeamSocketManager.RemoveCmdListener(TeamCmd.InviteList, onInviteInTeamSuccess);
         TeamSocketManager.RemoveCmdListener(TeamCmd.TeamInvite, onShowInviteInTeamAlert);
         TeamSocketManager.RemoveCmdListener(TeamCmd.ErrorCmd, onInviteInTeamError);
         TeamSocketManager.RemoveCmdListener(TeamCmd.BReConnect, onTryInLastTeamRoomByClick);
@@ -492,7 +492,7 @@ public class LoginPanel : AppModule
         HideInviteInTeamAlert();
     }
 
-    private void onInviteInTeamSucess(object obj)
+    private void onInviteInTeamSuccess(object obj)
     {
         if (!TeamPanel.isTeamPanelIn)
         {
@@ -505,7 +505,7 @@ public class LoginPanel : AppModule
         base.OnShow();
         TeamSocketManager.AddCmdListener<RetPushMsgCmd>(TeamCmd.PushMsgCmd, onPushRedPointMsg);
         TeamSocketManager.AddCmdListener<RetStartGame>(TeamCmd.StartGame, onStartGame);
-        TeamSocketManager.AddCmdListener(TeamCmd.InviteList, onInviteInTeamSucess);
+        TeamSocketManager.AddCmdListener(TeamCmd.InviteList, onInviteInTeamSuccess);
         TeamSocketManager.AddCmdListener<RetErrorCmd>(TeamCmd.ErrorCmd, onInviteInTeamError);
         TeamSocketManager.AddCmdListener<RetTeamInvite>(TeamCmd.TeamInvite, onShowInviteInTeamAlert);
 
@@ -979,7 +979,7 @@ public class LoginPanel : AppModule
         // right after.
         if (obj != null && headIcon != null)
         {
-            GameObject go = GameObject.Instantiate((GameObject)obj) as GameObject;
+            GameObject go = GameObject.Instantiate((GameObject)obj);
             RawImage img = headIcon.GetComponent<RawImage>();
             img.texture = go.GetComponent<SpriteRenderer>().sprite.texture;
             GameObject.Destroy(go);
@@ -993,7 +993,7 @@ public class LoginPanel : AppModule
         img.texture = loadContent.texture;
     }
 
-    private void OnNameEndEidtor(string str)
+    private void OnNameEndEditor(string str)
     {
         // An empty or filtered name reverts the field to the current LoginManager.Name and is
         // neither saved nor sent.
