@@ -102,7 +102,7 @@ internal class LoadHeadIcon
     {
         // The resource is a prefab; a temporary copy is made only to read its sprite and is
         // destroyed right after.
-        GameObject source = UnityEngine.Object.Instantiate((GameObject) obj) as GameObject;
+        GameObject source = UnityEngine.Object.Instantiate((GameObject) obj);
         if (image != null)
         {
             image.sprite = source.GetComponent<SpriteRenderer>().sprite;
