@@ -68,13 +68,13 @@ public class LoginManager
     static XmlDocument _cdnConfig;
     static string _reserveIP;
     static string _reservePORT;
-	public static void Login(string account, string passWord, bool isSwitChacc=false)
+	public static void Login(string account, string passWord, bool switchAccount=false)
 	{
 		DeviceModel = SystemInfo.deviceModel;
 		Debug.Log("DeviceModel: " + DeviceModel);
 		Account = account.Trim();
 		Password = passWord.Trim();
-		isSwitchacc = isSwitChacc;
+		isSwitchacc = switchAccount;
 
 		MainEntry.Instance.StartCoroutine(RequestLoginRequest(Initiator.instance.serverIP, Initiator.instance.serverPort));
 	}
@@ -404,11 +404,11 @@ public class LoginManager
 
 	public static IEnumerator TryInRoom(int useTicketCount = 0)
 	{
-		if (_isRequsetingInRoom)
+		if (_isRequestingInRoom)
 		{
 			yield break;
 		}
-		_isRequsetingInRoom = true;
+		_isRequestingInRoom = true;
 		WWWForm form = new WWWForm();
 		form.AddField("c", 3);
 		form.AddField("ver", Uri.EscapeDataString(VersionManager.localVersion));
@@ -423,7 +423,7 @@ public class LoginManager
 		{
 			Debug.Log("Request Team Server Address fail... error is: " + www.error);
 			DispatchEvent("loginRoomError", "error");
-			_isRequsetingInRoom = false;
+			_isRequestingInRoom = false;
 		}
 		else if (www.isDone)
 		{
@@ -444,7 +444,7 @@ public class LoginManager
                     PopManager.ShowSimpleItem("入场券不足", POP_TYPE.EVIL, 1.5f);
                 }
 				DispatchEvent("loginRoomError", "error");
-				_isRequsetingInRoom = false;
+				_isRequestingInRoom = false;
 			}
 			else
 			{
@@ -494,7 +494,7 @@ public class LoginManager
 		SocketManager.RemoveEventListener("Connect", OnConnectRoomSuccess);
 		SocketManager.RemoveEventListener("ConnectFaild", onTryInRoomFail);
 
-        _isRequsetingInRoom = false;
+        _isRequestingInRoom = false;
 
 		if (BattleModel.Instance.battleMode == BattleModeType.LIMIT_TIME)
 		{
@@ -542,11 +542,11 @@ public class LoginManager
 	{
 	}
 
-    static bool _isRequsetingInRoom = false;
+    static bool _isRequestingInRoom = false;
 	private static void onTryInRoomFail(BaseEvent obj)
 	{
 		Debug.Log("onTryInRoomFail...");
-        _isRequsetingInRoom = false;
+        _isRequestingInRoom = false;
 
 		DispatchEvent("loginRoomError", "error");
 	}
