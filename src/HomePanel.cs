@@ -24,11 +24,11 @@ public class HomePanel : IProfilePanel
     Text ageTxt;
     Text RankNameTxt;
     Text startNumTxt;
-    List<Transform> startList;
+    List<Transform> starList;
     string oldSign = string.Empty;
     Image SignBg;
     InputField SignInputTxt;
-    Button accoutSettingBtn;
+    Button accountSettingBtn;
     Button rankHelpIcon;
     GameObject otherBtns;
     Button addFriendBtn;
@@ -51,17 +51,17 @@ public class HomePanel : IProfilePanel
         friendTxt = obj.FindChild("friends/Text").GetComponent<Text>();
         RankNameTxt = obj.FindChild("Headicon/Duanwei/Text").GetComponent<Text>();
         rankHelpIcon = obj.FindChild("Headicon/Duanwei/helpIcon").GetComponent<Button>();
-        accoutSettingBtn = obj.FindChild("zhanghao").GetComponent<Button>();
+        accountSettingBtn = obj.FindChild("zhanghao").GetComponent<Button>();
         ageTxt = obj.FindChild("Headicon/Age").GetComponent<Text>();  
 
-        startList = new List<Transform>();
+        starList = new List<Transform>();
         // Exactly five star slots, STAR_0 to STAR_4; SetRankView indexes this list and depends on
         // that count.
         for (int i = 0; i < 5; i++)
         {
-            Transform temp = obj.FindChild("Headicon/Duanwei/STAR_" + i);
-            temp.FindChild("Image").gameObject.SetActive(false);
-            startList.Add(temp);
+            Transform star = obj.FindChild("Headicon/Duanwei/STAR_" + i);
+            star.FindChild("Image").gameObject.SetActive(false);
+            starList.Add(star);
         }
         startNumTxt = obj.FindChild("Headicon/Duanwei/startNumTxt").GetComponent<Text>();
 
@@ -75,7 +75,7 @@ public class HomePanel : IProfilePanel
 
         SignInputTxt.onEndEdit.AddListener(OnEndSignEdit);
         rankHelpIcon.onClick.AddListener(OnClickRankHelp);
-        accoutSettingBtn.onClick.AddListener(ShowAccoutSetting);
+        accountSettingBtn.onClick.AddListener(ShowAccountSetting);
         addFriendBtn.onClick.AddListener(AddFriendHandler);
         joinMatchBtn.onClick.AddListener(JoinMatchHandler);
         addBlackBtn.onClick.AddListener(AddBlackHandler);
@@ -106,9 +106,9 @@ public class HomePanel : IProfilePanel
         startNumTxt.gameObject.SetActive(false);
         for (int i = 0; i < 5; i++)
         {
-            Transform temp = startList[i];
-            temp.FindChild("Image").gameObject.SetActive(false);
-            temp.gameObject.SetActive(false);
+            Transform star = starList[i];
+            star.FindChild("Image").gameObject.SetActive(false);
+            star.gameObject.SetActive(false);
         }
         // Listeners are added on every Show and removed in Hide; Show and Hide must stay paired or
         // handlers run more than once.
@@ -116,7 +116,7 @@ public class HomePanel : IProfilePanel
         ProfileManager.GetUserDetailInfo(ProfileManager.playerID);
         ProfileManager.AddEventListener("setSignError", OnSetSignError);
 
-        LoginManager.AddEventListener("UpdateAccount", OnAccoutUpdate);
+        LoginManager.AddEventListener("UpdateAccount", OnAccountUpdate);
     }
     void OnGetUserDetailInfo(BaseEvent e)
     {
@@ -158,11 +158,10 @@ public class HomePanel : IProfilePanel
 
         SetRankView();
 
-        // With Sex 0 the female icon is shown and the male icon hidden, the reverse of the
-        // variable name.
-        bool isMale = info.Sex == 0;
-        mainTran.FindChild("Headicon/Age/maleIcon").gameObject.SetActive(!isMale);
-        mainTran.FindChild("Headicon/Age/femaleIcon").gameObject.SetActive(isMale);
+        // With Sex 0 the female icon is shown and the male icon hidden.
+        bool isFemale = info.Sex == 0;
+        mainTran.FindChild("Headicon/Age/maleIcon").gameObject.SetActive(!isFemale);
+        mainTran.FindChild("Headicon/Age/femaleIcon").gameObject.SetActive(isFemale);
 
         // Kept so a failed sign update can restore the previous text in OnSetSignError.
         oldSign = info.Sign;
@@ -191,32 +190,32 @@ public class HomePanel : IProfilePanel
         RankNameTxt.text = def.name;
         // Every slot is cleared first, so a reply after the first (an account update) keeps none of
         // the stars drawn before.
-        foreach (Transform star in startList)
+        foreach (Transform star in starList)
         {
             star.gameObject.SetActive(false);
             star.FindChild("Image").gameObject.SetActive(false);
         }
         Vector3 v = rankHelpIcon.transform.localPosition;
-        Transform temp = null;
-        Transform temp2 = null;
+        Transform lastStar = null;
+        Transform litStar = null;
         // Up to five stars are drawn one per slot, with Scores of them filled. Scores above five
         // would index past the list.
         if (maxStar <= 5)
         {
             for (int i = 0; i < maxStar; i++)
             {
-                temp = startList[i];
-                temp.gameObject.SetActive(true);
+                lastStar = starList[i];
+                lastStar.gameObject.SetActive(true);
             }
             for (uint i = 0; i < UserInfo.Scores; i++)
             {
-                temp2 = startList[(int)i];
-                temp2.FindChild("Image").gameObject.SetActive(true);
+                litStar = starList[(int)i];
+                litStar.FindChild("Image").gameObject.SetActive(true);
             }
             startNumTxt.gameObject.SetActive(false);
-            // Places the help button one 44-unit step past the last active star; temp is set only
-            // if maxStar is at least 1.
-            rankHelpIcon.transform.localPosition = new Vector3(temp.localPosition.x + 44, v.y, v.z);
+            // Places the help button one 44-unit step past the last active star; lastStar is set
+            // only if maxStar is at least 1.
+            rankHelpIcon.transform.localPosition = new Vector3(lastStar.localPosition.x + 44, v.y, v.z);
             // Centres the row: each missing star shifts the icon by half a step, e.g. 3 stars
             // gives -198 + 2*22 = -154.
             RankIcon.transform.localPosition = new Vector3(baseX + (5 - maxStar) * 44 / 2, RankIcon.transform.localPosition.y);
@@ -224,14 +223,14 @@ public class HomePanel : IProfilePanel
         }
         else
         {
-            temp = startList[0];
-            temp.gameObject.SetActive(true);
-            temp.FindChild("Image").gameObject.SetActive(true);
+            lastStar = starList[0];
+            lastStar.gameObject.SetActive(true);
+            lastStar.FindChild("Image").gameObject.SetActive(true);
             startNumTxt.gameObject.SetActive(true);
             startNumTxt.text = "x " + UserInfo.Scores;
             // Offset covers the star, the gap and the text's measured width so the help button
             // follows the count.
-            rankHelpIcon.transform.localPosition = new Vector3(temp.localPosition.x + 88 + startNumTxt.preferredWidth, v.y, v.z);
+            rankHelpIcon.transform.localPosition = new Vector3(lastStar.localPosition.x + 88 + startNumTxt.preferredWidth, v.y, v.z);
             RankIcon.transform.localPosition = new Vector3(baseX + 44 + 44 / 2, RankIcon.transform.localPosition.y);
         }
         RankIcon.sprite = ResourceManager.GetSpriteFromAtlas(AtlasType.COMMON,AssetPathUtil.GetUI("RankIcons/" + def.index));
@@ -274,7 +273,7 @@ public class HomePanel : IProfilePanel
     void SetMineUI()
     {
         UIUtil.SetSize(SignBg.GetComponent<RectTransform>(), 528, 46);
-        accoutSettingBtn.gameObject.SetActive(true);
+        accountSettingBtn.gameObject.SetActive(true);
         otherBtns.SetActive(false);
         SignInputTxt.interactable = true;
         SignInputTxt.transform.FindChild("Placeholder").GetComponent<Text>().text = "快写下你的游戏格言吧！20个汉字";
@@ -285,7 +284,7 @@ public class HomePanel : IProfilePanel
         // Zero width hides the sign background for other players while keeping its height.
         UIUtil.SetSize(SignBg.GetComponent<RectTransform>(), 0, 46);
         SignInputTxt.interactable = false;
-        accoutSettingBtn.gameObject.SetActive(false);
+        accountSettingBtn.gameObject.SetActive(false);
         otherBtns.SetActive(true);
         SignInputTxt.transform.FindChild("Placeholder").GetComponent<Text>().text = string.Empty;
     }
@@ -293,7 +292,7 @@ public class HomePanel : IProfilePanel
     /// <summary>
     /// After an account change the panel switches to the logged-in player and reloads.
     /// </summary>
-    void OnAccoutUpdate(BaseEvent e)
+    void OnAccountUpdate(BaseEvent e)
     {
         ProfileManager.playerID = LoginManager.playerId;
         ProfileManager.GetUserDetailInfo(ProfileManager.playerID);
@@ -307,12 +306,12 @@ public class HomePanel : IProfilePanel
         ProfileManager.RemoveEventListener("getUserDetailInfo", OnGetUserDetailInfo);
         ProfileManager.RemoveEventListener("setSignError", OnSetSignError);
 
-        LoginManager.RemoveEventListener("UpdateAccount", OnAccoutUpdate);
+        LoginManager.RemoveEventListener("UpdateAccount", OnAccountUpdate);
     }
     public void Destroy()
     {
         Hide();
-        startList.Clear();
+        starList.Clear();
         UserInfo = null;
     }
 
@@ -336,7 +335,7 @@ public class HomePanel : IProfilePanel
         ModuleManager.Show(ModuleType.RANK_SHOW_PANEL, info);
     }
 
-    void ShowAccoutSetting()
+    void ShowAccountSetting()
     {
         ModuleManager.Show(ModuleType.ACCOUNTSETTING_PANEL, null);
     }
