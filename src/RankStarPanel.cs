@@ -104,8 +104,8 @@ class RankRewardView: RankView
 		rankStarRewardViewList = new List<RankStarRewardView>();
 		for(int i = 0; i < maxRewardCount; i++)
 		{
-			var star = transform.FindChild("Reward/Item (" + i + ")").gameObject;
-			var rankStarRewardView = star.AddComponent<RankStarRewardView>();
+			var item = transform.FindChild("Reward/Item (" + i + ")").gameObject;
+			var rankStarRewardView = item.AddComponent<RankStarRewardView>();
 			rankStarRewardViewList.Add(rankStarRewardView);
 		}
 	}
@@ -161,7 +161,7 @@ class RankView: MonoBehaviour
 
 	private int playerRankLv;
 	private int playerRankScore;
-	private int truelyScore;
+	private int trueScore;
 	private List<RankStarView> needPlayRankStarViewList;
 
 	private GameObject maxRankStar;
@@ -228,7 +228,7 @@ class RankView: MonoBehaviour
 		playerRankLv = (int)LoginManager.playerRankLv;
 		playerRankScore = (int)LoginManager.playerRankScore;
 		this.eventDispatcher = eventDispatcher;
-		truelyScore = score;
+		trueScore = score;
 		this.score = score;
 		this.lv = lv;
 		if (lv > playerRankLv)
@@ -289,7 +289,7 @@ class RankView: MonoBehaviour
 				rankStarView.Hide();
 			}
 			maxRankStar.SetActive(true);
-			maxRankStarText.text = "x " + truelyScore;
+			maxRankStarText.text = "x " + trueScore;
 
 		}else{
 			for(int i = 0; i < rankStarViewList.Count; i++)
@@ -394,7 +394,7 @@ class RankView: MonoBehaviour
 				var rankStarView = rankStarViewList[i];
 				if(rankConf.Star >= (i + 1))
 				{
-					if(truelyScore >= i + 1)
+					if(trueScore >= i + 1)
 					{
 						rankStarView.Show(false);
 					}else
