@@ -111,9 +111,9 @@ class FriendView:MonoBehaviour
 		if (obj != null) {
 			// The loaded asset is instantiated only to read its sprite, and the copy is destroyed
 			// at once; a null result leaves the old icon in place.
-			GameObject obj1 = (GameObject)GameObject.Instantiate ((UnityEngine.GameObject)obj);
-			headIcon.sprite = obj1.GetComponent<UnityEngine.SpriteRenderer> ().sprite;
-			Destroy (obj1);
+			GameObject icon = GameObject.Instantiate ((UnityEngine.GameObject)obj);
+			headIcon.sprite = icon.GetComponent<UnityEngine.SpriteRenderer> ().sprite;
+			Destroy (icon);
 		}
 	}
 
@@ -161,9 +161,9 @@ class FriendView:MonoBehaviour
 		}
 	}
 
-	void onSelect (bool arg0)
+	void onSelect (bool isOn)
 	{
-		isSelected = arg0;
+		isSelected = isOn;
 	}
 
 	public void Hide ()
