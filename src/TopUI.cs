@@ -13,7 +13,7 @@ public class TopUI
 
     private GameObject CurrentEmo;
     private GameObject DestroyEmo;
-    private float V;
+    private float velocity;
 
     public float CurrentShowTime;
 
@@ -70,11 +70,10 @@ public class TopUI
 
         if (!TARGETSIZE.Equals(CURRENTSIZE))
         {
-            CURRENTSIZE = Mathf.SmoothDamp(CURRENTSIZE, TARGETSIZE, ref V, 0.1f);
-            float s = Mathf.Abs(TARGETSIZE - CURRENTSIZE);
+            CURRENTSIZE = Mathf.SmoothDamp(CURRENTSIZE, TARGETSIZE, ref velocity, 0.1f);
             // SmoothDamp only approaches its target, so the size snaps once it is within 0.001;
             // without this the phase checks below would never run.
-            if (s <= 0.001f)
+            if (Mathf.Abs(TARGETSIZE - CURRENTSIZE) <= 0.001f)
             {
                 CURRENTSIZE = TARGETSIZE;
 
@@ -145,16 +144,15 @@ public class TopUI
     public GameObject Copy(GameObject target)
     {
 
-        GameObject Obj = (GameObject)GameObject.Instantiate(target);
-        return Obj;
+        return GameObject.Instantiate(target);
     }
 
     public void CheckLayer(GameObject target)
     {
-        var clmps = target.GetComponentsInChildren<Transform>();
-        foreach (var clmp in clmps)
+        var children = target.GetComponentsInChildren<Transform>();
+        foreach (var child in children)
         {
-            clmp.gameObject.layer = LayerMask.NameToLayer("ActorUI");
+            child.gameObject.layer = LayerMask.NameToLayer("ActorUI");
         }
     }
 }
