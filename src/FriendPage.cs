@@ -7,7 +7,7 @@ public abstract class FriendPage : UnityEngine.MonoBehaviour
     
     public abstract void OnAwake();
     
-    public abstract void Open(bool result);
+    public abstract void Open(bool show);
     
     public abstract void Refresh();
 }

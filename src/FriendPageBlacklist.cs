@@ -55,12 +55,12 @@ public class FriendPageBlacklist : FriendPage
         SingletonBase<FriendPageBlacklistData>.Ins.Setup(this);
     }
 
-    public override void Open(bool result)
+    public override void Open(bool show)
     {
-        gameObject.SetActive(result);
-        Title.SetActive(result);
+        gameObject.SetActive(show);
+        Title.SetActive(show);
 
-        if (result == true)
+        if (show == true)
         {
             SingletonBase<FriendManagerData>.Ins.OnChoose(this);
             // Open fills no cards itself; the cards are drawn later, when Refresh runs after the

@@ -70,16 +70,16 @@ public class FriendPageFans : FriendPage
         SingletonBase<FriendPageFansData>.Ins.Setup(this);
     }
 
-    public override void Open(bool result)
+    public override void Open(bool show)
     {
         // Example: 12 fans / 5 = 2.4, which rounds up to 3 pages. Zero fans still count as 1 page.
         totalPage = Mathf.CeilToInt(SingletonBase<FriendManagerData>.Ins.FansNum / (float)maxPageFansCount);
         totalPage = totalPage <= 0 ? 1 : totalPage;
 
-        gameObject.SetActive(result);
-        Title.SetActive(result);
+        gameObject.SetActive(show);
+        Title.SetActive(show);
 
-        if (result)
+        if (show)
         {
             //每次打开关闭 checkmark
             CheckMark.isOn = false;

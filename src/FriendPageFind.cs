@@ -39,9 +39,9 @@ public class FriendPageFind : FriendPage
 		SearchBox.onEndEdit.AddListener(onEndEdit);
 	}
 
-	public override void Open(bool result)
+	public override void Open(bool show)
 	{
-		gameObject.SetActive(result);
+		gameObject.SetActive(show);
 
 		// The QR code is built only once and then kept on the Image for later opens.
 		if(QRCode.sprite == null)

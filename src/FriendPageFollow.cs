@@ -63,12 +63,12 @@ public class FriendPageFollow : FriendPage
         SingletonBase<FriendPageFollowData>.Ins.Setup(this);
     }
 
-    public override void Open(bool result)
+    public override void Open(bool show)
     {
-        gameObject.SetActive(result);
-        Title.SetActive(result);
+        gameObject.SetActive(show);
+        Title.SetActive(show);
 
-        if (result == true)
+        if (show == true)
         {
             //每次打开关闭 checkmark
             CheckMark.isOn = false;
