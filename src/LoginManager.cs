@@ -463,8 +463,7 @@ public class LoginManager
 		}
 	}
 
-	public static void TryInRoom(RetIntoFRoom _retIntoFRoom){
-		RetIntoFRoom retIntoFRoom = _retIntoFRoom;
+	public static void TryInRoom(RetIntoFRoom retIntoFRoom){
 		_roomServerAddress = retIntoFRoom.Addr;
 		_roomServerkey = retIntoFRoom.Key;
 		BattleModel.Instance.battleMode = (int)retIntoFRoom.Model;
