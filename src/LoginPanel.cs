@@ -16,7 +16,7 @@ public class LoginPanel : AppModule
     private Button _refreshNameBtn;
     private InputField _userNameTxt;
     private Text _accountTxt;
-    private Transform _modelUI;
+    private Transform _modeUI;
     private Text _versionTxt;
     private Button _helpBtn;
     private Button _addFriendsBtn;
@@ -87,15 +87,15 @@ public class LoginPanel : AppModule
 
     protected override void OnInit()
     {
-        _modelUI = transform.FindChild("ModeUI");
+        _modeUI = transform.FindChild("ModeUI");
 
         // The rank view and map views are added as components at runtime, so the scene objects
         // need none of them beforehand.
-        loginRankView = _modelUI.FindChild("visitor/Rank").gameObject.AddComponent<LoginRankView>();
-        leftBtn = _modelUI.FindChild("LeftBtn").gameObject.GetComponent<Button>();
+        loginRankView = _modeUI.FindChild("visitor/Rank").gameObject.AddComponent<LoginRankView>();
+        leftBtn = _modeUI.FindChild("LeftBtn").gameObject.GetComponent<Button>();
         leftBtnNewTag = leftBtn.transform.FindChild("New").gameObject;
         leftBtnEffect = leftBtn.transform.FindChild("Effect").gameObject;
-        rightBtn = _modelUI.FindChild("RightBtn").gameObject.GetComponent<Button>();
+        rightBtn = _modeUI.FindChild("RightBtn").gameObject.GetComponent<Button>();
         rightBtnNewTag = rightBtn.transform.FindChild("New").gameObject;
         rightBtnEffect = rightBtn.transform.FindChild("Effect").gameObject;
         leftBtnNewTag.SetActive(false);
@@ -111,11 +111,11 @@ public class LoginPanel : AppModule
             MapUnlockDef mapDef = MapUnlockConfig.mapUnlockDefList[i];
             int mapSelectorTypeIndex = mapDef.mapSelectorTypeIndex;
             string uiTabName = mapDef.uiTabName;
-            MapSelectView view = _modelUI.FindChild(uiTabName).gameObject.AddComponent<MapSelectView>();
+            MapSelectView view = _modeUI.FindChild(uiTabName).gameObject.AddComponent<MapSelectView>();
             view.mapType = mapSelectorTypeIndex;
             view.MapSelectorType = (MapSelectorType)mapSelectorTypeIndex;
             mapSelectViewList.Add(view);
-            GameObject bg = _modelUI.FindChild(mapDef.bgName).gameObject;
+            GameObject bg = _modeUI.FindChild(mapDef.bgName).gameObject;
             mapSelectViewBgList.Add(bg);
         }
 
@@ -124,71 +124,71 @@ public class LoginPanel : AppModule
         forestMapSelectView = mapSelectViewList[0];
         forestBg = mapSelectViewBgList[0];
 
-        _refreshNameBtn = _modelUI.FindChild("refreshNameBtn").GetComponent<Button>();
+        _refreshNameBtn = _modeUI.FindChild("refreshNameBtn").GetComponent<Button>();
         _refreshNameBtn.onClick.AddListener(OnChangeName);
 
-        _userNameTxt = _modelUI.FindChild("namebg/nameTxt").GetComponent<InputField>();
+        _userNameTxt = _modeUI.FindChild("namebg/nameTxt").GetComponent<InputField>();
         _userNameTxt.onEndEdit.AddListener(OnNameEndEditor);
 
-        headIcon = _modelUI.FindChild("visitor").gameObject;
-        _accountTxt = _modelUI.FindChild("visitor/accountTxt").GetComponent<Text>();
+        headIcon = _modeUI.FindChild("visitor").gameObject;
+        _accountTxt = _modeUI.FindChild("visitor/accountTxt").GetComponent<Text>();
         EventTriggerHandler.Get(headIcon.gameObject).onClick = onShowProfilePanel;
 
-        buttonGroup = _modelUI.FindChild("ButtonGroup").gameObject;
-        Button btnShop = _modelUI.FindChild("BtnShop").GetComponent<Button>();
+        buttonGroup = _modeUI.FindChild("ButtonGroup").gameObject;
+        Button btnShop = _modeUI.FindChild("BtnShop").GetComponent<Button>();
         btnShop.onClick.AddListener(OnOpenUIShop);
-        Button btnRank = _modelUI.FindChild("BtnRank").GetComponent<Button>();
+        Button btnRank = _modeUI.FindChild("BtnRank").GetComponent<Button>();
 
         btnRank.onClick.AddListener(() =>
         {
             ModuleManager.Show(ModuleType.GLOBALRANKUI);
         });
-        Button btnShare = _modelUI.FindChild("ButtonGroup/BtnShare").GetComponent<Button>();
+        Button btnShare = _modeUI.FindChild("ButtonGroup/BtnShare").GetComponent<Button>();
         btnShare.onClick.AddListener(() =>
         {
             ModuleManager.Show(ModuleType.SHARE_PANEL);
         });
-        btnSign = _modelUI.FindChild("ButtonGroup/BtnSign").GetComponent<Button>();
+        btnSign = _modeUI.FindChild("ButtonGroup/BtnSign").GetComponent<Button>();
         btnSign.onClick.AddListener(() =>
         {
             ModuleManager.Show(ModuleType.SIGN_PANELl);
         });
-        _VehicleBtn = _modelUI.FindChild("ButtonGroup/BtnVehicle").GetComponent<Button>();
+        _VehicleBtn = _modeUI.FindChild("ButtonGroup/BtnVehicle").GetComponent<Button>();
         _VehicleBtn.onClick.AddListener(() =>
         {
             ModuleManager.Show(ModuleType.VEHICLE_PANEL);
         });
-        _versionTxt = _modelUI.FindChild("txtVersion").GetComponent<Text>();
+        _versionTxt = _modeUI.FindChild("txtVersion").GetComponent<Text>();
         _versionTxt.text = "版本号:" + VersionManager.localVersion;
-        _contactBtn = _modelUI.FindChild("ButtonGroup/BtnContact").GetComponent<Button>();
+        _contactBtn = _modeUI.FindChild("ButtonGroup/BtnContact").GetComponent<Button>();
         _contactBtn.onClick.AddListener(ShowAddGroupPanel);
-        _helpBtn = _modelUI.FindChild("ButtonGroup/BtnHelp").GetComponent<Button>();
+        _helpBtn = _modeUI.FindChild("ButtonGroup/BtnHelp").GetComponent<Button>();
         _helpBtn.onClick.AddListener(ShowHelpPanel);
-        _addFriendsBtn = _modelUI.FindChild("ButtonGroup/BtnAddfirends").GetComponent<Button>();
+        _addFriendsBtn = _modeUI.FindChild("ButtonGroup/BtnAddfirends").GetComponent<Button>();
         _addFriendsBtn.onClick.AddListener(ShowAddfirendsPanel);
-        _settingBtn = _modelUI.FindChild("ButtonGroup/BtnSetting").GetComponent<Button>();
+        _settingBtn = _modeUI.FindChild("ButtonGroup/BtnSetting").GetComponent<Button>();
         _settingBtn.onClick.AddListener(OnShowGameSettingPanel);
-        btnGameTrack = _modelUI.FindChild("ButtonGroup/BtnGameTrack").GetComponent<Button>();
+        btnGameTrack = _modeUI.FindChild("ButtonGroup/BtnGameTrack").GetComponent<Button>();
         btnGameTrack.onClick.AddListener(OnOpenGameTrack);
-        _surveyBtn = _modelUI.FindChild("ButtonGroup/BtnSurvey").GetComponent<Button>();
+        _surveyBtn = _modeUI.FindChild("ButtonGroup/BtnSurvey").GetComponent<Button>();
         _surveyBtn.onClick.AddListener(OnOpenSurveyPanel);
 
-        teamBtn = _modelUI.FindChild("TeamBtn").GetComponent<Button>();
+        teamBtn = _modeUI.FindChild("TeamBtn").GetComponent<Button>();
         teamBtn.onClick.AddListener(onShowTeamPanel);
-        survivalBtn = _modelUI.FindChild("BtnSurvival").GetComponent<Button>();
+        survivalBtn = _modeUI.FindChild("BtnSurvival").GetComponent<Button>();
         survivalBtn.onClick.AddListener(OnShowSurvivalEnterPanel);
-        teamActivityBtn = _modelUI.FindChild("ButtonGroup/BtnActivity").GetComponent<Button>();
+        teamActivityBtn = _modeUI.FindChild("ButtonGroup/BtnActivity").GetComponent<Button>();
         teamActivityBtn.onClick.AddListener(OnShowTeamActivityPanel);
 
-        BtnRelation = _modelUI.FindChild("BtnRelation").gameObject.AddComponent<RelationButton>();
+        BtnRelation = _modeUI.FindChild("BtnRelation").gameObject.AddComponent<RelationButton>();
 
         RequestData();
         // The default icons are appended now. A later GetIcons reply replaces the whole list with
         // the server's.
         LoginManager.activedHeadIconList.AddRange(LoginManager.defaultActivedHeadIconList);
 
-        _btnSuvivalTest = _modelUI.FindChild("ButtonSuvivalTest").GetComponent<Button>();
-        _btnLimitTest = _modelUI.FindChild("ButtonLimitTest").GetComponent<Button>();
+        _btnSuvivalTest = _modeUI.FindChild("ButtonSuvivalTest").GetComponent<Button>();
+        _btnLimitTest = _modeUI.FindChild("ButtonLimitTest").GetComponent<Button>();
         _btnSuvivalTest.onClick.AddListener(OnStartSurvivalTest);
         _btnLimitTest.onClick.AddListener(OnStartLimitTest);
     }
