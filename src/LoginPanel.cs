@@ -165,7 +165,7 @@ public class LoginPanel : AppModule
         _helpBtn = _modeUI.FindChild("ButtonGroup/BtnHelp").GetComponent<Button>();
         _helpBtn.onClick.AddListener(ShowHelpPanel);
         _addFriendsBtn = _modeUI.FindChild("ButtonGroup/BtnAddfirends").GetComponent<Button>();
-        _addFriendsBtn.onClick.AddListener(ShowAddfirendsPanel);
+        _addFriendsBtn.onClick.AddListener(ShowAddFriendsPanel);
         _settingBtn = _modeUI.FindChild("ButtonGroup/BtnSetting").GetComponent<Button>();
         _settingBtn.onClick.AddListener(OnShowGameSettingPanel);
         btnGameTrack = _modeUI.FindChild("ButtonGroup/BtnGameTrack").GetComponent<Button>();
@@ -329,7 +329,7 @@ public class LoginPanel : AppModule
         leftBtnNewTagEffect.transform.localRotation = Quaternion.Euler(0, 180, 0);
     }
 
-    private void ShowAddfirendsPanel()
+    private void ShowAddFriendsPanel()
     {
         ModuleManager.Show(ModuleType.FRIEND_FINDPLAYER);
     }
@@ -345,8 +345,8 @@ public class LoginPanel : AppModule
         HttpManager.Request(formGetMoney);
 
         HttpManager.AddCmdListener(MsgType.AchievementList, OnGetAchievementList);
-        WWWForm formAchiveList = HttpManager.CreateWWWForm(MsgType.AchievementList);
-        HttpManager.Request(formAchiveList);
+        WWWForm formAchievementList = HttpManager.CreateWWWForm(MsgType.AchievementList);
+        HttpManager.Request(formAchievementList);
 
         HttpManager.AddCmdListener(MsgType.DetailInfo, OnGetTopScore);
         WWWForm formDetailInfo = HttpManager.CreateWWWForm(MsgType.DetailInfo);
@@ -372,8 +372,8 @@ public class LoginPanel : AppModule
         WWWForm formGetIcons = HttpManager.CreateWWWForm(MsgType.GetIcons);
         HttpManager.Request(formGetIcons);
         //刷新已解锁地图信息
-        WWWForm formAchiveList = HttpManager.CreateWWWForm(MsgType.AchievementList);
-        HttpManager.Request(formAchiveList);
+        WWWForm formAchievementList = HttpManager.CreateWWWForm(MsgType.AchievementList);
+        HttpManager.Request(formAchievementList);
         //无论有没有更新都要更新一下得分信息
         WWWForm formDetailInfo = HttpManager.CreateWWWForm(MsgType.DetailInfo);
         formDetailInfo.AddField("u", LoginManager.playerId.ToString());

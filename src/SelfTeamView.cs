@@ -151,7 +151,7 @@ class SelfTeamView : MonoBehaviour
 
 	}
 
-	void onChangeEnjoyBtn (bool arg0)
+	void onChangeEnjoyBtn (bool isOn)
 	{
 		ReqChooseSyncTeam reqAllowAllJoin = new ReqChooseSyncTeam ();
 		reqAllowAllJoin.ChooseType = allEnjoyBtn.isOn;

@@ -144,18 +144,18 @@ public class TeamPanel : AppModule
 				Destroy ();
 		}
 
-		void onShowTeamList (bool arg0)
+		void onShowTeamList (bool isOn)
 		{
-				if (arg0) {
+				if (isOn) {
 						listTeam.Show ();
 				} else {
 						listTeam.Hide ();
 				}
 		}
 
-		void onShowSelfTeam (bool arg0)
+		void onShowSelfTeam (bool isOn)
 		{
-				if (arg0) {
+				if (isOn) {
 						selfTeam.Show ();
 				} else {
 						selfTeam.Hide ();
